@@ -1,0 +1,83 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+public class RubbishItem : MonoBehaviour
+{
+    public Vector3 Amplification = Vector3.one;
+    public string RubbishItemName;
+    public GarbageSortingMgr.TrashCanType trashCanType;
+    public Animator RubbishAnim;
+    public Vector3 OldPos;
+    public Transform Target;
+    public BoxCollider[] boxColliders;
+    public void Reset()
+    {
+        // Editor reset: tags the object name unless it already has an underscore, and records the
+        // placed position.
+        if (!name.Contains("_"))
+        {
+            name += "_Rubbish";
+        }
+        OldPos = transform.localPosition;
+    }
+    // Start is called before the first frame update
+    public void Start()
+    {
+        RubbishAnim= GetComponentInChildren<Animator>();
+        boxColliders = GetComponentsInChildren<BoxCollider>();
+        GameUtility.OnEventTrigger(gameObject, EventTriggerType.PointerClick, PointerClick);
+        GameUtility.OnEventTrigger(gameObject, EventTriggerType.PointerEnter, PointerEnter);
+        GameUtility.OnEventTrigger(gameObject, EventTriggerType.PointerExit, PointerExit);
+        SetBoxCollider(true);
+    }
+    public void OnEnable()
+    {
+    }
+
+    /// <summary>
+    /// Static so one click at a time across all items; a second item cannot start moving while one
+    /// is still flying out.
+    /// </summary>
+    public static bool isPointerClick;
+    void PointerClick(BaseEventData arg0)
+    {
+        if (isPointerClick)
+        {
+            return;
+        }
+        isPointerClick = true;
+
+        // The local position of Target is used as a world destination for DOMove.
+        transform.DOMove(Target.localPosition, 1f);
+        transform.DOScale(Amplification, 1f).OnComplete(() => {
+  
+            // Selection happens only after the enlarge animation, so the bins unlock only once the
+            // item has arrived.
+            GarbageSortingMgr.Instance.SelectRubbish(this);
+            isPointerClick = false;
+
+        });
+    
+    }
+    void PointerEnter(BaseEventData arg0)
+    {
+        
+
+    }
+    void PointerExit(BaseEventData arg0)
+    {
+        
+
+    }
+
+    public void SetBoxCollider(bool isEn)
+    {
+        for (int i = 0; i < boxColliders.Length; i++)
+        {
+            boxColliders[i].enabled = isEn;
+        }
+    }
+
+}

@@ -1,0 +1,78 @@
+using System;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceProviders;
+using UnityEngine.SceneManagement;
+using Supyrb;
+
+/// <summary>
+/// Every scene change goes through LoadingScene; the requested target is parked in nextScene for
+/// the loading scene to pick up.
+/// </summary>
+public class SceneMgr : SingletonMono<SceneMgr>
+{
+    public string nextScene;
+    public static string LoadingScene = "Loading";
+    
+    private AsyncOperationHandle<SceneInstance> handle;
+    private bool unload;
+
+    public override void OnSingletonInit()
+    {
+        base.OnSingletonInit();
+        
+        SceneManager.sceneLoaded += OnSceneLoaded;
+        SceneManager.sceneUnloaded += OnSceneUnLoaded;
+        SceneManager.activeSceneChanged += OnActiveSceneChanged;
+    }
+
+    public AsyncOperationHandle<SceneInstance> LoadAddressableScene(string scene, LoadSceneMode mode = LoadSceneMode.Single)
+    {
+        nextScene = scene;
+        // All tracks are stopped before leaving so no sound carries over into the loading scene.
+        SimpleAudioMgr.Instance.StopAll();
+        
+        // Loads the loading scene, not the requested one; the returned handle completes when
+        // "Loading" is in.
+        AsyncOperationHandle<SceneInstance> handle = Addressables.LoadSceneAsync(LoadingScene, mode);
+        handle.Completed += SceneLoadCompleted;
+
+        return handle;
+    }
+    
+    /// <summary>
+    /// Only a successful load is kept in the handle field; on failure the previous handle stays.
+    /// </summary>
+    private void SceneLoadCompleted(AsyncOperationHandle<SceneInstance> obj)
+    {
+        if (obj.Status == AsyncOperationStatus.Succeeded)
+        {
+            handle = obj;
+        }
+    }
+
+    private void OnActiveSceneChanged(Scene arg0, Scene arg1)
+    {
+    }
+
+    private void OnSceneUnLoaded(Scene arg0)
+    {
+        
+    }
+
+    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    {
+        
+    }
+
+    /// <summary>
+    /// Same flow as LoadAddressableScene, but the loading scene must be in the build settings.
+    /// </summary>
+    public void LoadScene(string scene, LoadSceneMode mode = LoadSceneMode.Single)
+    {
+        nextScene = scene;
+        SimpleAudioMgr.Instance.StopAll();
+        SceneManager.LoadScene(LoadingScene, mode);
+    }
+}
