@@ -21,14 +21,14 @@ public class QuitAppInfo
 }
 
 [Serializable]
-public class ExhibitionInfoMap : SerializableDictionary<string, ExhibitionInfo>
+public class ExhibitionInfoMap : SerializedDictionary<string, ExhibitionInfo>
 {
     
 }
 
 
 [Serializable]
-public class StartUpMap : SerializableDictionary<string, int>
+public class StartUpMap : SerializedDictionary<string, int>
 {
     
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// The track a SoundControlSignal addresses.
+/// </summary>
+public enum SoundTrackType
+{
+    Sound,
+    Music,
+    Sfx
+}

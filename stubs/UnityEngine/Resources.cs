@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine.Resources, TextAsset and ScriptableObject: text files shipped under Resources/ beside the program.
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset(string text)
+        {
+            this.text = text;
+        }
+
+        public string text { get; }
+
+        public byte[] bytes => Encoding.UTF8.GetBytes(text);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject, new()
+        {
+            return new T();
+        }
+    }
+
+    public static class Resources
+    {
+        /// A file Resources/&lt;path&gt;.* beside the program, loaded as text; null when there is none.
+        public static T Load<T>(string path) where T : Object
+        {
+            string folder = Path.Combine(System.AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
+            string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            if (file == null || !typeof(T).IsAssignableFrom(typeof(TextAsset)))
+            {
+                return null;
+            }
+            return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+        }
+    }
+}
