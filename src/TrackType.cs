@@ -1,0 +1,9 @@
+/// <summary>
+/// The audio tracks SimpleAudioMgr keeps; each is a set of channels.
+/// </summary>
+public enum TrackType
+{
+    Sound,
+    Music,
+    Sfx
+}
