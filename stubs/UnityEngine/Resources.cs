@@ -7,14 +7,22 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
+        private readonly byte[] m_Bytes;
+
         public TextAsset(string text)
         {
-            this.text = text;
+            m_Bytes = Encoding.UTF8.GetBytes(text);
         }
 
-        public string text { get; }
+        /// Host side: a binary asset, such as a zip.
+        public TextAsset(byte[] bytes)
+        {
+            m_Bytes = bytes;
+        }
 
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
+        public string text => Encoding.UTF8.GetString(m_Bytes);
+
+        public byte[] bytes => m_Bytes;
     }
 
     public class ScriptableObject : Object
