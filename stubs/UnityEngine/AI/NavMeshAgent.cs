@@ -1,0 +1,51 @@
+// Stand-in for UnityEngine.AI.NavMeshAgent: moves its transform straight toward the destination at its speed each frame.
+namespace UnityEngine.AI
+{
+    public sealed class NavMeshAgent : Behaviour
+    {
+        private Vector3 m_Destination;
+        private bool m_HasPath;
+
+        public float speed { get; set; } = 3.5f;
+
+        public bool isStopped { get; set; }
+
+        public Vector3 velocity { get; private set; }
+
+        public Vector3 destination
+        {
+            get { return m_HasPath ? m_Destination : transform.position; }
+            set { SetDestination(value); }
+        }
+
+        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
+
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_HasPath = true;
+            return true;
+        }
+
+        private void Update()
+        {
+            velocity = Vector3.zero;
+            if (!m_HasPath || isStopped)
+            {
+                return;
+            }
+            Vector3 position = transform.position;
+            float distance = Vector3.Distance(position, m_Destination);
+            float step = speed * Time.deltaTime;
+            if (distance <= step)
+            {
+                transform.position = m_Destination;
+                m_HasPath = false;
+                return;
+            }
+            Vector3 direction = (m_Destination - position) / distance;
+            velocity = direction * speed;
+            transform.position = position + direction * step;
+        }
+    }
+}
