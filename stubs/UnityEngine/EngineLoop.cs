@@ -104,6 +104,10 @@ namespace UnityEngine
             Debug.isDebugBuild = false;
             Application.Reset();
             AndroidJavaObject.Reset();
+            Microphone.Reset();
+            Android.Permission.Reset();
+            WebCamTexture.Reset();
+            AddressableAssets.Addressables.Reset();
             Supyrb.Signals.Clear();
             DG.Tweening.DOTween.Clear();
             SceneManager.Reset();
