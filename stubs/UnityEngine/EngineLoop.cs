@@ -108,6 +108,8 @@ namespace UnityEngine
             Android.Permission.Reset();
             WebCamTexture.Reset();
             AddressableAssets.Addressables.Reset();
+            UI.Graphic.Reset();
+            E7.NotchSolution.NotchSolutionUtility.Reset();
             Supyrb.Signals.Clear();
             DG.Tweening.DOTween.Clear();
             SceneManager.Reset();

@@ -182,6 +182,7 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
             component.m_GameObject = this;
+            FillSerializedDefaults(component, componentType, 0);
             m_Components.Add(component);
             if (component is Behaviour behaviour)
             {

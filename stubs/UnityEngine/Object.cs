@@ -203,6 +203,7 @@ namespace UnityEngine
                     }
                     root.transform.SetParent(parent, worldSpace);
                 }
+                EngineLoop.Activate(root);
             });
             return map[original];
         }
@@ -257,6 +258,37 @@ namespace UnityEngine
                     if (IsCopied(f))
                     {
                         f.SetValue(to, CloneValue(f.GetValue(from), map, 0));
+                    }
+                }
+            }
+        }
+
+        /// What Unity's serializer gives a new script: serialised strings, arrays, lists and
+        /// [Serializable] classes are never null.
+        internal static void FillSerializedDefaults(object target, Type type, int depth)
+        {
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!IsCopied(f) || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    {
+                        continue;
+                    }
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                    {
+                        f.SetValue(target, "");
+                    }
+                    else if (ft.IsArray)
+                    {
+                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    }
+                    else if (!ft.IsValueType && depth < 10 && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        object value = Activator.CreateInstance(ft, true);
+                        FillSerializedDefaults(value, ft, depth + 1);
+                        f.SetValue(target, value);
                     }
                 }
             }
