@@ -1,19 +1,161 @@
-// Stand-in for Unity's art objects (textures, sprites, materials): blank placeholders that keep their state.
+// Stand-in for Unity's textures: sizes and sampling settings kept, Texture2D pixels held in memory, RenderTexture plain.
 namespace UnityEngine
 {
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5
+    }
+
+    public enum FilterMode
+    {
+        Point = 0,
+        Bilinear = 1,
+        Trilinear = 2
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1
+    }
+
     public class Texture : Object
     {
+        internal int m_Width;
+        internal int m_Height;
+
+        public virtual int width => m_Width;
+
+        public virtual int height => m_Height;
+
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+
+        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
     }
 
+    /// Pixels are kept as 8-bit RGBA, row 0 at the bottom as in Unity.
     public class Texture2D : Texture
     {
+        private readonly TextureFormat m_Format;
+        internal byte[] m_Pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            m_Width = width;
+            m_Height = height;
+            m_Format = textureFormat;
+            m_Pixels = new byte[width * height * 4];
+        }
+
+        public TextureFormat format => m_Format;
+
+        internal bool hasAlpha => m_Format != TextureFormat.RGB24;
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            int i = Index(Wrap(x, m_Width), Wrap(y, m_Height));
+            m_Pixels[i] = ToByte(color.r);
+            m_Pixels[i + 1] = ToByte(color.g);
+            m_Pixels[i + 2] = ToByte(color.b);
+            m_Pixels[i + 3] = hasAlpha ? ToByte(color.a) : (byte)255;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            int i = Index(Wrap(x, m_Width), Wrap(y, m_Height));
+            return new Color(m_Pixels[i] / 255f, m_Pixels[i + 1] / 255f, m_Pixels[i + 2] / 255f, m_Pixels[i + 3] / 255f);
+        }
+
+        public void SetPixels(Color[] colors, int miplevel = 0)
+        {
+            if (colors == null || colors.Length < m_Width * m_Height)
+            {
+                throw new System.ArgumentException("SetPixels called with invalid number of pixels in the array");
+            }
+            for (int y = 0; y < m_Height; y++)
+            {
+                for (int x = 0; x < m_Width; x++)
+                {
+                    SetPixel(x, y, colors[y * m_Width + x]);
+                }
+            }
+        }
+
+        /// Uploads to the GPU in Unity; here the pixels in memory are all there is.
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+        {
+        }
+
+        /// Copies from the screen, which nothing draws on here: the pixels read are the cleared
+        /// frame, opaque black. Pixels outside the screen or the texture are skipped with an error,
+        /// as Unity reports them.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            int x0 = Mathf.RoundToInt(source.x), y0 = Mathf.RoundToInt(source.y);
+            int w = Mathf.RoundToInt(source.width), h = Mathf.RoundToInt(source.height);
+            bool outside = false;
+            for (int j = 0; j < h; j++)
+            {
+                for (int i = 0; i < w; i++)
+                {
+                    int sx = x0 + i, sy = y0 + j, dx = destX + i, dy = destY + j;
+                    if (sx < 0 || sy < 0 || sx >= Screen.width || sy >= Screen.height || dx < 0 || dy < 0 || dx >= m_Width || dy >= m_Height)
+                    {
+                        outside = true;
+                        continue;
+                    }
+                    SetPixel(dx, dy, Color.black);
+                }
+            }
+            if (outside)
+            {
+                Debug.LogError("Trying to read pixel out of bounds");
+            }
+        }
+
+        private int Index(int x, int y)
+        {
+            return (y * m_Width + x) * 4;
+        }
+
+        private int Wrap(int v, int size)
+        {
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                return Mathf.Clamp(v, 0, size - 1);
+            }
+            int r = v % size;
+            return r < 0 ? r + size : r;
+        }
+
+        private static byte ToByte(float f)
+        {
+            return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
+        }
     }
 
-    public class Sprite : Object
+    public class RenderTexture : Texture
     {
-    }
+        private readonly int m_Depth;
 
-    public class Material : Object
-    {
+        public RenderTexture(int width, int height, int depth)
+        {
+            m_Width = width;
+            m_Height = height;
+            m_Depth = depth;
+        }
+
+        public int depth => m_Depth;
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
+        {
+            return new RenderTexture(width, height, depthBuffer) { name = "TempBuffer" };
+        }
     }
 }
