@@ -109,6 +109,8 @@ namespace UnityEngine
             WebCamTexture.Reset();
             AddressableAssets.Addressables.Reset();
             UI.Graphic.Reset();
+            Shader.Reset();
+            LayerMask.Reset();
             E7.NotchSolution.NotchSolutionUtility.Reset();
             Supyrb.Signals.Clear();
             DG.Tweening.DOTween.Clear();
