@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The start: plays the host's part (boot scene, frames, the launcher's OpenAr) for one exhibit key.
+/// The start: builds the boot scene and the rest of the host's part, runs the loop, and plays the
+/// launcher, which answers the app's "OnInit" with "OpenAr" and the key from the command line.
 /// </summary>
 public static class Program
 {
@@ -14,7 +17,20 @@ public static class Program
             return 1;
         }
         EngineLoop.Reset();
-        Console.WriteLine("exhibit " + args[0] + " -> id " + StartUp.GetArId(args[0]));
+        Host.Register();
+        SceneManager.LoadScene("Boot");
+        for (int frame = 0; frame < 600 && !AndroidJavaObject.calls.Any(c => c.args.Contains("OnInit")); frame++)
+        {
+            EngineLoop.Step(1f / 60f);
+        }
+        Host.Send("OpenAr", args[0]);
+        EngineLoop.Run(10f);
+
+        GameObject multiTarget = GameObject.Find("GameMain/ArMode(Clone)/MultiTarget");
+        var tracking = multiTarget == null ? new string[0] : multiTarget.GetComponentsInChildren<Transform>()
+            .Where(t => t.parent == multiTarget.transform && t.name.StartsWith("group_")).Select(t => t.name).ToArray();
+        Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", exhibit " + GameMain.CurrentArID
+            + ", tracking: " + (tracking.Length > 0 ? string.Join(" ", tracking) : "off"));
         return 0;
     }
 }

@@ -137,21 +137,16 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
         {
             downloadAudio = false;
             download = false;
-            // With no saved version file, the images are downloaded without checking the remote
-            // version.
+            // With no saved version file the local version stays null, so the images are
+            // downloaded and the remote version is saved after them.
             if (File.Exists(_versionFilePath))
             {
                 _localVer = File.ReadAllText(_versionFilePath);                
-                Addressables.LoadAssetAsync<TextAsset>(ZipMarkAddress).Completed += handle =>
-                {
-                    GoDownLoad(handle);
-                };
             }
-            else
+            Addressables.LoadAssetAsync<TextAsset>(ZipMarkAddress).Completed += handle =>
             {
-                download = true;
-                await DownLoad();
-            }
+                GoDownLoad(handle);
+            };
         }
         catch (Exception)
         {

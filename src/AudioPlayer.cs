@@ -19,7 +19,7 @@ public class AudioPlayer : MonoBehaviour
     public bool mute = false;
     public bool playOnEnable = false;
 
-    internal int SoundIndex;
+    internal int SoundIndex = -1;
     internal AudioPlayerState PlayerState;
     internal bool propertyDirty = false;
     internal bool Dirty = false;

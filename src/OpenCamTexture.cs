@@ -11,7 +11,6 @@ public class OpenCamTexture : MonoBehaviour
 
     void Awake()
     {
-        SingletonMono<WebCam>.Instance.OpenCam();       
         rectTransform = GetComponent<RectTransform>();
         // Turned -90 degrees and scaled by the screen aspect, height over width, to fit the camera
         // picture to the screen; the -1 z scale mirrors it.
@@ -24,11 +23,12 @@ public class OpenCamTexture : MonoBehaviour
         transform.GetComponent<RectTransform>().localScale = new Vector3(y,0.7f,-1);
 
         _webCamSignal = Signals.Get<WebCamSignal>();
-        _webCamSignal.AddListener(SetTexture);
     }
 
     void OnEnable()
     {
+        SingletonMono<WebCam>.Instance.OpenCam();
+        _webCamSignal.AddListener(SetTexture);
         // Asks for the current camera texture, since a WebCamSignal sent before this was enabled
         // would be missed.
         Signals.Get<AskWebCamSignal>().Dispatch();
@@ -43,8 +43,7 @@ public class OpenCamTexture : MonoBehaviour
 
     void OnDisable()
     {
-        // Stops the camera on each disable while Awake opens it only once, so re-enabling relies
-        // on the texture request alone.
+        // Stops the camera on each disable; OnEnable opens it again.
         _webCamSignal.RemoveListener(SetTexture);
         SingletonMono<WebCam>.Instance?.StopCam();
     }

@@ -16,8 +16,14 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
-        /// The app's writable folder; the host may point it at a folder of its own.
-        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
+        private static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-persistent");
+
+        /// The app's writable folder, always there; the host may point it at a folder of its own.
+        public static string persistentDataPath
+        {
+            get { return Directory.CreateDirectory(s_PersistentDataPath).FullName; }
+            set { s_PersistentDataPath = value; }
+        }
 
         /// The files shipped with the app, copied beside the program.
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");

@@ -1,10 +1,12 @@
 // Stand-in for Unity's player loop: the host drives frames with Step/Run and clears play mode with Reset.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -27,6 +29,7 @@ namespace UnityEngine
         private static readonly List<Action> s_NextFrame = new List<Action>();
         private static readonly List<GameObject> s_Deferred = new List<GameObject>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> s_Messages = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly MainThreadContext s_MainThread = new MainThreadContext();
         private static int s_BuildDepth;
         private static float s_FixedTime;
 
@@ -34,12 +37,27 @@ namespace UnityEngine
         /// coroutines, invokes, tweens, LateUpdate, end-of-frame coroutines, pending destroys.
         public static void Step(float deltaTime)
         {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(s_MainThread);
+            try
+            {
+                Frame(deltaTime);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        private static void Frame(float deltaTime)
+        {
             Time.Advance(deltaTime);
             Input.BeginFrame();
             foreach (Action action in TakeAll(s_NextFrame))
             {
                 Guard(action);
             }
+            s_MainThread.RunPosted();
             while (s_FixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 s_FixedTime += Time.fixedDeltaTime;
@@ -65,6 +83,31 @@ namespace UnityEngine
             ResumeCoroutines(true);
             RunDestroys();
             Input.EndFrame();
+        }
+
+        /// Unity's main-thread context: an await begun in a frame resumes in a later frame, on the
+        /// loop's thread.
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<(SendOrPostCallback callback, object state)> m_Posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                m_Posted.Enqueue((d, state));
+            }
+
+            public void RunPosted()
+            {
+                for (int n = m_Posted.Count; n > 0 && m_Posted.TryDequeue(out var work); n--)
+                {
+                    Guard(() => work.callback(work.state));
+                }
+            }
+
+            public void Clear()
+            {
+                m_Posted.Clear();
+            }
         }
 
         /// Steps at 60 frames per second for the given time.
@@ -95,6 +138,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Destroys.Clear();
             s_NextFrame.Clear();
+            s_MainThread.Clear();
             s_Deferred.Clear();
             s_BuildDepth = 0;
             s_FixedTime = 0f;

@@ -1,0 +1,164 @@
+using System.Linq;
+using easyar;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part: the scenes and prefabs the app expects, built in code and registered by name.
+/// Boot (the start-up loader) → Init (GameMain, the main pad) → Empty (the AR scan), each change
+/// through Loading.
+/// </summary>
+public static class Host
+{
+    /// <summary>
+    /// The exhibits of the start-up table; each has a tracking group and a content prefab.
+    /// </summary>
+    public static int[] ExhibitIds => StartUp.Map.Values.Where(id => id >= 0).ToArray();
+
+    /// <summary>
+    /// The sounds the app shell plays.
+    /// </summary>
+    public static readonly string[] Sounds = { "点击", "提示", "游戏胜利" };
+
+    public static void Register()
+    {
+        SceneManager.AddScene("Boot", BuildBoot);
+        SceneManager.AddScene("Loading", BuildLoading);
+        SceneManager.AddScene("Init", BuildInit);
+        SceneManager.AddScene("Empty", () => { });
+        Addressables.Register("AudioDB", AudioDatabase(Sounds));
+        Addressables.Register("StartScreen", new TextAsset("") { name = "StartScreen" });
+        Addressables.Register("Common", new TextAsset("") { name = "Common" });
+        foreach (int id in ExhibitIds)
+        {
+            Addressables.Register("ArContent-" + id, ArContent(id));
+        }
+    }
+
+    public static AudioDateBase AudioDatabase(params string[] sounds)
+    {
+        var db = ScriptableObject.CreateInstance<AudioDateBase>();
+        db.database = new AudioDB();
+        foreach (TrackType track in new[] { TrackType.Sound, TrackType.Music, TrackType.Sfx })
+        {
+            db.database.Add(track, new AudioDBItem
+            {
+                items = sounds.Select(s => AudioClip.Create(s, 44100, 1, 44100, false)).ToArray(),
+                channel = 4
+            });
+        }
+        return db;
+    }
+
+    public static RectTransform Canvas(string name)
+    {
+        var canvas = new GameObject(name, typeof(RectTransform)).AddComponent<Canvas>();
+        return (RectTransform)canvas.transform;
+    }
+
+    public static T Ui<T>(Transform parent, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    private static void BuildBoot()
+    {
+        RectTransform canvas = Canvas("BootCanvas");
+        SceneLoader loader = Ui<SceneLoader>(canvas, "Loader");
+        loader.sceneToLoad = "Init";
+        loader.loadOnEnable = false;
+        AssetZipLoader zip = Ui<AssetZipLoader>(canvas, "AssetZipLoader");
+        zip.slider = Ui<Slider>(canvas, "Slider");
+        zip.percent = Ui<TextMeshProUGUI>(canvas, "Percent");
+        zip.tip = Ui<TextMeshProUGUI>(canvas, "Tip");
+        zip.loader = loader;
+    }
+
+    private static void BuildLoading()
+    {
+        RectTransform canvas = Canvas("LoadingCanvas");
+        LoadingScene loading = Ui<LoadingScene>(canvas, "LoadingScene");
+        loading.slider = Ui<Slider>(canvas, "Slider");
+        loading.percent = Ui<TextMeshProUGUI>(canvas, "Percent");
+    }
+
+    private static void BuildInit()
+    {
+        GameMain main = new GameObject("GameMain").AddComponent<GameMain>();
+        main.ArMode = ArRig();
+        Camera camera = new GameObject("MainCamera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.transform.SetParent(main.transform);
+        camera.gameObject.SetActive(false);
+        main.mainCamera = camera;
+
+        RectTransform root = Canvas("UIRoot");
+        root.gameObject.AddComponent<UIRoot>();
+        MainPad pad = Ui<MainPad>(root, "MainPad");
+        pad.ScanPad = Ui<RectTransform>(pad.transform, "ScanPad").gameObject;
+        pad.TitlePad = Ui<RectTransform>(pad.transform, "TitlePad").gameObject;
+        pad.BgPad = Ui<RectTransform>(pad.transform, "BgPad").gameObject;
+        pad.ScanPad.SetActive(false);
+        pad.BgPad.SetActive(false);
+        pad.Title = Ui<TextMeshProUGUI>(pad.TitlePad.transform, "Title");
+        pad.last = Ui<Button>(pad.TitlePad.transform, "Last");
+        pad.next = Ui<Button>(pad.TitlePad.transform, "Next");
+        pad.Slider = Ui<Slider>(pad.transform, "Slider");
+        pad.number = Ui<TextMeshProUGUI>(pad.Slider.transform, "Number");
+        pad.go = Ui<Button>(pad.Slider.transform, "Go");
+        pad.titles = Enumerable.Range(0, ExhibitIds.Max() + 1).Select(id => "AR_" + id).ToArray();
+    }
+
+    /// <summary>
+    /// The AR rig GameMain puts under itself: the easyar session and the multi-target control.
+    /// </summary>
+    public static GameObject ArRig()
+    {
+        return EngineLoop.Prefab("ArMode", root =>
+        {
+            root.AddComponent<EasyARController>();
+            ARSession session = new GameObject("ARSession").AddComponent<ARSession>();
+            session.transform.SetParent(root.transform);
+            new GameObject("ImageTracker").AddComponent<ImageTrackerFrameFilter>().transform.SetParent(session.transform);
+            new GameObject("CameraDevice").AddComponent<VideoCameraDevice>().transform.SetParent(session.transform);
+            var control = new GameObject("MultiTarget").AddComponent<ImageTrackingMultiTargetControl>();
+            control.transform.SetParent(root.transform);
+            control.Session = session;
+        });
+    }
+
+    /// <summary>
+    /// What a recognised exhibit shows: its found event asks GameMain for the exhibit's scene.
+    /// </summary>
+    public static GameObject ArContent(int id)
+    {
+        return EngineLoop.Prefab("ArContent-" + id, root =>
+        {
+            RecognizeAR recognize = root.AddComponent<RecognizeAR>();
+            recognize.arId = id;
+            recognize.arScene = "AR_" + id;
+            root.AddComponent<ARRecogNode>().TargetFound.AddListener(recognize.FoundAR);
+        });
+    }
+
+    /// <summary>
+    /// The launcher's receiver, once the app has handed it over.
+    /// </summary>
+    public static AndroidJavaProxy Receiver()
+    {
+        return (AndroidJavaProxy)AndroidJavaObject.calls.LastOrDefault(c => c.methodName == "SetUnityReceiver").args?[0];
+    }
+
+    /// <summary>
+    /// The launcher sends a message to the app.
+    /// </summary>
+    public static void Send(string msg, string param)
+    {
+        Receiver().Invoke("AndroidCallUnityMsg", new object[] { msg, param });
+    }
+}
