@@ -281,6 +281,9 @@ public class GameMain : SingletonMono<GameMain>
         if (_arObj)
         {
             Destroy(_arObj);
+            // Destroy waits for the end of the frame; clearing the field lets a second unload in
+            // the same frame (OnChooseGame after ARScanSignal(false)) return early.
+            _arObj = null;
         }
     }
 
