@@ -507,6 +507,7 @@ namespace RenvaDex.Game
             if (showHideType == ShowHideType.Active)
             {
                 target.SetActive(show);
+                currentState = show;
                 isShow = false;
                 return;
             }
