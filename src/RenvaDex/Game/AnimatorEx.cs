@@ -19,6 +19,7 @@ namespace RenvaDex.Game
 
         public void PlayShut(string anim)
         {
+            animName=anim;
             if (_animator)
             {
                 _animator.SetBool(anim,true);
