@@ -63,8 +63,8 @@ public class JoystickController : MonoBehaviour, IBeginDragHandler, IDragHandler
                   OldJoystickPos.x - radius,
                   OldJoystickPos.x +radius),
                   Mathf.Clamp(AuxiliaryObject.localPosition.y + y * 5,
-                  OldJoystickPos.x - radius,
-                  OldJoystickPos.x + radius))
+                  OldJoystickPos.y - radius,
+                  OldJoystickPos.y + radius))
                   );
         }
         else
