@@ -24,6 +24,6 @@ public class ControParentTests : EngineTest
         contro.PlayTips();
         contro.PlaySound("鸟鸣");
         EngineLoop.Step(0.02f);
-        Assert.Equal(new[] { "Sfx0:鸟鸣", "Sound0:提示", "Sound1:点击" }, ToolkitHost.Playing());
+        Assert.Equal(new[] { "Sfx0:鸟鸣", "Sound1:点击", "Sound2:提示" }, ToolkitHost.Playing());
     }
 }

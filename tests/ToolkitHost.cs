@@ -7,16 +7,10 @@ using UnityEngine.AddressableAssets;
 /// </summary>
 internal static class ToolkitHost
 {
-    /// An "AudioDB" of blank one-second clips, the same names on every track, and the manager that loads it.
+    /// The host's "AudioDB" with these clips, and the manager that loads it.
     public static void Audio(params string[] clips)
     {
-        var db = ScriptableObject.CreateInstance<AudioDateBase>();
-        db.database = new AudioDB();
-        foreach (TrackType track in System.Enum.GetValues(typeof(TrackType)))
-        {
-            db.database[track] = new AudioDBItem { items = clips.Select(c => AudioClip.Create(c, 44100, 1, 44100, false)).ToArray(), channel = 2 };
-        }
-        Addressables.Register("AudioDB", db);
+        Addressables.Register("AudioDB", Host.AudioDatabase(clips));
         _ = SimpleAudioMgr.Instance;
         EngineLoop.Step(0.02f);
     }
