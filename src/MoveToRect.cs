@@ -127,7 +127,6 @@ public class MoveToRect : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDra
 
         if (hitTarget)
         {
-            _lerp = false;
             _dragBack = false;
             onComplete?.Invoke();
             isComplete = true;

@@ -192,9 +192,9 @@ public class RenvaDexDragMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                 case DragType.SceneDrag:
                     Debug.LogError("停止");
 
-                    // A match needs the two positions within 0.01 world units, practically the
-                    // same point, unlike the bounds overlap used for UI drags.
-                    if (Vector3.Distance(DragTarget[i].position, DetermineTheEnd_DragObject.position) < 0.01f)
+                    // A match needs the two positions within DragTargetDistance world units,
+                    // unlike the bounds overlap used for UI drags.
+                    if (Vector3.Distance(DragTarget[i].position, DetermineTheEnd_DragObject.position) < DragTargetDistance)
                     {
                         if (isAdsorb)
                         {
