@@ -82,6 +82,7 @@ public class FlashingModule : MonoBehaviour
     }
     public void Open()
     {
+        _FlashingAllTime = 0;
         switch (flashingModuleType)
         {
             case FlashingModuleType.Fade:

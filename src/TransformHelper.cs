@@ -80,12 +80,13 @@ public static class TransformHelper
     }
 
     /// <summary>
-    /// The point on the canvas that lies over the target as the camera sees it.
+    /// The point on the canvas that lies over the target as the camera sees it. A world space
+    /// canvas is seen through that same camera; a screen space one through its own camera, if any.
     /// </summary>
     public static Vector3 WorldPointToUIPoint(Transform target, Canvas canvas, Camera cam)
     {
         Vector3 screenPoint = cam.WorldToScreenPoint(target.position);
-        Camera uiCamera = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+        Camera uiCamera = canvas.renderMode == RenderMode.WorldSpace ? cam : canvas.renderMode == RenderMode.ScreenSpaceCamera ? canvas.worldCamera : null;
         RectTransformUtility.ScreenPointToWorldPointInRectangle(canvas.transform as RectTransform, screenPoint, uiCamera, out Vector3 uiPoint);
         return uiPoint;
     }
