@@ -13,7 +13,6 @@ namespace UnityEngine.AddressableAssets.ResourceLocators
 {
     public interface IResourceLocator
     {
-        string LocatorId { get; }
     }
 }
 
@@ -23,19 +22,13 @@ namespace UnityEngine.AddressableAssets
     {
         public InvalidKeyException(object key, Type type) : base("No Location found for Key=" + key + ", Type=" + type)
         {
-            Key = key;
-            Type = type;
         }
-
-        public object Key { get; }
-        public Type Type { get; }
     }
 
     public static class Addressables
     {
         public enum MergeMode
         {
-            None = 0,
             UseFirst = 0,
             Union = 1,
             Intersection = 2
@@ -43,7 +36,6 @@ namespace UnityEngine.AddressableAssets
 
         private sealed class Catalog : IResourceLocator
         {
-            public string LocatorId => "AddressablesMainContentCatalog";
         }
 
         private static readonly Dictionary<string, List<Object>> s_Assets = new Dictionary<string, List<Object>>();
@@ -187,7 +179,7 @@ namespace UnityEngine.AddressableAssets
             }
             var load = new SceneLoad();
             var op = new AsyncOp();
-            load.operation = SceneManager.LoadAsync(name, loadMode, 2, scene => load.scene = scene);
+            load.operation = SceneManager.LoadAsync(name, loadMode, 2);
             load.operation.allowSceneActivation = activateOnLoad;
             op.progress = () => load.operation.progress;
             var instance = new SceneInstance { m_Load = load };

@@ -7,7 +7,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 {
     public enum AsyncOperationStatus
     {
-        None = 0,
         Succeeded = 1,
         Failed = 2
     }

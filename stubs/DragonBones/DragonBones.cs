@@ -11,9 +11,6 @@ namespace DragonBones
     {
         public const string LOOP_COMPLETE = "loopComplete";
         public const string COMPLETE = "complete";
-
-        public string type;
-        public AnimationState animationState;
     }
 
     public class AnimationState
@@ -49,8 +46,6 @@ namespace DragonBones
         public float timeScale { get; set; } = 1f;
 
         public bool isPlaying => m_State != null && m_State.isPlaying && !m_State.isCompleted;
-
-        public string lastAnimationName => m_State != null ? m_State.name : "";
 
         public AnimationState lastAnimationState => m_State;
 
@@ -98,12 +93,12 @@ namespace DragonBones
                 if (state.isCompleted)
                 {
                     state.currentTime = state.totalTime;
-                    m_Owner.Dispatch(EventObject.LOOP_COMPLETE, state);
-                    m_Owner.Dispatch(EventObject.COMPLETE, state);
+                    m_Owner.Dispatch(EventObject.LOOP_COMPLETE);
+                    m_Owner.Dispatch(EventObject.COMPLETE);
                     return;
                 }
                 state.currentTime -= state.totalTime;
-                m_Owner.Dispatch(EventObject.LOOP_COMPLETE, state);
+                m_Owner.Dispatch(EventObject.LOOP_COMPLETE);
             }
         }
     }
@@ -166,9 +161,9 @@ namespace DragonBones
             m_Listeners.Add((type, listener));
         }
 
-        internal void Dispatch(string type, AnimationState state)
+        internal void Dispatch(string type)
         {
-            var eventObject = new EventObject { type = type, animationState = state };
+            var eventObject = new EventObject();
             foreach (var entry in m_Listeners.ToArray())
             {
                 if (entry.type == type)

@@ -12,8 +12,6 @@ namespace RotaryHeart.Lib.SerializableDictionary
         [SerializeField] private List<TKey> _keys = new List<TKey>();
         [SerializeField] private List<TValue> _values = new List<TValue>();
 
-        public int Count => _keys.Count;
-
         public TValue this[TKey key]
         {
             get
@@ -24,19 +22,6 @@ namespace RotaryHeart.Lib.SerializableDictionary
                     throw new KeyNotFoundException("The given key '" + key + "' was not present in the dictionary.");
                 }
                 return _values[index];
-            }
-            set
-            {
-                int index = IndexOf(key);
-                if (index < 0)
-                {
-                    _keys.Add(key);
-                    _values.Add(value);
-                }
-                else
-                {
-                    _values[index] = value;
-                }
             }
         }
 

@@ -95,11 +95,6 @@ namespace Supyrb
             listeners.Add(listener, order);
         }
 
-        public void RemoveListener(Action listener)
-        {
-            listeners.Remove(listener);
-        }
-
         public void Dispatch()
         {
             foreach (Action listener in listeners.Current())
@@ -167,22 +162,6 @@ namespace Supyrb
     public class Signal<T1, T2, T3> : IListenerOwner
     {
         private readonly ListenerList<Action<T1, T2, T3>> listeners = new ListenerList<Action<T1, T2, T3>>();
-
-        public void AddListener(Action<T1, T2, T3> listener, int order = 0)
-        {
-            listeners.Add(listener, order);
-        }
-
-        public void RemoveListener(Action<T1, T2, T3> listener)
-        {
-            listeners.Remove(listener);
-        }
-
-        public void Dispatch(T1 arg0, T2 arg1, T3 arg2)
-        {
-            foreach (Action<T1, T2, T3> listener in listeners.Current())
-                listener(arg0, arg1, arg2);
-        }
 
         void IListenerOwner.ClearListeners()
         {

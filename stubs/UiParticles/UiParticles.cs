@@ -14,7 +14,6 @@ namespace UiParticles
         public ParticleSystem ParticleSystem
         {
             get { return m_ParticleSystem != null ? m_ParticleSystem : m_ParticleSystem = GetComponent<ParticleSystem>(); }
-            set { m_ParticleSystem = value; }
         }
 
         // The particles draw with their own material, not the UI's shared default.

@@ -6,8 +6,7 @@ namespace UnityEngine
 {
     public enum UserAuthorization
     {
-        WebCam = 1,
-        Microphone = 2
+        WebCam = 1
     }
 
     public static class Application

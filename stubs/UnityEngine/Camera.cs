@@ -48,19 +48,16 @@ namespace UnityEngine
         public float orthographicSize
         {
             get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
         }
 
         public float nearClipPlane
         {
             get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
         }
 
         public float farClipPlane
         {
             get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
         }
 
         public int pixelWidth => Screen.width;

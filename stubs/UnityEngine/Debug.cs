@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -37,11 +36,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Write(LogType.Log, message?.ToString() ?? "Null");
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
         }
 
         public static void LogFormat(string format, params object[] args)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: active state, components, tags, layers, scenes, Find and SendMessage.
+// Stand-in for UnityEngine.GameObject: active state, components, tags, layers, scenes and Find.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,12 +7,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         private static readonly List<GameObject> s_Live = new List<GameObject>();
@@ -216,11 +210,6 @@ namespace UnityEngine
             return m_Transform.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return m_Transform.GetComponentInParent<T>();
-        }
-
         public static GameObject Find(string name)
         {
             string[] path = name.Split('/');
@@ -259,32 +248,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (!(c is MonoBehaviour mb) || c.m_Destroyed)
-                {
-                    continue;
-                }
-                MethodInfo method = EngineLoop.FindMessage(c.GetType(), methodName, value == null ? 0 : 1);
-                if (method == null && value == null)
-                {
-                    method = EngineLoop.FindMessage(c.GetType(), methodName, 1);
-                }
-                if (method != null)
-                {
-                    received = true;
-                    EngineLoop.Call(mb, method, method.GetParameters().Length == 0 ? null : new[] { value });
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
         }
     }
 }

@@ -1,13 +1,10 @@
-// Stand-in for Unity's JsonUtility: reads and writes the serialised fields of plain objects as JSON.
+// Stand-in for Unity's JsonUtility: reads the serialised fields of plain objects from JSON.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -45,34 +42,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json))
                 return;
             ReadObject(objectToOverwrite, Parse(json), 0);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-                return "";
-            if (!IsComposite(obj.GetType()))
-                return "{}";
-            var options = new JsonWriterOptions
-            {
-                Indented = prettyPrint,
-                IndentSize = 4,
-                NewLine = "\n",
-                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
-            };
-            using (var stream = new MemoryStream())
-            {
-                using (var writer = new Utf8JsonWriter(stream, options))
-                {
-                    WriteObject(writer, obj, 0);
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
         }
 
         private static JsonElement Parse(string json)
@@ -319,70 +288,5 @@ namespace UnityEngine
             }
         }
 
-        private static void WriteObject(Utf8JsonWriter writer, object obj, int depth)
-        {
-            var receiver = obj as ISerializationCallbackReceiver;
-            if (receiver != null)
-                receiver.OnBeforeSerialize();
-            writer.WriteStartObject();
-            foreach (FieldInfo field in SerializedFields(obj.GetType()))
-            {
-                if (!IsSerializable(field.FieldType, depth + 1))
-                    continue;
-                writer.WritePropertyName(field.Name);
-                WriteValue(writer, field.GetValue(obj), field.FieldType, depth + 1);
-            }
-            writer.WriteEndObject();
-        }
-
-        private static void WriteValue(Utf8JsonWriter writer, object value, Type t, int depth)
-        {
-            if (t == typeof(string))
-            {
-                writer.WriteStringValue((string)value ?? "");
-                return;
-            }
-            if (t == typeof(bool))
-            {
-                writer.WriteBooleanValue((bool)value);
-                return;
-            }
-            if (t == typeof(float) || t == typeof(double))
-            {
-                double d = Convert.ToDouble(value);
-                if (double.IsNaN(d) || double.IsInfinity(d))
-                    writer.WriteStringValue(d.ToString(CultureInfo.InvariantCulture));
-                else if (t == typeof(float))
-                    writer.WriteNumberValue((float)value);
-                else
-                    writer.WriteNumberValue(d);
-                return;
-            }
-            if (t.IsEnum)
-                t = Enum.GetUnderlyingType(t);
-            if (t == typeof(ulong))
-            {
-                writer.WriteNumberValue(Convert.ToUInt64(value));
-                return;
-            }
-            if (IsPrimitive(t))
-            {
-                writer.WriteNumberValue(Convert.ToInt64(value));
-                return;
-            }
-            Type element = ElementType(t);
-            if (element != null)
-            {
-                writer.WriteStartArray();
-                if (value != null)
-                {
-                    foreach (object item in (IEnumerable)value)
-                        WriteValue(writer, item, element, depth);
-                }
-                writer.WriteEndArray();
-                return;
-            }
-            WriteObject(writer, value ?? CreateEmpty(t), depth);
-        }
     }
 }

@@ -81,12 +81,6 @@ namespace UnityEngine
                     return default;
             }
         }
-
-        internal static Color GetColor(ImmutableDictionary<int, object> store, int id)
-        {
-            Vector4 v = GetVector(store, id);
-            return new Color(v.x, v.y, v.z, v.w);
-        }
     }
 
     public class Material : Object
@@ -116,12 +110,6 @@ namespace UnityEngine
             name = source.name;
         }
 
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { m_Properties = m_Properties.SetItem(nameID, value); }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
@@ -129,10 +117,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public void SetColor(int nameID, Color value) { m_Properties = m_Properties.SetItem(nameID, value); }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
-        public Color GetColor(int nameID) { return ShaderProperties.GetColor(m_Properties, nameID); }
 
-        public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
         public void SetVector(int nameID, Vector4 value) { m_Properties = m_Properties.SetItem(nameID, value); }
         public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
         public Vector4 GetVector(int nameID) { return ShaderProperties.GetVector(m_Properties, nameID); }
@@ -143,9 +128,7 @@ namespace UnityEngine
         internal ImmutableDictionary<int, object> m_Properties = ShaderProperties.Empty;
 
         public void SetFloat(string name, float value) { m_Properties = m_Properties.SetItem(Shader.PropertyToID(name), value); }
-        public float GetFloat(string name) { return ShaderProperties.GetFloat(m_Properties, Shader.PropertyToID(name)); }
 
         public void SetColor(string name, Color value) { m_Properties = m_Properties.SetItem(Shader.PropertyToID(name), value); }
-        public Color GetColor(string name) { return ShaderProperties.GetColor(m_Properties, Shader.PropertyToID(name)); }
     }
 }

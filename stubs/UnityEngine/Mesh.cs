@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Mesh (the buffer API WaveformRenderer uses, data kept and read back), Graphics and GraphicsBuffer: nothing drawn.
+// Stand-in for UnityEngine.Mesh (the buffer API WaveformRenderer uses, data kept and its ranges checked), Graphics and GraphicsBuffer: nothing drawn.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -17,7 +17,6 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         private Bounds m_Bounds;
-        private int m_VertexCount;
         private VertexAttributeDescriptor[] m_Layout = new VertexAttributeDescriptor[0];
         private byte[] m_VertexData = new byte[0];
         private IndexFormat m_IndexFormat;
@@ -30,39 +29,8 @@ namespace UnityEngine
             set { m_Bounds = value; }
         }
 
-        public int vertexCount => m_VertexCount;
-
-        public int subMeshCount => m_SubMeshes.Count;
-
-        /// The positions in the vertex buffer (a Float32 Position attribute), read back.
-        public Vector3[] vertices
-        {
-            get
-            {
-                var result = new Vector3[m_VertexCount];
-                int offset = 0;
-                foreach (VertexAttributeDescriptor a in m_Layout)
-                {
-                    if (a.attribute == VertexAttribute.Position)
-                    {
-                        ReadOnlySpan<float> all = MemoryMarshal.Cast<byte, float>(m_VertexData);
-                        int stride = Stride() / 4;
-                        for (int i = 0; i < m_VertexCount; i++)
-                        {
-                            int at = i * stride + offset / 4;
-                            result[i] = new Vector3(all[at], a.dimension > 1 ? all[at + 1] : 0f, a.dimension > 2 ? all[at + 2] : 0f);
-                        }
-                        break;
-                    }
-                    offset += Size(a);
-                }
-                return result;
-            }
-        }
-
         public void SetVertexBufferParams(int vertexCount, params VertexAttributeDescriptor[] attributes)
         {
-            m_VertexCount = vertexCount;
             m_Layout = (VertexAttributeDescriptor[])attributes.Clone();
             m_VertexData = new byte[vertexCount * Stride()];
         }
@@ -103,23 +71,6 @@ namespace UnityEngine
             {
                 m_SubMeshes[index] = desc;
             }
-        }
-
-        public MeshTopology GetTopology(int submesh)
-        {
-            return m_SubMeshes[submesh].topology;
-        }
-
-        public int[] GetIndices(int submesh)
-        {
-            SubMeshDescriptor desc = m_SubMeshes[submesh];
-            var result = new int[desc.indexCount];
-            for (int i = 0; i < result.Length; i++)
-            {
-                int at = desc.indexStart + i;
-                result[i] = m_IndexFormat == IndexFormat.UInt16 ? BitConverter.ToUInt16(m_IndexData, at * 2) : BitConverter.ToInt32(m_IndexData, at * 4);
-            }
-            return result;
         }
 
         private int Stride()

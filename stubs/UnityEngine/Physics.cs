@@ -40,12 +40,6 @@ namespace UnityEngine
             set { m_Center = value; }
         }
 
-        public Vector3 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
-
         private float[] HalfSize()
         {
             return new[] { Mathf.Abs(m_Size.x) * 0.5f, Mathf.Abs(m_Size.y) * 0.5f, Mathf.Abs(m_Size.z) * 0.5f };
@@ -64,7 +58,7 @@ namespace UnityEngine
             Vector3 o = toLocal.MultiplyPoint3x4(ray.origin) - m_Center;
             Vector3 d = toLocal.MultiplyVector(ray.direction);
             float[] origin = { o.x, o.y, o.z }, direction = { d.x, d.y, d.z }, half = HalfSize();
-            float enter = float.NegativeInfinity, exit = float.PositiveInfinity, sign = 0f;
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             int axis = -1;
             for (int i = 0; i < 3; i++)
             {
@@ -86,7 +80,6 @@ namespace UnityEngine
                 {
                     enter = t1;
                     axis = i;
-                    sign = direction[i] > 0f ? -1f : 1f;
                 }
                 exit = Math.Min(exit, t2);
             }
@@ -94,8 +87,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 normal = new Vector3(toLocal[axis, 0], toLocal[axis, 1], toLocal[axis, 2]) * sign;
-            hit = new RaycastHit(this, ray.GetPoint(enter), normal.normalized, enter);
+            hit = new RaycastHit(this, enter);
             return true;
         }
 
@@ -117,25 +109,15 @@ namespace UnityEngine
     public struct RaycastHit
     {
         private Collider m_Collider;
-        private Vector3 m_Point;
-        private Vector3 m_Normal;
         private float m_Distance;
 
-        internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+        internal RaycastHit(Collider collider, float distance)
         {
             m_Collider = collider;
-            m_Point = point;
-            m_Normal = normal;
             m_Distance = distance;
         }
 
         public Collider collider => m_Collider;
-
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-
-        public Vector3 point => m_Point;
-
-        public Vector3 normal => m_Normal;
 
         public float distance => m_Distance;
     }
@@ -149,12 +131,6 @@ namespace UnityEngine
         static LayerMask()
         {
             Reset();
-        }
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
         }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }

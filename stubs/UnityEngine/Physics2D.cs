@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics components: colliders keep their state, a Rigidbody2D moves by its velocity, forces and gravity; no contacts are simulated.
+// Stand-in for Unity's 2D physics components: plain colliders, a Rigidbody2D that moves by its velocity, forces and gravity; no contacts are simulated.
 using System;
 
 namespace UnityEngine
@@ -12,13 +12,6 @@ namespace UnityEngine
     /// A component in Unity with its own enabled flag; a Behaviour here.
     public class Collider2D : Behaviour
     {
-        private bool m_IsTrigger;
-
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
-        }
     }
 
     public class PolygonCollider2D : Collider2D
@@ -36,24 +29,6 @@ namespace UnityEngine
         private float m_GravityScale = 1f;
         private bool m_IsKinematic;
         [NonSerialized] private Vector2 m_Force;
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
-        public float gravityScale
-        {
-            get { return m_GravityScale; }
-            set { m_GravityScale = value; }
-        }
 
         public bool isKinematic
         {

@@ -49,12 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])Slots().Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
-
         /// This renderer's own copy of the first material, made on first access as in Unity.
         public Material material
         {
@@ -73,7 +67,6 @@ namespace UnityEngine
                 }
                 return (Material[])slots.Clone();
             }
-            set { sharedMaterials = value; }
         }
 
         public void GetPropertyBlock(MaterialPropertyBlock properties)
@@ -97,24 +90,12 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        private float[] m_BlendShapeWeights = new float[0];
-
         public void SetBlendShapeWeight(int index, float value)
         {
             if (index < 0)
             {
                 throw new ArgumentOutOfRangeException(nameof(index));
             }
-            if (index >= m_BlendShapeWeights.Length)
-            {
-                Array.Resize(ref m_BlendShapeWeights, index + 1);
-            }
-            m_BlendShapeWeights[index] = value;
-        }
-
-        public float GetBlendShapeWeight(int index)
-        {
-            return index >= 0 && index < m_BlendShapeWeights.Length ? m_BlendShapeWeights[index] : 0f;
         }
     }
 

@@ -21,14 +21,10 @@ namespace UnityEngine.Rendering
     {
         public VertexAttributeDescriptor(VertexAttribute attribute = VertexAttribute.Position, VertexAttributeFormat format = VertexAttributeFormat.Float32, int dimension = 3)
         {
-            this.attribute = attribute;
-            this.format = format;
             this.dimension = dimension;
         }
 
-        public VertexAttribute attribute { get; set; }
-        public VertexAttributeFormat format { get; set; }
-        public int dimension { get; set; }
+        public int dimension { get; }
     }
 
     public struct SubMeshDescriptor
@@ -37,11 +33,9 @@ namespace UnityEngine.Rendering
         {
             this.indexStart = indexStart;
             this.indexCount = indexCount;
-            this.topology = topology;
         }
 
-        public int indexStart { get; set; }
-        public int indexCount { get; set; }
-        public MeshTopology topology { get; set; }
+        public int indexStart { get; }
+        public int indexCount { get; }
     }
 }

@@ -36,11 +36,6 @@ namespace UnityEngine.SceneManagement
             return Data != null;
         }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            return Data == null ? new GameObject[0] : Data.m_Roots.Where(g => g).ToArray();
-        }
-
         public static bool operator ==(Scene a, Scene b)
         {
             return a.Data == b.Data;
@@ -143,7 +138,7 @@ namespace UnityEngine.SceneManagement
         }
 
         /// Loads over the given number of frames; held at 90% while scene activation is not allowed.
-        internal static AsyncOperation LoadAsync(string sceneName, LoadSceneMode mode, int frames, Action<Scene> loaded = null)
+        internal static AsyncOperation LoadAsync(string sceneName, LoadSceneMode mode, int frames)
         {
             if (!Exists(sceneName))
             {
@@ -162,8 +157,7 @@ namespace UnityEngine.SceneManagement
                     EngineLoop.NextFrame(step);
                     return;
                 }
-                Scene scene = Load(sceneName, mode);
-                loaded?.Invoke(scene);
+                Load(sceneName, mode);
                 operation.Complete();
             };
             EngineLoop.NextFrame(step);

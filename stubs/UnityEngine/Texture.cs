@@ -4,15 +4,12 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
@@ -32,7 +29,7 @@ namespace UnityEngine
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 
-        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+        public TextureWrapMode wrapMode { get; } = TextureWrapMode.Repeat;
     }
 
     /// Pixels are kept as 8-bit RGBA, row 0 at the bottom as in Unity.
@@ -53,8 +50,6 @@ namespace UnityEngine
             m_Pixels = new byte[width * height * 4];
         }
 
-        public TextureFormat format => m_Format;
-
         internal bool hasAlpha => m_Format != TextureFormat.RGB24;
 
         public void SetPixel(int x, int y, Color color)
@@ -64,12 +59,6 @@ namespace UnityEngine
             m_Pixels[i + 1] = ToByte(color.g);
             m_Pixels[i + 2] = ToByte(color.b);
             m_Pixels[i + 3] = hasAlpha ? ToByte(color.a) : (byte)255;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            int i = Index(Wrap(x, m_Width), Wrap(y, m_Height));
-            return new Color(m_Pixels[i] / 255f, m_Pixels[i + 1] / 255f, m_Pixels[i + 2] / 255f, m_Pixels[i + 3] / 255f);
         }
 
         public void SetPixels(Color[] colors, int miplevel = 0)
@@ -142,16 +131,11 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        private readonly int m_Depth;
-
         public RenderTexture(int width, int height, int depth)
         {
             m_Width = width;
             m_Height = height;
-            m_Depth = depth;
         }
-
-        public int depth => m_Depth;
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
         {

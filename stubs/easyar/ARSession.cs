@@ -55,16 +55,12 @@ namespace easyar
 
     public class VideoCameraDevice : MonoBehaviour
     {
-        public bool Opened { get; private set; }
-
         public void Open()
         {
-            Opened = true;
         }
 
         public void Close()
         {
-            Opened = false;
         }
     }
 

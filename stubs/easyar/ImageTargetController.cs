@@ -38,7 +38,6 @@ namespace easyar
         public enum ActiveControlStrategy
         {
             HideWhenNotTracking,
-            HideBeforeFirstFound,
             None
         }
 

@@ -6,19 +6,9 @@ namespace UnityEngine.AI
         private Vector3 m_Destination;
         private bool m_HasPath;
 
-        public float speed { get; set; } = 3.5f;
+        public float speed { get; } = 3.5f;
 
-        public bool isStopped { get; set; }
-
-        public Vector3 velocity { get; private set; }
-
-        public Vector3 destination
-        {
-            get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
-
-        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
+        public bool isStopped { get; }
 
         public bool SetDestination(Vector3 target)
         {
@@ -29,7 +19,6 @@ namespace UnityEngine.AI
 
         private void Update()
         {
-            velocity = Vector3.zero;
             if (!m_HasPath || isStopped)
             {
                 return;
@@ -44,7 +33,6 @@ namespace UnityEngine.AI
                 return;
             }
             Vector3 direction = (m_Destination - position) / distance;
-            velocity = direction * speed;
             transform.position = position + direction * step;
         }
     }

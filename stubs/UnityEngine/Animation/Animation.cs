@@ -7,8 +7,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -27,17 +25,11 @@ namespace UnityEngine
 
         public AnimationClip clip { get; }
         public string name { get; }
-        public float speed { get; set; } = 1f;
+        public float speed { get; } = 1f;
         public float time { get; set; }
-        public WrapMode wrapMode { get; set; }
+        public WrapMode wrapMode { get; }
 
         public float length => clip != null ? clip.length : 0f;
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
     }
 
     public sealed class Animation : Behaviour
@@ -63,14 +55,6 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] => m_States.Find(s => s.name == name);
-
-        public bool isPlaying => m_States.Exists(s => s.m_Playing);
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.m_Playing;
-        }
 
         /// Host side as in Unity: adds a state that plays the clip under the given name.
         public void AddClip(AnimationClip clip, string newName)
@@ -102,11 +86,6 @@ namespace UnityEngine
             }
             state.m_Playing = true;
             return true;
-        }
-
-        public void Stop()
-        {
-            m_States.ForEach(Rewind);
         }
 
         private static void Rewind(AnimationState state)

@@ -21,7 +21,7 @@ namespace UnityEngine
             set { m_Volume = Mathf.Clamp01(value); }
         }
 
-        public float pitch { get; set; } = 1f;
+        public float pitch { get; } = 1f;
 
         /// A different clip stops the one playing.
         public AudioClip clip
@@ -153,12 +153,6 @@ namespace UnityEngine
             {
                 Stop();
             }
-        }
-
-        public void GetOutputData(float[] samples, int channel)
-        {
-            System.Array.Clear(samples, 0, samples.Length);
-            AddOutput(samples, channel, 1f);
         }
 
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window)

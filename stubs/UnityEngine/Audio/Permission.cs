@@ -5,7 +5,6 @@ namespace UnityEngine.Android
 {
     public struct Permission
     {
-        public const string Camera = "android.permission.CAMERA";
         public const string Microphone = "android.permission.RECORD_AUDIO";
 
         private static readonly HashSet<string> s_Granted = new HashSet<string>();

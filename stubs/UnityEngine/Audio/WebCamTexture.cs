@@ -30,8 +30,6 @@ namespace UnityEngine
         {
             this.deviceName = deviceName;
             this.requestedWidth = requestedWidth;
-            this.requestedHeight = requestedHeight;
-            this.requestedFPS = requestedFPS;
         }
 
         /// The host may set the list; by default one back camera.
@@ -51,10 +49,8 @@ namespace UnityEngine
             s_Devices = DefaultDevices();
         }
 
-        public string deviceName { get; set; }
-        public int requestedWidth { get; set; }
-        public int requestedHeight { get; set; }
-        public float requestedFPS { get; set; }
+        public string deviceName { get; }
+        public int requestedWidth { get; }
         public bool isPlaying { get; private set; }
 
         public void Play()

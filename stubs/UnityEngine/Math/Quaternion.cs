@@ -77,10 +77,6 @@ namespace UnityEngine
                 double ay = Math.Atan2(r21 * sinZ - r20 * cosZ, r00 * cosZ - r01 * sinZ);
                 return new Vector3(Wrap360(ax), Wrap360(ay), Wrap360(az));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float Wrap360(double radians)
@@ -93,11 +89,6 @@ namespace UnityEngine
             }
             float result = (float)degrees;
             return result >= 360f ? 0f : result;
-        }
-
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
         }
 
         // The rotation that turns Vector3.forward onto forward and keeps Vector3.up as close to upwards as it can.

@@ -11,16 +11,13 @@ namespace UnityEngine.Playables
 
     public enum DirectorUpdateMode
     {
-        DSPClock = 0,
         GameTime = 1,
-        UnscaledGameTime = 2,
         Manual = 3
     }
 
     public sealed class PlayableDirector : Behaviour
     {
         public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
         private bool m_Running;
@@ -43,16 +40,6 @@ namespace UnityEngine.Playables
             m_Running = true;
             state = PlayState.Playing;
             played?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            if (state != PlayState.Playing)
-            {
-                return;
-            }
-            state = PlayState.Paused;
-            paused?.Invoke(this);
         }
 
         /// Back to the start; stopped is raised when it was playing or paused.

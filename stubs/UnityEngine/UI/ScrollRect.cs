@@ -33,7 +33,6 @@ namespace UnityEngine.UI
         public bool horizontal
         {
             get { return m_Horizontal; }
-            set { m_Horizontal = value; }
         }
 
         public bool vertical

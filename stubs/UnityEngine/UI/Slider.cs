@@ -20,7 +20,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         // Changing the range or whole numbers brings the value back into it, with the event.
