@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: active state, components, tags, layers, scenes and Find.
+// Stand-in for UnityEngine.GameObject: active state, components, tags, layers, scenes, Find and SendMessage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -248,6 +248,20 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+        }
+
+        /// Calls the method of that name on every script of this object, as the host sends what
+        /// physics or animation would.
+        public void SendMessage(string methodName, object value = null)
+        {
+            foreach (Component c in m_Components.ToArray())
+            {
+                MethodInfo method = c is MonoBehaviour && !c.m_Destroyed ? EngineLoop.FindMessage(c.GetType(), methodName, value == null ? 0 : 1) : null;
+                if (method != null)
+                {
+                    EngineLoop.Call(c, method, value == null ? null : new[] { value });
+                }
+            }
         }
     }
 }

@@ -1,6 +1,16 @@
 // Stand-in for the UnityEngine.EventSystems handler interfaces that the event system calls on a component.
 namespace UnityEngine.EventSystems
 {
+    public interface IPointerEnterHandler
+    {
+        void OnPointerEnter(PointerEventData eventData);
+    }
+
+    public interface IPointerExitHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
     public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
