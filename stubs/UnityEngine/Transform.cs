@@ -160,7 +160,11 @@ namespace UnityEngine
 
         public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value, Vector3.up); }
+        }
 
         public Matrix4x4 localToWorldMatrix
         {
