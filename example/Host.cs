@@ -147,6 +147,20 @@ public static class Host
     }
 
     /// <summary>
+    /// Boots the app and plays the launcher: once the app sends "OnInit", "OpenAr" with the key.
+    /// </summary>
+    public static void Start(string key)
+    {
+        Register();
+        SceneManager.LoadScene("Boot");
+        for (int frame = 0; frame < 600 && !AndroidJavaObject.calls.Any(c => c.args.Contains("OnInit")); frame++)
+        {
+            EngineLoop.Step(1f / 60f);
+        }
+        Send("OpenAr", key);
+    }
+
+    /// <summary>
     /// The launcher's receiver, once the app has handed it over.
     /// </summary>
     public static AndroidJavaProxy Receiver()

@@ -17,13 +17,7 @@ public static class Program
             return 1;
         }
         EngineLoop.Reset();
-        Host.Register();
-        SceneManager.LoadScene("Boot");
-        for (int frame = 0; frame < 600 && !AndroidJavaObject.calls.Any(c => c.args.Contains("OnInit")); frame++)
-        {
-            EngineLoop.Step(1f / 60f);
-        }
-        Host.Send("OpenAr", args[0]);
+        Host.Start(args[0]);
         EngineLoop.Run(10f);
 
         GameObject multiTarget = GameObject.Find("GameMain/ArMode(Clone)/MultiTarget");

@@ -1,6 +1,4 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Starts the app as the example does: the boot scene, then the launcher's OpenAr with a key.
@@ -9,13 +7,7 @@ public static class App
 {
     public static void Start(string key)
     {
-        Host.Register();
-        SceneManager.LoadScene("Boot");
-        while (!AndroidJavaObject.calls.Any(c => c.args.Contains("OnInit")))
-        {
-            EngineLoop.Step(1f / 60f);
-        }
-        Host.Send("OpenAr", key);
+        Host.Start(key);
         EngineLoop.Run(3f);
     }
 
