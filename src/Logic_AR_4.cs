@@ -185,7 +185,7 @@ public class Logic_AR_4 : MonoBehaviour
         {
             // Every insect loop is started at once and the returned handles are kept, so Catch and
             // CloseKnowledge can pause and resume them by index.
-            _sounds[i] = SingletonMono<SimpleAudioMgr>.Instance.PlaySfx(soundArray[i], 0f, 0.2f, preload: true);
+            _sounds[i] = SingletonMono<SimpleAudioMgr>.Instance.PlaySfx(soundArray[i], 0f, 0.2f, loop: true);
         }
     }
 
@@ -254,7 +254,7 @@ public class Logic_AR_4 : MonoBehaviour
             SingletonMono<SimpleAudioMgr>.Instance.PauseSfx(_sounds[i], value: true);
         }
         SingletonMono<SimpleAudioMgr>.Instance.PauseSfx(_sounds[chooseIndex], value: false);
-        SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("抓住昆虫", 0f, 1f, preload: false);
+        SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("抓住昆虫", 0f, 1f, loop: false);
         Vector3 localPosition = wangzi.transform.localPosition;
         // Local offsets for a downward sweep that leaves toward negative x, for example y goes 0,
         // -10, -20, -25 across the four points.
@@ -419,7 +419,7 @@ public class Logic_AR_4 : MonoBehaviour
     {
         bookPage.gameObject.SetActive(value: true);
         bookSketchImage.gameObject.SetActive(value: false);
-        SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("宝书音效", 0f, 1f, preload: false);
+        SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("宝书音效", 0f, 1f, loop: false);
     }
 
     private void ClickBookPageAnimal(int index)

@@ -594,9 +594,9 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
         MusicTracks.Stop(0);
     }
 
-    public void PauseMusic(bool p = true)
+    public void PauseMusic(bool value = true)
     {
-        MusicTracks.Pause(0, p);
+        MusicTracks.Pause(0, value);
     }
 
     public void StopSfx()
@@ -609,9 +609,9 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
         SfxTracks.Stop(index);
     }
 
-    public void PauseSfx(int index, bool p = true)
+    public void PauseSfx(int index, bool value = true)
     {
-        SfxTracks.Pause(index, p);
+        SfxTracks.Pause(index, value);
     }
 
     public void MuteMusic(bool mute)

@@ -27,6 +27,13 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
+    /// The device's gyroscope: its attitude is what the host sets.
+    public class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Quaternion attitude { get; set; } = Quaternion.identity;
+    }
+
     public static class Input
     {
         private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
@@ -41,6 +48,11 @@ namespace UnityEngine
         public static List<Touch> touches { get; } = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
+
+        /// The device's acceleration in g, as the host sets it; (0, 0, -1) lies flat, face up.
+        public static Vector3 acceleration { get; set; }
+
+        public static Gyroscope gyro { get; private set; } = new Gyroscope();
 
         public static int touchCount => touches.Count;
 
@@ -122,6 +134,8 @@ namespace UnityEngine
             s_Axes.Clear();
             touches.Clear();
             mousePosition = Vector3.zero;
+            acceleration = Vector3.zero;
+            gyro = new Gyroscope();
         }
     }
 
