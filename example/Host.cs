@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using easyar;
 using TMPro;
@@ -23,6 +25,18 @@ public static class Host
     /// </summary>
     public static readonly string[] Sounds = { "点击", "提示", "游戏胜利" };
 
+    /// <summary>
+    /// The scenes of the exhibits and games, each built by its builder in example/Scenes/.
+    /// </summary>
+    public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
+    {
+    };
+
+    /// <summary>
+    /// The apps installed on the tablet beside this one, as the launcher's package manager knows them.
+    /// </summary>
+    public static readonly string[] InstalledPackages = { "com.exhibition.launcher" };
+
     public static void Register()
     {
         SceneManager.AddScene("Boot", BuildBoot);
@@ -32,9 +46,34 @@ public static class Host
         Addressables.Register("AudioDB", AudioDatabase(Sounds));
         Addressables.Register("StartScreen", new TextAsset("") { name = "StartScreen" });
         Addressables.Register("Common", new TextAsset("") { name = "Common" });
+        foreach (KeyValuePair<string, Action> scene in Scenes)
+        {
+            SceneManager.AddScene(scene.Key, scene.Value);
+        }
         foreach (int id in ExhibitIds)
         {
             Addressables.Register("ArContent-" + id, ArContent(id));
+            Addressables.Register("StartScreen-" + id, Guide(id));
+        }
+        AndroidJavaObject.answer = Answer;
+    }
+
+    /// <summary>
+    /// The launcher's side of the Java calls the app makes: the activity, its package manager, and
+    /// a launch intent for an installed package (none for another).
+    /// </summary>
+    private static object Answer(string className, string method, object[] args)
+    {
+        switch (method)
+        {
+            case "currentActivity":
+                return new AndroidJavaObject("android.app.Activity");
+            case "getPackageManager":
+                return new AndroidJavaObject("android.content.pm.PackageManager");
+            case "getLaunchIntentForPackage":
+                return InstalledPackages.Contains((string)args[0]) ? new AndroidJavaObject("android.content.Intent") : null;
+            default:
+                return null;
         }
     }
 
@@ -108,6 +147,8 @@ public static class Host
         pad.Title = Ui<TextMeshProUGUI>(pad.TitlePad.transform, "Title");
         pad.last = Ui<Button>(pad.TitlePad.transform, "Last");
         pad.next = Ui<Button>(pad.TitlePad.transform, "Next");
+        pad.last.onClick.AddListener(main.ChooseLast);
+        pad.next.onClick.AddListener(main.ChooseNext);
         pad.Slider = Ui<Slider>(pad.transform, "Slider");
         pad.number = Ui<TextMeshProUGUI>(pad.Slider.transform, "Number");
         pad.go = Ui<Button>(pad.Slider.transform, "Go");
@@ -147,6 +188,20 @@ public static class Host
     }
 
     /// <summary>
+    /// An exhibit's guide: its start screen with the AR button. No file says which game goes with
+    /// which exhibit, so it has no game button.
+    /// </summary>
+    public static GameObject Guide(int id)
+    {
+        return EngineLoop.Prefab("StartScreen-" + id, root =>
+        {
+            StartScreen screen = root.AddComponent<StartScreen>();
+            screen.ArId = id;
+            screen.arButton = Ui<Button>(root.transform, "ArButton");
+        });
+    }
+
+    /// <summary>
     /// Boots the app and plays the launcher: once the app sends "OnInit", "OpenAr" with the key.
     /// </summary>
     public static void Start(string key)
@@ -158,6 +213,15 @@ public static class Host
             EngineLoop.Step(1f / 60f);
         }
         Send("OpenAr", key);
+    }
+
+    /// <summary>
+    /// Shows the camera an exhibit's picture, as a visitor pointing the tablet would: a target of
+    /// its tracking group is found.
+    /// </summary>
+    public static void ShowPicture(int id)
+    {
+        GameMain.Instance.transform.Find("ArMode(Clone)/MultiTarget/group_" + id).GetComponentInChildren<ImageTargetController>().SetTracked(true);
     }
 
     /// <summary>

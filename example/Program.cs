@@ -19,6 +19,11 @@ public static class Program
         EngineLoop.Reset();
         Host.Start(args[0]);
         EngineLoop.Run(10f);
+        if (Host.Scenes.ContainsKey("AR_" + GameMain.CurrentArID))
+        {
+            Host.ShowPicture(GameMain.CurrentArID);
+            EngineLoop.Run(5f);
+        }
 
         GameObject multiTarget = GameObject.Find("GameMain/ArMode(Clone)/MultiTarget");
         var tracking = multiTarget == null ? new string[0] : multiTarget.GetComponentsInChildren<Transform>()

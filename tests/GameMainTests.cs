@@ -45,24 +45,66 @@ public class GameMainTests : EngineTest
         Assert.Contains("该展项还未开放", _log);
     }
 
-    [Fact]
-    public void SteppingExhibitsShowsTheGuideOnlyWhereAStartScreenExists()
+    /// The guide on top of the main pad, then its AR button pressed.
+    private static StartScreen PressGuide(MainPad pad)
     {
-        App.Start("AR_17");
-        Addressables.Register("StartScreen-18", EngineLoop.Prefab("Guide18", root => { }));
+        StartScreen guide = pad.transform.GetChild(pad.transform.childCount - 1).GetComponent<StartScreen>();
+        Assert.True(guide.gameObject.activeSelf);
+        guide.arButton.onClick.Invoke();
+        EngineLoop.Run(0.5f);
+        return guide;
+    }
+
+    [Fact]
+    public void LauncherOpenArInTheScanShowsTheNewGuideWhoseArButtonSwitchesTracking()
+    {
+        App.Start("AR_6");
         MainPad pad = Object.FindObjectOfType<MainPad>();
 
-        GameMain.Instance.ChooseNext();
-        EngineLoop.Run(0.2f);
-        Assert.Equal(18, GameMain.CurrentArID);
-        Transform guide = pad.transform.GetChild(pad.transform.childCount - 1);
-        Assert.Equal("Guide18(Clone)", guide.name);
-        Assert.True(guide.gameObject.activeSelf);
+        Host.Send("OpenAr", "AR_12");
+        EngineLoop.Run(0.5f);
+        StartScreen guide = PressGuide(pad);
 
-        GameMain.Instance.ChooseLast();
-        EngineLoop.Run(0.2f);
-        Assert.Equal(17, GameMain.CurrentArID);
+        Assert.Equal(12, guide.ArId);
         Assert.False(guide.gameObject.activeSelf);
+        Assert.True(App.Group(12).gameObject.activeSelf);
+        Assert.False(App.Group(6).gameObject.activeSelf);
+        Assert.Equal("AR_12", pad.Title.text);
+    }
+
+    [Fact]
+    public void MainPadNextAndLastStepExhibitsThroughTheirGuides()
+    {
+        App.Start("AR_17");
+        MainPad pad = Object.FindObjectOfType<MainPad>();
+
+        pad.next.onClick.Invoke();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(18, PressGuide(pad).ArId);
+        Assert.True(App.Group(18).gameObject.activeSelf);
+        Assert.Equal("AR_18", pad.Title.text);
+
+        pad.last.onClick.Invoke();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(17, PressGuide(pad).ArId);
+        Assert.True(App.Group(17).gameObject.activeSelf);
+        Assert.False(App.Group(18).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void OpenPackageStartsAnInstalledAppAndOnlyLogsForAMissingOne()
+    {
+        App.Start("AR_17");
+
+        GameMain.Instance.OpenPackage(Host.InstalledPackages[0]);
+        var start = AndroidJavaObject.calls.Last();
+        Assert.Equal(("android.app.Activity", "startActivity"), (start.className, start.methodName));
+        Assert.IsType<AndroidJavaObject>(Assert.Single(start.args));
+
+        int calls = AndroidJavaObject.calls.Count;
+        GameMain.Instance.OpenPackage("com.exhibition.missing");
+        Assert.DoesNotContain(AndroidJavaObject.calls.Skip(calls), c => c.methodName == "startActivity");
+        Assert.Contains("未安装此软件：com.exhibition.missing", _log);
     }
 
     [Fact]

@@ -37,10 +37,6 @@ namespace UnityEngine
 
         private T Convert<T>(object value)
         {
-            if (value == null && typeof(T) == typeof(AndroidJavaObject))
-            {
-                return (T)(object)new AndroidJavaObject(typeof(T).Name);
-            }
             return value == null ? default : (T)value;
         }
 
