@@ -21,9 +21,12 @@ public static class Host
     public static int[] ExhibitIds => StartUp.Map.Values.Where(id => id >= 0).ToArray();
 
     /// <summary>
-    /// The sounds the app shell plays.
+    /// The sounds the app plays by name: the shell's, then each scene's.
     /// </summary>
-    public static readonly string[] Sounds = { "点击", "提示", "游戏胜利" };
+    public static readonly string[] Sounds =
+    {
+        "点击", "提示", "游戏胜利",
+    };
 
     /// <summary>
     /// The scenes of the exhibits and games, each built by its builder in example/Scenes/.
