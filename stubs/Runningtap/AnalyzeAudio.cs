@@ -1,18 +1,14 @@
-// Stand-in for Runningtap.AnalyzeAudio: eight frequency bands and the amplitude from a 512-sample spectrum, with falling buffers, normalised by the highest level seen.
+// Stand-in for Runningtap.AnalyzeAudio: eight frequency bands and the amplitude from the 512-sample spectrum of the AudioSource on its object, with falling buffers, normalised by the highest level seen.
 using System;
 using UnityEngine;
 
 namespace Runningtap
 {
+    [RequireComponent(typeof(AudioSource))]
     public class AnalyzeAudio : MonoBehaviour
     {
         private const int k_Bands = 8;
         private const int k_Samples = 512;
-
-        /// Hook: fills the spectrum (low to high frequency) each frame before analysis. The host
-        /// feeds data here; with the AudioSource stand-in it would be
-        /// samples => source.GetSpectrumData(samples, 0, FFTWindow.Blackman).
-        public Action<float[]> spectrumSource;
 
         private readonly float[] m_Samples = new float[k_Samples];
         private readonly float[] m_Bands = new float[k_Bands];
@@ -35,7 +31,7 @@ namespace Runningtap
 
         private void Update()
         {
-            spectrumSource?.Invoke(m_Samples);
+            GetComponent<AudioSource>().GetSpectrumData(m_Samples, 0, FFTWindow.Blackman);
             int start = 0;
             float sum = 0f, sumBuffer = 0f;
             for (int i = 0; i < k_Bands; i++)

@@ -73,6 +73,22 @@ namespace UnityEngine
             }
         }
 
+        /// The positions written into the vertex buffer: the first attribute, three floats a vertex.
+        public Vector3[] vertices
+        {
+            get
+            {
+                int stride = Stride();
+                var positions = new Vector3[stride == 0 ? 0 : m_VertexData.Length / stride];
+                for (int i = 0; i < positions.Length; i++)
+                {
+                    int at = i * stride;
+                    positions[i] = new Vector3(BitConverter.ToSingle(m_VertexData, at), BitConverter.ToSingle(m_VertexData, at + 4), BitConverter.ToSingle(m_VertexData, at + 8));
+                }
+                return positions;
+            }
+        }
+
         private int Stride()
         {
             int stride = 0;
