@@ -26,6 +26,9 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "救护车-低", "救护车-高", // AR_11
+        "风吹树叶", "蝉的叫声", "汽车加速音效", "汽车喇叭", "男声哇哦", // AR_12
+        "风声", // AR_14
     };
 
     /// <summary>
@@ -33,6 +36,9 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_11", AR_11Scene.Build },
+        { "AR_12", AR_12Scene.Build },
+        { "AR_14", AR_14Scene.Build },
     };
 
     /// <summary>

@@ -101,6 +101,8 @@ public class AR_14_Pop2 : SingletonBehaviourBase<AR_14_Pop2>
         }
         else if (index < 3)
         {
+            L.gameObject.SetActive(true);
+            R.gameObject.SetActive(true);
             exit.gameObject.SetActive(false);
         }
         currentIndex = index;

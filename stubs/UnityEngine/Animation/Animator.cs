@@ -48,5 +48,10 @@ namespace UnityEngine
         {
             m_Parameters[name] = value;
         }
+
+        public int GetInteger(string name)
+        {
+            return m_Parameters.TryGetValue(name, out object value) && value is int i ? i : 0;
+        }
     }
 }
