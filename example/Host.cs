@@ -26,6 +26,8 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "运动中", "运动完成", "运动背景音乐", // Game_20
+        "游戏失败", // Game_33
     };
 
     /// <summary>
@@ -33,6 +35,10 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "Game_20", Game_20Scene.Build },
+        { "Game_23", Game_23Scene.Build },
+        { "Game_27", Game_27Scene.Build },
+        { "Game_33", Game_33Scene.Build },
     };
 
     /// <summary>

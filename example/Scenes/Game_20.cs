@@ -1,0 +1,73 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Game20 exercise and food: the sport choice with its four effects and the food slider on the
+/// main panel, the result panel with bar, sentence, pictures and buttons, the pop-up, the end screen.
+/// </summary>
+public static class Game_20Scene
+{
+    public static void Build()
+    {
+        RectTransform canvas = Host.Canvas("Game20Canvas");
+        Game20Manager game = Host.Ui<Game20Manager>(canvas, "Game20Manager");
+        game.renwu = Host.Ui<Animator>(canvas, "renwu");
+        game.t1 = Host.Ui<RectTransform>(canvas, "t1");
+        game.t2 = Host.Ui<RectTransform>(canvas, "t2");
+        game.t2.localPosition = new Vector3(0, -150, 0);
+        game.t2.localRotation = Quaternion.Euler(0, 0, 90);
+
+        game.main = Host.Ui<CanvasGroup>(canvas, "main");
+        game.bes = Enumerable.Range(0, 4).Select(i =>
+        {
+            ButtonEfect effect = Host.Ui<ButtonEfect>(game.main.transform, "action" + i);
+            effect.speed = 90;
+            effect.quan = Host.Ui<RectTransform>(effect.transform, "quan");
+            effect.icon = Host.Ui<Animator>(effect.transform, "icon");
+            effect.enabled = false;
+            return effect;
+        }).ToArray();
+        DragButtons slider = Host.Ui<DragButtons>(game.main.transform, "foods");
+        slider.g2m = game;
+        slider.transform.localPosition = new Vector3(750, 0, 0);
+        slider.allItem = Enumerable.Range(0, 6).Select(i =>
+        {
+            CanvasGroup item = Host.Ui<CanvasGroup>(slider.transform, i.ToString());
+            item.gameObject.AddComponent<Collider2D>();
+            return item;
+        }).ToArray();
+        DragButtonItem frame = Host.Ui<DragButtonItem>(game.main.transform, "frame");
+        frame.gameObject.AddComponent<Collider2D>();
+        frame.dbs = slider;
+
+        game.result = Host.Ui<CanvasGroup>(canvas, "result");
+        game.result.gameObject.SetActive(false);
+        Transform result = game.result.transform;
+        game.jindu = Host.Ui<Image>(result, "jindu");
+        game.jindu.fillAmount = 0;
+        game.wenzi = Host.Ui<TextMeshProUGUI>(result, "wenzi");
+        game.wenzi.gameObject.SetActive(false);
+        game.foods = Enumerable.Range(0, 6).Select(i => Issue11aKit.Child(result, "food" + i, false)).ToArray();
+        game.actions = Enumerable.Range(0, 4).Select(i => Issue11aKit.Child(result, "action" + i, false)).ToArray();
+        game.wancheng = Host.Ui<Button>(result, "wancheng").gameObject;
+        game.chongwan = Host.Ui<Button>(result, "chongwan").gameObject;
+        game.wancheng.SetActive(false);
+        game.chongwan.SetActive(false);
+
+        game.pop = Host.Ui<CanvasGroup>(canvas, "pop");
+        game.pop.transform.position = new Vector3(0, -1080, 0);
+        Host.Ui<TextMeshProUGUI>(game.pop.transform, "text");
+        Host.Ui<Button>(game.pop.transform, "close").interactable = false;
+        game.target = Host.Ui<RectTransform>(canvas, "target");
+
+        game.yundongzhong = Issue11aKit.Player(game.transform, "yundongzhong", "运动中", TrackType.Sfx);
+        game.yundongzhong.loop = true;
+        game.yundongwancheng = Issue11aKit.Player(game.transform, "yundongwancheng", "运动完成");
+        game.bgm = Issue11aKit.Player(game.transform, "bgm", "运动背景音乐", TrackType.Music);
+        game.bgm.loop = true;
+        game.bgm.playOnEnable = true;
+        Issue11aKit.End(canvas);
+    }
+}

@@ -1,0 +1,48 @@
+using System.Linq;
+using Game27;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Game27 shapes: the main camera with its gyroscope, three shapes under a parent the finger turns,
+/// the top viewpoint, texts and sprites per shape, the panels and buttons.
+/// </summary>
+public static class Game_27Scene
+{
+    private static readonly string[] Shapes = { "正方体", "圆柱", "圆锥" };
+
+    public static void Build()
+    {
+        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 1, -10);
+        camera.gameObject.AddComponent<GyroController>();
+
+        Transform shapes = new GameObject("Shapes").AddComponent<RotateObj>().transform;
+        RectTransform canvas = Host.Canvas("Game27Canvas");
+        Game27Main game = Host.Ui<Game27Main>(canvas, "Game27Main");
+        game.AllBall = Shapes.Select((name, i) =>
+        {
+            Transform shape = new GameObject(name).transform;
+            shape.SetParent(shapes, false);
+            shape.gameObject.SetActive(i == 0);
+            return shape;
+        }).ToList();
+        game.MoveDingPos = new GameObject("MoveDingPos").transform;
+        game.MoveDingPos.position = new Vector3(0, 10, 0);
+        game.MoveDingPos.eulerAngles = new Vector3(90, 0, 0);
+        game.jieshao = Host.Ui<TextMeshProUGUI>(canvas, "jieshao");
+        game.Alljieshao = Shapes.Select(name => name + "的介绍").ToList();
+        game.title = Host.Ui<Image>(canvas, "title");
+        game.titlename = Shapes.Select(name => Issue11aKit.Sprite(name + "问题")).ToList();
+        game.entitle = Host.Ui<Image>(canvas, "entitle");
+        game.Entitle = Shapes.Select(name => Issue11aKit.Sprite(name + "英文")).ToList();
+        game.FinishBtn = Host.Ui<Button>(canvas, "FinishBtn").gameObject;
+        game.FinishBtn.SetActive(false);
+        game.CloseBtn = Host.Ui<Button>(canvas, "CloseBtn");
+        game.AganiBtn = Host.Ui<Button>(canvas, "AganiBtn");
+        game.FirstShow = Host.Ui<RectTransform>(canvas, "FirstShow");
+        game.FourPanel = Issue11aKit.Child(canvas, "FourPanel");
+    }
+}
