@@ -40,7 +40,7 @@ public class Game_33_TweenTrain : MonoBehaviour
         savePos = transform.position;
         if (autoHide)
         {
-            gameObject.SetActive(true);
+            gameObject.SetActive(false);
         }
     }
 
