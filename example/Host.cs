@@ -29,6 +29,8 @@ public static class Host
         "救护车-低", "救护车-高", // AR_11
         "风吹树叶", "蝉的叫声", "汽车加速音效", "汽车喇叭", "男声哇哦", // AR_12
         "风声", // AR_14
+        "运动中", "运动完成", "运动背景音乐", // Game_20
+        "游戏失败", // Game_33
     };
 
     /// <summary>
@@ -39,6 +41,10 @@ public static class Host
         { "AR_11", AR_11Scene.Build },
         { "AR_12", AR_12Scene.Build },
         { "AR_14", AR_14Scene.Build },
+        { "Game_20", Game_20Scene.Build },
+        { "Game_23", Game_23Scene.Build },
+        { "Game_27", Game_27Scene.Build },
+        { "Game_33", Game_33Scene.Build },
     };
 
     /// <summary>
