@@ -26,6 +26,7 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
     };
 
     /// <summary>
@@ -33,6 +34,7 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_4", AR_4Scene.Build },
     };
 
     /// <summary>
@@ -89,7 +91,7 @@ public static class Host
             db.database.Add(track, new AudioDBItem
             {
                 items = sounds.Select(s => AudioClip.Create(s, 44100, 1, 44100, false)).ToArray(),
-                channel = 4
+                channel = 8
             });
         }
         return db;

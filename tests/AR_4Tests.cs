@@ -1,0 +1,78 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class AR_4Tests : EngineTest
+{
+    private static readonly string[] Insects = { "zhonghuahuang", "mifeng", "chan", "wenzi", "cangying", "hudie", "qingting" };
+    private static readonly string[] Sounds = { "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "", "蜻蜓嘶嘶" };
+
+    /// A tap on the screen where the camera sees the object.
+    private static void Tap(Camera cam, GameObject target)
+    {
+        Input.mousePosition = cam.WorldToScreenPoint(target.transform.position);
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+    }
+
+    private static AudioSource[] Loops()
+    {
+        return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.loop).ToArray();
+    }
+
+    [Fact]
+    public void EachCaughtInsectShowsItsFactsAndAllSevenOpenTheBookWhoseExitEnds()
+    {
+        App.Open(4);
+        var logic = Object.FindObjectOfType<Logic_AR_4>();
+        Assert.True(logic.gameDesc.activeSelf);
+        Assert.Equal(6, Loops().Length);
+        Assert.All(Loops(), s => Assert.Equal(0.2f, s.volume));
+        logic.gameDescExitBtn.onClick.Invoke();
+        Assert.True(logic.tip.gameObject.activeSelf);
+
+        SketchController sketch = Object.FindObjectOfType<SketchController>();
+        for (int i = 0; i < Insects.Length; i++)
+        {
+            GameObject insect = GameObject.Find("Animals/" + Insects[i]);
+            Tap(logic.mainCamera, insect);
+            Assert.True(logic.catchPage.activeSelf);
+            EngineLoop.Run(6f);
+            Assert.False(insect.activeSelf);
+            Assert.True(logic.knowledge.activeSelf);
+            Assert.Equal(Sounds[i], string.Concat(Loops().Select(s => s.clip.name)));
+            Assert.Equal(1f, logic.floatingItems[i].transform.Find("on").GetComponent<Image>().color.a, 2);
+            Assert.Equal(sketch.Texture, logic.sketchImage.GetComponent<RawImage>().texture);
+            Assert.Same(sketch.sketchCamera.targetTexture, sketch.Texture);
+            Assert.Equal(new[] { Insects[i] }, sketch.sketches.Where(s => s.activeSelf).Select(s => s.name));
+            logic.eatBtn.onClick.Invoke();
+            Assert.StartsWith("取食方式", logic.knowledgeTitle.text);
+            logic.knowledgeClose.onClick.Invoke();
+            EngineLoop.Run(1f);
+        }
+        Assert.Equal(6, Loops().Length);
+        EngineLoop.Run(3.9f);
+        Assert.False(logic.bookPage.activeSelf);
+        EngineLoop.Run(0.4f);
+        Assert.True(logic.bookPage.activeSelf);
+        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":宝书音效"));
+
+        logic.bookBtns[3].onClick.Invoke();
+        EngineLoop.Step(0.02f);
+        GameObject wenzi = sketch.sketches[3];
+        Assert.True(wenzi.activeSelf && logic.bookSketchImage.gameObject.activeSelf);
+        Assert.Equal(sketch.Texture, logic.bookSketchImage.GetComponent<RawImage>().texture);
+        logic.bookSketchImage.OnBeginDrag(new PointerEventData { position = new Vector2(500, 500) });
+        logic.bookSketchImage.OnDrag(new PointerEventData { position = new Vector2(560, 500) });
+        EngineLoop.Step(0.02f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, wenzi.transform.rotation) > 1f);
+
+        logic.bookExit.onClick.Invoke();
+        Assert.True(logic.gameEnd.activeSelf);
+        Assert.False(logic.bookPage.activeSelf);
+        Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+    }
+}
