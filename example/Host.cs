@@ -35,6 +35,7 @@ public static class Host
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
         { "AR_4", AR_4Scene.Build },
+        { "AR_13", AR_13Scene.Build },
     };
 
     /// <summary>

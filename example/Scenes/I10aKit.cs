@@ -68,17 +68,27 @@ public static class I10aKit
     }
 
     /// <summary>
-    /// A piece dragged from one canvas point onto a receiver at another that takes its id.
+    /// A piece dragged from one canvas point onto a receiver of its own at another.
     /// </summary>
     public static MoveToRect Drag(Transform parent, string name, Vector2 from, Vector2 to, int id = 0)
     {
+        return Piece(parent, name, from, id, Receiver(parent, name + "Target", to, id));
+    }
+
+    public static MoveToRectReceiver Receiver(Transform parent, string name, Vector2 at, params int[] ids)
+    {
+        MoveToRectReceiver receiver = Host.Ui<MoveToRectReceiver>(parent, name);
+        receiver.transform.localPosition = at;
+        receiver.receiveIds = ids;
+        return receiver;
+    }
+
+    public static MoveToRect Piece(Transform parent, string name, Vector2 at, int id, params MoveToRectReceiver[] targets)
+    {
         MoveToRect piece = Host.Ui<MoveToRect>(parent, name);
-        piece.transform.localPosition = from;
+        piece.transform.localPosition = at;
         piece.uniqueId = id;
-        MoveToRectReceiver receiver = Host.Ui<MoveToRectReceiver>(parent, name + "Target");
-        receiver.transform.localPosition = to;
-        receiver.receiveIds = new[] { id };
-        piece.TargetRects = new[] { receiver };
+        piece.TargetRects = targets;
         return piece;
     }
 
