@@ -27,6 +27,7 @@ public static class Host
     {
         "点击", "提示", "游戏胜利",
         "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
+        "搓泥条", "盘泥条", "装炭", "火燃烧", "铲炭灰", "吸铁石", "安装", "鼓风", "装原料粉", "锤子", "锤凿", "打铁", // AR_5
         "拖动正确", "错误", // AR_8
     };
 
@@ -36,6 +37,7 @@ public static class Host
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
         { "AR_4", AR_4Scene.Build },
+        { "AR_5", AR_5Scene.Build },
         { "AR_8", AR_8Scene.Build },
         { "AR_13", AR_13Scene.Build },
     };

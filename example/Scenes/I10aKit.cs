@@ -29,14 +29,6 @@ public static class I10aKit
         return go;
     }
 
-    /// <summary>
-    /// Several scene objects named name0, name1, … under parent.
-    /// </summary>
-    public static GameObject[] Things(Transform parent, string name, int count, bool active = false)
-    {
-        return Enumerable.Range(0, count).Select(i => Thing(parent, name + i, active)).ToArray();
-    }
-
     public static Button Btn(Transform parent, string name)
     {
         return Host.Ui<Button>(parent, name);
