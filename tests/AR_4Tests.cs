@@ -16,6 +16,7 @@ public class AR_4Tests : EngineTest
         Input.SetMouseButton(0, true);
         EngineLoop.Step(1f / 60f);
         Input.SetMouseButton(0, false);
+        EngineLoop.Step(1f / 60f);
     }
 
     private static AudioSource[] Loops()
@@ -74,5 +75,25 @@ public class AR_4Tests : EngineTest
         Assert.True(logic.gameEnd.activeSelf);
         Assert.False(logic.bookPage.activeSelf);
         Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+    }
+
+    [Fact]
+    public void TapsCatchNothingBeforeTheStartOrWhileAPanelIsOpen()
+    {
+        App.Open(4);
+        var logic = Object.FindObjectOfType<Logic_AR_4>();
+        GameObject bee = GameObject.Find("Animals/mifeng"), fly = GameObject.Find("Animals/cangying");
+        Tap(logic.mainCamera, bee);
+        Assert.False(logic.catchPage.activeSelf);
+
+        logic.gameDescExitBtn.onClick.Invoke();
+        Tap(logic.mainCamera, bee);
+        EngineLoop.Run(6f);
+        Assert.True(logic.knowledge.activeSelf);
+        Tap(logic.mainCamera, fly);
+        EngineLoop.Run(1f);
+        Assert.False(logic.catchPage.activeSelf);
+        Assert.Same(GameObject.Find("Animals").transform, fly.transform.parent);
+        Assert.Equal("蜜蜂", logic.knowledgeName.text);
     }
 }

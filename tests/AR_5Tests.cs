@@ -82,6 +82,7 @@ public class AR_5Tests : EngineTest
         Assert.True(logic.knowladge.activeSelf);
         Click(logic.knowladgeNext);
         Assert.Equal("熔炼", logic.iconTipName.text);
+        Assert.True(logic.taoguanHighter.tween);
 
         float[] waits = { 1.6f, 0.6f, 2.1f, 0f, 0.4f, 1.1f, 1.1f, 1.7f, 2.4f, 1.6f, 2.1f };
         for (int i = 0; i < waits.Length; i++)
@@ -89,6 +90,7 @@ public class AR_5Tests : EngineTest
             Assert.True(logic.step4padmoverects[i].gameObject.activeInHierarchy, "tool " + i);
             I10aHand.Drop(logic.step4padmoverects[i]);
             EngineLoop.Run(waits[i] + 0.1f);
+            Assert.Equal(i == 4, logic.liuchuHighter.tween);
         }
         Assert.True(logic.gameEnd.activeSelf);
         Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
