@@ -31,6 +31,9 @@ public static class Host
         "风声", // AR_14
         "运动中", "运动完成", "运动背景音乐", // Game_20
         "游戏失败", // Game_33
+        "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
+        "搓泥条", "盘泥条", "装炭", "火燃烧", "铲炭灰", "吸铁石", "安装", "鼓风", "装原料粉", "锤子", "锤凿", "打铁", // AR_5
+        "拖动正确", "错误", // AR_8
     };
 
     /// <summary>
@@ -45,6 +48,10 @@ public static class Host
         { "Game_23", Game_23Scene.Build },
         { "Game_27", Game_27Scene.Build },
         { "Game_33", Game_33Scene.Build },
+        { "AR_4", AR_4Scene.Build },
+        { "AR_5", AR_5Scene.Build },
+        { "AR_8", AR_8Scene.Build },
+        { "AR_13", AR_13Scene.Build },
     };
 
     /// <summary>
@@ -100,8 +107,8 @@ public static class Host
         {
             db.database.Add(track, new AudioDBItem
             {
-                items = sounds.Select(s => AudioClip.Create(s, 44100, 1, 44100, false)).ToArray(),
-                channel = 4
+                items = sounds.Distinct().Select(s => AudioClip.Create(s, 44100, 1, 44100, false)).ToArray(),
+                channel = 8
             });
         }
         return db;
