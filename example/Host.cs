@@ -26,6 +26,8 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
+        "风车风声", "风车流水", // AroundTheWindmillMgr
     };
 
     /// <summary>
@@ -33,6 +35,9 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "GarbageSortingMgr", GarbageSortingMgrScene.Build },
+        { "AroundTheWindmillMgr", AroundTheWindmillMgrScene.Build },
+        { "DeepInsideMgr", DeepInsideMgrScene.Build },
     };
 
     /// <summary>

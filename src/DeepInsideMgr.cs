@@ -222,9 +222,8 @@ public class DeepInsideMgr : MonoBehaviour
             {
                 return;
             }
-            // Any move below +100 goes one level deeper, including every downward drag; only
-            // upward drags of 100 or more reach the next branch.
-            if (Input.mousePosition.y - vector2.y < 100)
+            // A downward drag of more than 100 pixels goes one level deeper, an upward one back up.
+            if (Input.mousePosition.y - vector2.y < -100)
             {
                 if ((TheCurrentLevel + 1) < SubmarineDiveDataArr.Length)
                 {
@@ -234,7 +233,7 @@ public class DeepInsideMgr : MonoBehaviour
                 TheCurrentLevel = Mathf.Clamp(++TheCurrentLevel, 0, SubmarineDiveDataArr.Length - 1);
                 CameraDive();
             }
-            else if (Input.mousePosition.y - vector2.y > -100)
+            else if (Input.mousePosition.y - vector2.y > 100)
             {
                 TransformHelper.RenvaDexShowHideFindChild(this.transform, "MarineFishIntroduce").HideContinue();
                 TheCurrentLevel = Mathf.Clamp(--TheCurrentLevel, 0, SubmarineDiveDataArr.Length - 1);
