@@ -28,6 +28,7 @@ public static class Host
         "点击", "提示", "游戏胜利",
         "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
         "风车风声", "风车流水", // AroundTheWindmillMgr
+        "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
     };
 
     /// <summary>
@@ -38,6 +39,7 @@ public static class Host
         { "GarbageSortingMgr", GarbageSortingMgrScene.Build },
         { "AroundTheWindmillMgr", AroundTheWindmillMgrScene.Build },
         { "DeepInsideMgr", DeepInsideMgrScene.Build },
+        { "EngineMysteryMgr", EngineMysteryMgrScene.Build },
     };
 
     /// <summary>

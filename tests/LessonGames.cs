@@ -10,10 +10,10 @@ using Xunit;
 /// </summary>
 internal static class LessonGames
 {
-    /// The game's object of that name, hidden ones included.
+    /// The object of that name under the game, hidden ones included.
     public static Transform Find(Component game, string name)
     {
-        return game.transform.root.RenvaDexFindChild(name);
+        return game.transform.RenvaDexFindChild(name);
     }
 
     public static bool Shown(Component game, string name)
@@ -23,13 +23,13 @@ internal static class LessonGames
 
     public static string Text(Component game, string name)
     {
-        return game.transform.root.RenvaDexTextMeshProFindChild(name).text;
+        return game.transform.RenvaDexTextMeshProFindChild(name).text;
     }
 
     /// Presses a button that is on screen, then lets a frame pass.
     public static void Press(Component game, string name)
     {
-        Button button = game.transform.root.RenvaDexButtonFindChild(name);
+        Button button = game.transform.RenvaDexButtonFindChild(name);
         Assert.True(button.gameObject.activeInHierarchy, name + " is not on screen");
         button.OnPointerClick(new PointerEventData());
         EngineLoop.Step(1f / 60f);
@@ -48,5 +48,14 @@ internal static class LessonGames
     public static string[] Playing()
     {
         return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
+    }
+
+    /// Lets long stretches of game time pass at ten frames a second.
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(seconds * 10); i++)
+        {
+            EngineLoop.Step(0.1f);
+        }
     }
 }

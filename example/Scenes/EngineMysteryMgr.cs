@@ -1,0 +1,83 @@
+using RenvaDex.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using static LessonGamesKit;
+
+/// <summary>
+/// The engine mystery: a three-lane road map with enemies, the player's car with its health, and
+/// four engine panels (performance, question, success); the last success page is the victory page.
+/// </summary>
+public static class EngineMysteryMgrScene
+{
+    public static void Build()
+    {
+        RectTransform canvas = Host.Canvas("EngineMysteryCanvas");
+        EngineMysteryMgr mgr = Host.Ui<EngineMysteryMgr>(canvas, "EngineMystery");
+        Transform root = mgr.transform;
+        mgr.gyroManager = root.gameObject.AddComponent<GyroManager>();
+        Host.Ui<Animator>(root, "ScheduleAnim");
+        Host.Ui<Animator>(root, "PrepareAnim");
+        Sound(root, "VictorySound", "发动机关卡胜利");
+        Sound(root, "XiaoQiCheAudioPlayer", "小汽车行驶", true);
+        Sound(root, "CorrectSound", "发动机答对");
+        Sound(root, "ErrorSound", "发动机答错");
+        Host.Ui<Button>(Panel(root, "page_1_Interact", true).transform, "page_1_InteractExit");
+        Panel(root, "ExplainMap");
+
+        Transform plane = Panel(root, "MapPlane", true).transform;
+        RectTransform map = Host.Ui<RectTransform>(plane, "Map");
+        for (int i = 0; i < 3; i++)
+        {
+            Transform enemy = Host.Ui<EnemyMgr>(map, "Enemy_" + i).transform;
+            enemy.gameObject.AddComponent<Animator>();
+            enemy.gameObject.AddComponent<Collider2D>().tag = "enemy";
+        }
+        RectTransform[] tracks = new RectTransform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            tracks[i] = Host.Ui<RectTransform>(plane, "Track_" + i);
+            tracks[i].anchoredPosition = new Vector2(200 - 200 * i, -300);
+        }
+        CarMgr car = Host.Ui<CarMgr>(plane, "Player");
+        car.gameObject.AddComponent<Animator>();
+        ((RectTransform)car.transform).anchoredPosition = tracks[1].anchoredPosition;
+        Sound(car.transform, "AudioPlayer", "小汽车撞击");
+        Text(car.transform, "BloodVolume", "5");
+        for (int i = 1; i <= 4; i++)
+        {
+            Panel(car.transform, "Player_" + i);
+        }
+        Page(plane, "GameFailed", "TryAgain");
+
+        mgr.EngineObtains = new EngineObtain[4];
+        string[] answers = { "A", "C", "D", null };
+        for (int i = 0; i < 4; i++)
+        {
+            Transform engine = Panel(root, "Engine_" + (i + 1) + "_Plane").transform;
+            mgr.EngineObtains[i] = engine.gameObject.AddComponent<EngineObtain>();
+            mgr.EngineObtains[i].RightAnswers = answers[i];
+            Page(engine, "Performance", "GoOn");
+            if (answers[i] != null)
+            {
+                Transform question = Panel(engine, "Question").transform;
+                foreach (string option in new[] { "A", "B", "C", "D" })
+                {
+                    Panel(Host.Ui<Button>(question, option).transform, "mistake");
+                }
+                Text(question, "answer");
+                Host.Ui<Button>(question, "QueDing");
+                Page(engine, "Succeed", "ToExperience");
+            }
+            else
+            {
+                Host.Ui<Button>(Page(engine, "Succeed", "tryAgain").transform, "ReturnToHome");
+            }
+        }
+        mgr.Map = map;
+        mgr.MoveMapTarget = new Vector2(0, -5000);
+        mgr.Player = (RectTransform)car.transform;
+        mgr.tracks = tracks;
+        mgr.currentTracks = 1;
+        car.IdeEvnet.AddListener(mgr.GameFailed);
+    }
+}
