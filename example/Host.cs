@@ -40,6 +40,7 @@ public static class Host
         { "AroundTheWindmillMgr", AroundTheWindmillMgrScene.Build },
         { "DeepInsideMgr", DeepInsideMgrScene.Build },
         { "EngineMysteryMgr", EngineMysteryMgrScene.Build },
+        { "EyeStructureMgr", EyeStructureMgrScene.Build },
     };
 
     /// <summary>

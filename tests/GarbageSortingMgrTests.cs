@@ -63,6 +63,12 @@ public class GarbageSortingMgrTests : EngineTest
         Press(_ui, "TaxonomyExit");
         Assert.True(Shown(_ui, "InteractiveEnd"));
         Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+
+        Press(_ui, "InteractiveEndTryAgain");
+        EngineLoop.Run(3f);
+        Assert.True(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+        Assert.True(Shown(GarbageSortingUIMgr.Instance, "page_1_Interact"));
+        Assert.Equal("0/12", Text(GarbageSortingUIMgr.Instance, "NumberText"));
     }
 
     [Fact]
