@@ -34,6 +34,9 @@ public static class Host
         "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
         "搓泥条", "盘泥条", "装炭", "火燃烧", "铲炭灰", "吸铁石", "安装", "鼓风", "装原料粉", "锤子", "锤凿", "打铁", // AR_5
         "拖动正确", "错误", // AR_8
+        "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
+        "风车风声", "风车流水", // AroundTheWindmillMgr
+        "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
     };
 
     /// <summary>
@@ -52,6 +55,11 @@ public static class Host
         { "AR_5", AR_5Scene.Build },
         { "AR_8", AR_8Scene.Build },
         { "AR_13", AR_13Scene.Build },
+        { "GarbageSortingMgr", GarbageSortingMgrScene.Build },
+        { "AroundTheWindmillMgr", AroundTheWindmillMgrScene.Build },
+        { "DeepInsideMgr", DeepInsideMgrScene.Build },
+        { "EngineMysteryMgr", EngineMysteryMgrScene.Build },
+        { "EyeStructureMgr", EyeStructureMgrScene.Build },
     };
 
     /// <summary>
