@@ -26,6 +26,8 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "开花音效", // AR_3
+        "绕软管", "胶枪", // AR_6
     };
 
     /// <summary>
@@ -33,6 +35,7 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_3", AR_3Scene.Build },
     };
 
     /// <summary>

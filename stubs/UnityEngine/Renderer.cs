@@ -96,6 +96,15 @@ namespace UnityEngine
             {
                 throw new ArgumentOutOfRangeException(nameof(index));
             }
+            m_BlendShapeWeights[index] = value;
+        }
+
+        private readonly System.Collections.Generic.Dictionary<int, float> m_BlendShapeWeights = new System.Collections.Generic.Dictionary<int, float>();
+
+        /// The weight last set on the blend shape, 0 until then as in a mesh's rest pose.
+        public float GetBlendShapeWeight(int index)
+        {
+            return m_BlendShapeWeights.TryGetValue(index, out float value) ? value : 0f;
         }
     }
 
