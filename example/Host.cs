@@ -36,6 +36,7 @@ public static class Host
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
         { "AR_3", AR_3Scene.Build },
+        { "AR_6", AR_6Scene.Build },
     };
 
     /// <summary>
