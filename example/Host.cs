@@ -37,6 +37,7 @@ public static class Host
     {
         { "AR_3", AR_3Scene.Build },
         { "AR_6", AR_6Scene.Build },
+        { "AR_7", AR_7Scene.Build },
     };
 
     /// <summary>
