@@ -37,6 +37,8 @@ public static class Host
         "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
         "风车风声", "风车流水", // AroundTheWindmillMgr
         "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
+        "开花音效", // AR_3
+        "绕软管", "胶枪", // AR_6
     };
 
     /// <summary>
@@ -60,6 +62,9 @@ public static class Host
         { "DeepInsideMgr", DeepInsideMgrScene.Build },
         { "EngineMysteryMgr", EngineMysteryMgrScene.Build },
         { "EyeStructureMgr", EyeStructureMgrScene.Build },
+        { "AR_3", AR_3Scene.Build },
+        { "AR_6", AR_6Scene.Build },
+        { "AR_7", AR_7Scene.Build },
     };
 
     /// <summary>
