@@ -26,6 +26,7 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "点击错误", "c2", "c3", "c4", "c5", // Game_32
     };
 
     /// <summary>
@@ -33,6 +34,7 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "Game_32", Game_32Scene.Build },
     };
 
     /// <summary>
