@@ -27,6 +27,7 @@ public static class Host
     {
         "点击", "提示", "游戏胜利",
         "点击错误", "c2", "c3", "c4", "c5", // Game_32
+        "SheJi", // AR_33
     };
 
     /// <summary>
@@ -35,6 +36,7 @@ public static class Host
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
         { "Game_32", Game_32Scene.Build },
+        { "AR_33", AR_33Scene.Build },
     };
 
     /// <summary>

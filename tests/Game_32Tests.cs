@@ -149,5 +149,14 @@ public class Game_32Tests : EngineTest
         Assert.True(_game.endGamePad.activeSelf);
         Assert.True(hits > 50);
         Assert.Equal(string.Format("获得了{0}分！你的正确率为{1}%。", 300 * hits, (float)hits / (hits + 1) * 100), _game.endText.text);
+        Assert.Empty(_game.tuneRect.Cast<Transform>().Where(c => c.name.StartsWith("tone")));
+
+        Click(_game.back);
+        Assert.True(_game.choosePad.activeSelf);
+        Click(_game.stageBtns[2]);
+        Click(_game.replay);
+        Assert.False(_game.endGamePad.activeSelf);
+        EngineLoop.Run(1f);
+        Assert.Equal("58 s", _game.stage2Time.text);
     }
 }

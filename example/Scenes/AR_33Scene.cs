@@ -1,0 +1,154 @@
+using System.Linq;
+using RenvaDex.Game;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// AR_33, lantern and jet: the lantern model with its parts, and on the canvas (LanternAndJetMgr)
+/// the select page, the lantern pages (jigsaw targets and tips, theory, principle with the lantern,
+/// turbine and engine buttons, engine theory, plane intro), the plane page, the plane game
+/// (joystick, plane with its muzzles, enemy spawner and its three kinds, the bottom edge, the
+/// counters) and the victory page.
+/// </summary>
+public static class AR_33Scene
+{
+    public static void Build()
+    {
+        RectTransform canvas = Host.Canvas("AR_33");
+        LanternAndJetMgr mgr = canvas.gameObject.AddComponent<LanternAndJetMgr>();
+        mgr.SpllcingLantern_Target = Lantern();
+
+        Transform select = Page(canvas, "page_Select");
+        Host.Ui<Button>(select, "ZouMaoDeng_But");
+        Host.Ui<Button>(select, "PenQiJi_But");
+        Transform lamp = Page(canvas, "page_TrottingHorseLamp");
+        Transform jigsaw = Page(lamp, "TrottingHorseLamp_Jigsaw");
+        foreach (string part in new[] { "Zhou", "LaZhu", "HuoChai", "WaiZhao" })
+        {
+            Page(jigsaw, part + "_Target");
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            Host.Ui<RectTransform>(jigsaw, "TiShi_" + i).gameObject.SetActive(false);
+            Page(jigsaw, "TiShi_" + i + "_Text");
+        }
+        PageButton(lamp, "TrottingHorseLamp_Theory_But");
+        Host.Ui<Button>(Page(lamp, "TrottingHorseLamp_Theory"), "TrottingHorseLamp_Theory_Continue_But");
+        Transform principle = Page(lamp, "TrottingHorseLamp_PrincipleOfDisplay");
+        PageButton(principle, "ZouMaDeng_But");
+        PageButton(principle, "RanQiWoLun_But");
+        PageButton(principle, "RanQiLunJi_But");
+        Page(principle, "PrincipleOfDisplay_2_JieShao");
+        Host.Ui<Button>(Page(lamp, "Engine_Theory"), "Engine_Theory_Continue_But");
+        Host.Ui<Button>(Page(lamp, "TrottingHorseLamp_Plane"), "TrottingHorseLamp_Finish");
+        Host.Ui<Button>(Page(canvas, "page_Plane_Interact"), "page_1_InteractExit");
+
+        Transform game = Page(canvas, "PlaneGame");
+        JoystickController joystick = Host.Ui<JoystickController>(game, "Joystick");
+        joystick.Joystick = Host.Ui<RectTransform>(joystick.transform, "Knob");
+        AR_33_PlanePlayerMgr plane = Host.Ui<AR_33_PlanePlayerMgr>(game, "AR_33_PlanePlayerMgr");
+        plane.tag = "Player";
+        plane.gameObject.AddComponent<PolygonCollider2D>();
+        plane.gameObject.AddComponent<Animator>();
+        plane.FireBullets = Enumerable.Range(0, 6).Select(i => (Transform)Host.Ui<RectTransform>(plane.transform, "FireBullet" + i)).ToArray();
+        plane.Bullet = EngineLoop.Prefab("Bullet", bullet =>
+        {
+            bullet.tag = "Player";
+            bullet.AddComponent<PolygonCollider2D>();
+            bullet.AddComponent<AR_33_Bullet>().rigidbody2D = bullet.AddComponent<Rigidbody2D>();
+        }).transform;
+        plane.ShootInterval = 0.2f;
+        plane.SheJiAudio = Host.Ui<AudioPlayer>(plane.transform, "SheJiAudio");
+        plane.SheJiAudio.trackType = TrackType.Sfx;
+        plane.SheJiAudio.audioKey = "SheJi";
+        Host.Ui<Image>(plane.transform, "Invincible_Image").gameObject.SetActive(false);
+        plane.Grade_textMeshPro = Text(game, "Grade");
+        plane.bloodVolume_textMeshPro = Text(game, "BloodVolume");
+        plane.m_ClockText = Text(game, "Clock");
+        Text(game, "Invincible_Text");
+        Text(game, "Shotgun_Text");
+        AR_33_EnemyMgr enemies = Host.Ui<AR_33_EnemyMgr>(game, "EnemyMgr");
+        enemies.transform.localPosition = new Vector3(0, 600, 0);
+        enemies.Enemyitem = new[] { AR_33_Enemyitem.EnemyType.EnemyPlane, AR_33_Enemyitem.EnemyType.Invincible, AR_33_Enemyitem.EnemyType.Shotgun }.Select(Enemy).ToArray();
+        Host.Ui<PolygonCollider2D>(game, "Bottom").tag = "Finish";
+
+        Transform victory = Page(canvas, "GameVictory");
+        plane.GameVictory_Grade = Text(victory, "GameVictory_Grade");
+        plane.GameVictory_Time = Text(victory, "GameVictory_Time");
+        Host.Ui<Button>(victory, "InteractiveEndTryAgain");
+        Host.Ui<Button>(victory, "ReturnHomePage");
+    }
+
+    /// <summary>
+    /// The lantern model: its canvas, the parts the jigsaw brings in (hidden), light, airflow,
+    /// turbine arrow, and the animators of the horses, the shadow and the turbine (off).
+    /// </summary>
+    private static Transform Lantern()
+    {
+        Transform lantern = new GameObject("SplicingLantern").transform;
+        foreach (string part in new[] { "Canvas_1", "SplicingLantern_ Guang", "wolun_Jiantou", "FaDongJi_QiLiu", "SplicingLantern_ Lampshade", "SplicingLantern_Ma", "SplicingLantern_LaZhu", "SplicingLantern_LaZhu_Fire" })
+        {
+            GameObject go = new GameObject(part);
+            go.transform.SetParent(lantern);
+            go.SetActive(false);
+        }
+        Transform woLun = new GameObject("WoLun").transform;
+        woLun.SetParent(lantern);
+        string[] animators = { "SplicingLantern_Mayingzi_Anim", "SplicingLantern_MaAnim", "WoLun_Anim" };
+        Transform[] parents = { lantern, lantern, woLun };
+        for (int i = 0; i < 3; i++)
+        {
+            Animator animator = new GameObject(animators[i]).AddComponent<Animator>();
+            animator.transform.SetParent(parents[i]);
+            animator.enabled = false;
+        }
+        return lantern;
+    }
+
+    /// <summary>
+    /// A flying object of one kind, tagged "enemy", pushed down by its body; an enemy plane has its
+    /// explosion (hidden).
+    /// </summary>
+    private static AR_33_Enemyitem Enemy(AR_33_Enemyitem.EnemyType type)
+    {
+        return EngineLoop.Prefab(type.ToString(), enemy =>
+        {
+            enemy.tag = "enemy";
+            enemy.AddComponent<Rigidbody2D>();
+            enemy.AddComponent<PolygonCollider2D>();
+            AR_33_Enemyitem item = enemy.AddComponent<AR_33_Enemyitem>();
+            item.mEnemyType = type;
+            item.Grade = 10;
+            if (type == AR_33_Enemyitem.EnemyType.EnemyPlane)
+            {
+                item.BaoZha = new GameObject("BaoZha");
+                item.BaoZha.transform.SetParent(enemy.transform);
+                item.BaoZha.SetActive(false);
+            }
+        }).GetComponent<AR_33_Enemyitem>();
+    }
+
+    /// <summary>
+    /// A part shown and hidden by its ShowHide (Active type), hidden at the start.
+    /// </summary>
+    private static Transform Page(Transform parent, string name)
+    {
+        ShowHide page = Host.Ui<ShowHide>(parent, name);
+        page.playOnAwake = false;
+        page.gameObject.SetActive(false);
+        return page.transform;
+    }
+
+    private static void PageButton(Transform parent, string name)
+    {
+        Page(parent, name).gameObject.AddComponent<Button>();
+    }
+
+    private static TextMeshProUGUI Text(Transform parent, string name)
+    {
+        TextMeshProUGUI text = Host.Ui<TextMeshProUGUI>(parent, name);
+        text.text = "0";
+        return text;
+    }
+}
