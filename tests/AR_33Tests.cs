@@ -73,6 +73,14 @@ public class AR_33Tests : EngineTest
         throw new Xunit.Sdk.XunitException("no " + type);
     }
 
+    /// Fire held for one shot.
+    private static void Shoot(AR_33_PlanePlayerMgr plane)
+    {
+        plane.SetContinueToShoot(true);
+        EngineLoop.Run(0.25f);
+        plane.SetContinueToShoot(false);
+    }
+
     private static string[] Playing()
     {
         return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
@@ -176,9 +184,7 @@ public class AR_33Tests : EngineTest
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
         AR_33_Enemyitem target = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
-        plane.SetContinueToShoot(true);
-        EngineLoop.Run(0.25f);
-        plane.SetContinueToShoot(false);
+        Shoot(plane);
         AR_33_Bullet bullet = Object.FindObjectOfType<AR_33_Bullet>();
         Touch(bullet, target);
         Assert.Equal(new[] { "10", "10" }, new[] { Text("Grade"), Text("GameVictory_Grade") });
@@ -201,11 +207,10 @@ public class AR_33Tests : EngineTest
 
         Touch(plane, Next(AR_33_Enemyitem.EnemyType.Shotgun));
         Assert.Equal("1", Text("Shotgun_Text"));
-        EngineLoop.Step(0.02f);
-        plane.ShootingFun();
+        Shoot(plane);
         Assert.Equal(6, Object.FindObjectsOfType<AR_33_Bullet>().Length);
         EngineLoop.Run(5.1f);
-        plane.ShootingFun();
+        Shoot(plane);
         Assert.Single(Object.FindObjectsOfType<AR_33_Bullet>());
 
         AR_33_Enemyitem passing = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
