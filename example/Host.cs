@@ -39,6 +39,8 @@ public static class Host
         "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
         "开花音效", // AR_3
         "绕软管", "胶枪", // AR_6
+        "点击错误", "c2", "c3", "c4", "c5", // Game_32
+        "SheJi", // AR_33
     };
 
     /// <summary>
@@ -65,6 +67,8 @@ public static class Host
         { "AR_3", AR_3Scene.Build },
         { "AR_6", AR_6Scene.Build },
         { "AR_7", AR_7Scene.Build },
+        { "Game_32", Game_32Scene.Build },
+        { "AR_33", AR_33Scene.Build },
     };
 
     /// <summary>
