@@ -33,6 +33,7 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_16", AR_16Scene.Build },
     };
 
     /// <summary>
