@@ -26,6 +26,7 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "耳机音乐", "背景音乐", // AR_18
     };
 
     /// <summary>
@@ -34,6 +35,7 @@ public static class Host
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
         { "AR_16", AR_16Scene.Build },
+        { "AR_18", AR_18Scene.Build },
     };
 
     /// <summary>

@@ -232,7 +232,7 @@ public class AR_18_UIContro : ControParent {
 			break;
 		case "Ear":
 			// Music is muted during the earphone clip; Show() case 4 restores it to 0.74.
-			bgm.volume = 0f;
+			bgm.SetVolume(0f);
 			man.Play("Listen");
 			earpods.SetActive(true);
 			xian.SetActive(true);
@@ -336,7 +336,7 @@ public class AR_18_UIContro : ControParent {
 			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1243f, 0.35f);
 			break;
 		case 4:
-			bgm.volume = 0.74f;
+			bgm.SetVolume(0.74f);
 			xian.gameObject.SetActive(false);
 			earpods.SetActive(false);
 			transform.GetChild(selectedIndex).DOScale(Vector3.one * 1.3f, 0.35f).SetEase(Ease.Linear);

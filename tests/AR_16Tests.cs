@@ -3,51 +3,34 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
+using static Issue9Ui;
 
 public class AR_16Tests : EngineTest
 {
-    private Transform ui;
-
-    private T Get<T>(string path)
-    {
-        return ui.Find(path).GetComponent<T>();
-    }
-
-    private bool Shown(string path)
-    {
-        return ui.Find(path).gameObject.activeInHierarchy;
-    }
-
     private static PointerEventData At(Transform rect, float x, float y)
     {
         return new PointerEventData { position = (Vector2)rect.position + new Vector2(x, y) };
-    }
-
-    private static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, was {actual}");
     }
 
     [Fact]
     public void LookOpensHotPointsAndTheirPagesThenTheJoystickAndButtonsFlyTheAircraftToTheEnd()
     {
         App.Open(16);
-        ui = GameObject.Find("Canvas").transform;
         Transform air = GameObject.Find("Air").transform, view = GameObject.Find("360").transform;
         var rotate = air.GetComponent<ZENRARO_RotateModel>();
         Assert.True(Shown("Pop/Panel/Pop0") && Shown("Buttons/Look") && !Shown("Buttons/Fly"));
         Assert.False(rotate.enabled);
 
-        Get<Button>("Pop/Panel/Pop0/Close").onClick.Invoke();
+        Click("Pop/Panel/Pop0/Close");
         EngineLoop.Run(0.8f);
         Assert.False(Shown("Pop/Panel/Pop0"));
         Assert.True(rotate.enabled);
-        Assert.Equal(Vector3.one, ui.Find("Pop1/Guide0").localScale);
+        Assert.Equal(Vector3.one, Ui.Find("Pop1/Guide0").localScale);
 
-        Get<Button>("Buttons/Look").onClick.Invoke();
+        Click("Buttons/Look");
         EngineLoop.Run(0.5f);
         Assert.True(Shown("HotPoints/HotPoint") && Shown("Buttons/Fly") && !Shown("Buttons/Look"));
-        Assert.Equal(Vector3.one, ui.Find("Pop1/Guide1").localScale);
+        Assert.Equal(Vector3.one, Ui.Find("Pop1/Guide1").localScale);
         // A one-finger drag turns the aircraft and the 360 view; the hot points stay on the aircraft.
         Quaternion turnedFrom = view.rotation;
         Input.SetAxis("Mouse X", 1);
@@ -57,48 +40,48 @@ public class AR_16Tests : EngineTest
         EngineLoop.Step(0.02f);
         Assert.NotEqual(turnedFrom, view.rotation);
         Assert.NotEqual(270f, air.eulerAngles.y, 1);
-        Near(Camera.main.WorldToScreenPoint(air.Find("Hot1").position), ui.Find("HotPoints/HotPoint/1").position);
+        Near(Camera.main.WorldToScreenPoint(air.Find("Hot1").position), Ui.Find("HotPoints/HotPoint/1").position);
 
-        Get<Button>("HotPoints/HotPoint/0").onClick.Invoke();
+        Click("HotPoints/HotPoint/0");
         EngineLoop.Run(0.5f);
         Assert.True(Shown("Pop/Panel/Pop1/Continue") && !Shown("Pop/Panel/Pop1/Exit"));
-        Assert.Equal(Vector3.zero, ui.Find("Pop1/Guide1").localScale);
-        Get<Button>("Pop/Panel/Pop1/Continue").onClick.Invoke();
+        Assert.Equal(Vector3.zero, Ui.Find("Pop1/Guide1").localScale);
+        Click("Pop/Panel/Pop1/Continue");
         EngineLoop.Run(0.5f);
         Assert.Equal(-825f, Get<RectTransform>("Pop/Panel/Pop1/Scroll/Viewport/Content").anchoredPosition.x, 1);
         Assert.Equal(Color.green, Get<Image>("Pop/Panel/Pop1/Dot1").color);
         Assert.True(Shown("Pop/Panel/Pop1/Exit") && !Shown("Pop/Panel/Pop1/Continue"));
-        Get<Button>("Pop/Panel/Pop1/Exit").onClick.Invoke();
+        Click("Pop/Panel/Pop1/Exit");
         EngineLoop.Run(0.5f);
         Assert.False(Shown("Pop/Panel/Pop1"));
         // Opened again, the page starts over.
-        Get<Button>("HotPoints/HotPoint/0").onClick.Invoke();
+        Click("HotPoints/HotPoint/0");
         EngineLoop.Run(0.5f);
         Assert.Equal(0f, Get<RectTransform>("Pop/Panel/Pop1/Scroll/Viewport/Content").anchoredPosition.x, 1);
         Assert.Equal(Color.green, Get<Image>("Pop/Panel/Pop1/Dot2").color);
-        Get<Button>("Pop/Panel/Pop1/Continue").onClick.Invoke();
-        Get<Button>("Pop/Panel/Pop1/Exit").onClick.Invoke();
+        Click("Pop/Panel/Pop1/Continue");
+        Click("Pop/Panel/Pop1/Exit");
         EngineLoop.Run(0.5f);
-        Get<Button>("HotPoints/HotPoint/1").onClick.Invoke();
+        Click("HotPoints/HotPoint/1");
         EngineLoop.Run(0.5f);
         Assert.True(Shown("Pop/Panel/Pop3"));
-        Get<Button>("Pop/Panel/Pop3/Close").onClick.Invoke();
+        Click("Pop/Panel/Pop3/Close");
         EngineLoop.Run(0.5f);
 
-        Get<Button>("Buttons/Fly").onClick.Invoke();
+        Click("Buttons/Fly");
         EngineLoop.Step(0.02f);
         Assert.True(Shown("Controller"));
         Assert.False(Shown("HotPoints/HotPoint") || Shown("Buttons/Fly") || view.gameObject.activeSelf || rotate.enabled);
         Near(new Vector3(-0.15f, -2f, 20f), air.position);
 
         var stick = Get<IPointerDownHandler>("Controller/Joystick");
-        stick.OnPointerDown(At(ui.Find("Controller/Joystick"), 0, 50));
+        stick.OnPointerDown(At(Ui.Find("Controller/Joystick"), 0, 50));
         EngineLoop.Run(1f);
         Assert.InRange(air.position.z, 29.8f, 30.2f);
         Assert.Equal(270f, air.eulerAngles.y, 1);
-        stick.OnPointerDown(At(ui.Find("Controller/Joystick"), 50, 0));
+        stick.OnPointerDown(At(Ui.Find("Controller/Joystick"), 50, 0));
         EngineLoop.Run(0.5f);
-        ((IPointerUpHandler)stick).OnPointerUp(At(ui.Find("Controller/Joystick"), 50, 0));
+        ((IPointerUpHandler)stick).OnPointerUp(At(Ui.Find("Controller/Joystick"), 50, 0));
         Assert.True(air.eulerAngles.y > 300f, "turned right: " + air.eulerAngles);
 
         var up = Get<EventTrigger>("Controller/Up");
@@ -117,10 +100,10 @@ public class AR_16Tests : EngineTest
         down.OnPointerUp(new PointerEventData());
         Assert.InRange(air.position.y, height - 1.55f, height - 1.4f);
 
-        Get<Button>("Controller/Reset").onClick.Invoke();
+        Click("Controller/Reset");
         Near(new Vector3(-0.15f, -2f, 20f), air.position);
         Assert.Equal(270f, air.eulerAngles.y, 1);
-        Get<Button>("Controller/End").onClick.Invoke();
+        Click("Controller/End");
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.one, Object.FindObjectOfType<Game_End>().transform.localScale);
     }

@@ -59,6 +59,16 @@ public static class Issue9Kit
         target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
+    /// <summary>
+    /// A blank sprite by name.
+    /// </summary>
+    public static Sprite Blank(string name)
+    {
+        Sprite sprite = Sprite.Create(new Texture2D(2, 2), new UnityEngine.Rect(0, 0, 2, 2), Vector2.zero);
+        sprite.name = name;
+        return sprite;
+    }
+
     public static AudioPlayer Audio(Transform parent, string name)
     {
         var player = new GameObject(name).AddComponent<AudioPlayer>();
