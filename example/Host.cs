@@ -27,6 +27,7 @@ public static class Host
     {
         "点击", "提示", "游戏胜利",
         "耳机音乐", "背景音乐", // AR_18
+        "安装机器人", "启动机器人", // AR_24
     };
 
     /// <summary>
@@ -36,6 +37,7 @@ public static class Host
     {
         { "AR_16", AR_16Scene.Build },
         { "AR_18", AR_18Scene.Build },
+        { "AR_24", AR_24Scene.Build },
     };
 
     /// <summary>
