@@ -38,6 +38,7 @@ public static class Host
         { "AR_16", AR_16Scene.Build },
         { "AR_18", AR_18Scene.Build },
         { "AR_24", AR_24Scene.Build },
+        { "AR_28", AR_28Scene.Build },
     };
 
     /// <summary>
