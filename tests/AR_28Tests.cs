@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
 using static Issue9Ui;
@@ -50,7 +51,7 @@ public class AR_28Tests : EngineTest
         Assert.True(Shown("Radius/Depth") && Shown("Controller/Back"));
         Assert.False(Shown("Controller/Zoom") || quake.gameObject.activeSelf || Shown("Radius/Depth/Compare"));
         EngineLoop.Run(1.6f);
-        Assert.Equal(1f, Get<UnityEngine.UI.Image>("Radius/Depth/Bar").fillAmount);
+        Assert.Equal(1f, Get<Image>("Radius/Depth/Bar").fillAmount);
         Assert.True(Page(1));
         Click("Radius/Depth/Compare");
         EngineLoop.Run(0.9f);
@@ -82,7 +83,7 @@ public class AR_28Tests : EngineTest
         Pinch(700, 1220);
         Assert.False(Shown("Drag") || earth.Find("OutLayer").gameObject.activeSelf);
         EngineLoop.Run(4.5f);
-        Assert.Equal(1f, Get<UnityEngine.UI.Image>("EarthPoint/Dots/0").fillAmount);
+        Assert.Equal(1f, Get<Image>("EarthPoint/Dots/0").fillAmount);
         Assert.False(Shown("EarthPoint/Buttons"));
         EngineLoop.Run(4.1f);
         Assert.True(Shown("EarthPoint/Buttons"));
@@ -93,7 +94,7 @@ public class AR_28Tests : EngineTest
             EngineLoop.Run(0.7f);
             Assert.Equal(2f * point, Camera.main.transform.eulerAngles.y, 1);
             Assert.True(Page(point + 2) && Shown("EarthPoint/Markers/" + point));
-            Assert.Equal(1f, Get<UnityEngine.UI.Image>("EarthPoint/Markers/" + point + "/Label").fillAmount);
+            Assert.Equal(1f, Get<Image>("EarthPoint/Markers/" + point + "/Label").fillAmount);
             Near(Camera.main.WorldToScreenPoint(earth.Find("Points2/" + point).position), Ui.Find("EarthPoint/Buttons/" + point).position);
             EngineLoop.Run(2.8f);
             Assert.Equal(point == 3, Object.FindObjectOfType<Game_End>().transform.localScale == Vector3.one);
