@@ -41,6 +41,8 @@ public static class Host
         "绕软管", "胶枪", // AR_6
         "点击错误", "c2", "c3", "c4", "c5", // Game_32
         "SheJi", // AR_33
+        "耳机音乐", "背景音乐", // AR_18
+        "安装机器人", "启动机器人", // AR_24
     };
 
     /// <summary>
@@ -69,6 +71,10 @@ public static class Host
         { "AR_7", AR_7Scene.Build },
         { "Game_32", Game_32Scene.Build },
         { "AR_33", AR_33Scene.Build },
+        { "AR_16", AR_16Scene.Build },
+        { "AR_18", AR_18Scene.Build },
+        { "AR_24", AR_24Scene.Build },
+        { "AR_28", AR_28Scene.Build },
     };
 
     /// <summary>
