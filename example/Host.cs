@@ -26,6 +26,9 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "扫描到DNA片段", "拖动正确", // AR_17
+        "错误", "火车汽笛", "火车行驶", // AR_25
+        "点击星星云朵问号", "对对碰选中音效", "对对碰消除音效", // AR_31
     };
 
     /// <summary>
@@ -33,6 +36,9 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_17", AR_17Scene.Build },
+        { "AR_25", AR_25Scene.Build },
+        { "AR_31", AR_31Scene.Build },
     };
 
     /// <summary>

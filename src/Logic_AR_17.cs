@@ -346,7 +346,7 @@ public class Logic_AR_17 : MonoBehaviour
                 return;
             
             var sub = highlighter_sub_pds[dragingTargetIndex];
-            highlighter.Hover(hoverRight);
+            highlighter.Hover(highlighter == sub ? hoverRight : hoverWrong);
         }
     }
 
