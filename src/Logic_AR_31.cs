@@ -215,6 +215,7 @@ public class Logic_AR_31 : MonoBehaviour
 
     private void SetUpPopGame()
     {
+        _bitArray.SetAll(false);
         for (var i = 0; i < _btns.Length; i++)
         {
             _btns[i].interactable = true;

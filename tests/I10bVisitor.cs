@@ -44,4 +44,15 @@ internal static class I10bVisitor
         }
         ui.OnEndDrag(Pointer(new Vector2(300 + 100 * steps, 500)));
     }
+
+    /// A quick horizontal swipe of a finger across a touch area.
+    public static void Swipe(TouchClick area, float dx)
+    {
+        Input.touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(dx / 10, 0) });
+        area.OnBeginDrag(Pointer(new Vector2(960, 500)));
+        EngineLoop.Step(0.1f);
+        area.OnEndDrag(Pointer(new Vector2(960 + dx, 500)));
+        Input.touches.Clear();
+        EngineLoop.Step(0.1f);
+    }
 }

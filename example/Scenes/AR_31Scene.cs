@@ -29,7 +29,9 @@ public static class AR_31Scene
         ar.desPop2Pad = Go(ar.desPad.transform, "DesPop2", false);
         ar.desPop2Close = Btn(ar.desPop2Pad.transform, "Close");
 
-        ar.popGamePad = Go(canvas, "PopGamePad", false);
+        // Shown at the start, so that Awake finds its bubbles, and drawn under the other pads.
+        ar.popGamePad = Go(canvas, "PopGamePad");
+        ar.popGamePad.transform.SetSiblingIndex(0);
         ar.popGameDes = Go(ar.popGamePad.transform, "Des");
         ar.popScroll = Host.Ui<ScrollRect>(ar.popGamePad.transform, "Scroll");
         ar.btnsRoot = Host.Ui<RectTransform>(ar.popScroll.transform, "Bubbles");
