@@ -12,15 +12,21 @@ public class AR_17Tests : EngineTest
         ar = Object.FindObjectOfType<Logic_AR_17>();
     }
 
-    /// Closes the intro, spins the DNA into the knowledge board, closes it and scans every card.
+    /// Closes the intro and spins the DNA until the knowledge board opens.
+    private static void Spin(Logic_AR_17 lesson)
+    {
+        lesson.popExitButton.onClick.Invoke();
+        for (int i = 0; i < 60 && !lesson.knowledgePad.activeSelf; i++)
+        {
+            Turn(lesson.dnaRoatte, 1);
+        }
+        Assert.True(lesson.knowledgePad.activeSelf);
+    }
+
+    /// Spins, closes the board, scans every card and opens the combine pad.
     private void SpinAndScan()
     {
-        ar.popExitButton.onClick.Invoke();
-        for (int i = 0; i < 60 && !ar.knowledgePad.activeSelf; i++)
-        {
-            Turn(ar.dnaRoatte, 1);
-        }
-        Assert.True(ar.knowledgePad.activeSelf);
+        Spin(ar);
         ar.knowledgeCloseBtn.onClick.Invoke();
         ar.scanBtn.onClick.Invoke();
         EngineLoop.Run(0.5f);
@@ -61,6 +67,12 @@ public class AR_17Tests : EngineTest
         EngineLoop.Run(4.1f);
         Assert.True(ar.gameEnd.activeSelf);
         Assert.False(pad.TitlePad.activeSelf);
+
+        ar.retryButton.onClick.Invoke();
+        EngineLoop.Run(3f);
+        Logic_AR_17 again = Object.FindObjectOfType<Logic_AR_17>();
+        Assert.True(again.pop.activeSelf && pad.TitlePad.activeSelf);
+        Spin(again);
     }
 
     [Fact]

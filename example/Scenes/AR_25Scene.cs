@@ -15,7 +15,7 @@ public static class AR_25Scene
     {
         RectTransform canvas = Host.Canvas("AR_25Canvas");
         Logic_AR_25 ar = new GameObject("Logic_AR_25").AddComponent<Logic_AR_25>();
-        Camera camera = new GameObject("MainCamera").AddComponent<Camera>();
+        ar.mainCamera = new GameObject("MainCamera").AddComponent<Camera>();
         ar.pop = Go(canvas, "Pop");
         ar.popExitButton = Btn(ar.pop.transform, "Exit");
         ar.bg0 = Go(canvas, "Bg0");
@@ -24,7 +24,7 @@ public static class AR_25Scene
         ar.modelAnimator = ar.model.AddComponent<Animator>();
         ar.metAnimator = new GameObject("Met").AddComponent<Animator>();
         ar.metAnimator.transform.SetParent(ar.model.transform);
-        ar.modelUI = Turner(canvas, "ModelUI", ar.model, 25, camera);
+        ar.modelUI = Turner(canvas, "ModelUI", ar.model, 25, ar.mainCamera);
 
         ar.step1 = Go(canvas, "Step1", false);
         ar.step1Spot = Btn(ar.step1.transform, "Spot");
