@@ -43,6 +43,9 @@ public static class Host
         "SheJi", // AR_33
         "耳机音乐", "背景音乐", // AR_18
         "安装机器人", "启动机器人", // AR_24
+        "扫描到DNA片段", "拖动正确", // AR_17
+        "错误", "火车汽笛", "火车行驶", // AR_25 (错误 also AR_31)
+        "点击星星云朵问号", "对对碰选中音效", "对对碰消除音效", // AR_31
     };
 
     /// <summary>
@@ -75,6 +78,9 @@ public static class Host
         { "AR_18", AR_18Scene.Build },
         { "AR_24", AR_24Scene.Build },
         { "AR_28", AR_28Scene.Build },
+        { "AR_17", AR_17Scene.Build },
+        { "AR_25", AR_25Scene.Build },
+        { "AR_31", AR_31Scene.Build },
     };
 
     /// <summary>
