@@ -39,6 +39,7 @@ public static class Host
         { "AR_11", AR_11Scene.Build },
         { "AR_12", AR_12Scene.Build },
         { "AR_14", AR_14Scene.Build },
+        { "GoldenCutMgr", GoldenCutMgrScene.Build },
     };
 
     /// <summary>

@@ -61,7 +61,9 @@ namespace UnityEngine
             while (s_FixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 s_FixedTime += Time.fixedDeltaTime;
+                Time.BeginFixedStep();
                 CallAll("FixedUpdate");
+                Time.EndFixedStep();
             }
             foreach (Behaviour b in s_Behaviours.ToArray())
             {

@@ -22,5 +22,19 @@ namespace UnityEngine
             frameCount = 0;
             fixedDeltaTime = 0.02f;
         }
+
+        private static float s_FrameDelta;
+
+        /// Inside FixedUpdate deltaTime is the fixed step, as in Unity; the frame's delta comes back after.
+        internal static void BeginFixedStep()
+        {
+            s_FrameDelta = deltaTime;
+            deltaTime = fixedDeltaTime;
+        }
+
+        internal static void EndFixedStep()
+        {
+            deltaTime = s_FrameDelta;
+        }
     }
 }
