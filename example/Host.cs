@@ -42,6 +42,7 @@ public static class Host
         { "AR_14", AR_14Scene.Build },
         { "GoldenCutMgr", GoldenCutMgrScene.Build },
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
+        { "MobiusStripMgr", MobiusStripMgrScene.Build },
     };
 
     /// <summary>
