@@ -43,6 +43,7 @@ public static class Host
         { "GoldenCutMgr", GoldenCutMgrScene.Build },
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
         { "MobiusStripMgr", MobiusStripMgrScene.Build },
+        { "PipeMusicMgr", PipeMusicMgrScene.Build },
     };
 
     /// <summary>
