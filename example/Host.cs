@@ -29,6 +29,7 @@ public static class Host
         "救护车-低", "救护车-高", // AR_11
         "风吹树叶", "蝉的叫声", "汽车加速音效", "汽车喇叭", "男声哇哦", // AR_12
         "风声", // AR_14
+        "buttonAudio", "GoldCoinAudio", // AR_21
         "QingQiFaDongJiAudio", "FaSheAudio", // HydrogenRocketMgr
     };
 
@@ -40,6 +41,7 @@ public static class Host
         { "AR_11", AR_11Scene.Build },
         { "AR_12", AR_12Scene.Build },
         { "AR_14", AR_14Scene.Build },
+        { "AR_21", AR_21Scene.Build },
         { "GoldenCutMgr", GoldenCutMgrScene.Build },
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
         { "MobiusStripMgr", MobiusStripMgrScene.Build },
