@@ -31,6 +31,7 @@ public static class Host
         "风声", // AR_14
         "buttonAudio", "GoldCoinAudio", // AR_21
         "QingQiFaDongJiAudio", "FaSheAudio", // HydrogenRocketMgr
+        "JiaSuAudio", // TiangongSpaceStationMgr
     };
 
     /// <summary>
@@ -46,6 +47,7 @@ public static class Host
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
         { "MobiusStripMgr", MobiusStripMgrScene.Build },
         { "PipeMusicMgr", PipeMusicMgrScene.Build },
+        { "TiangongSpaceStationMgr", TiangongSpaceStationMgrScene.Build },
     };
 
     /// <summary>
