@@ -47,6 +47,7 @@ public static class Host
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
         { "MobiusStripMgr", MobiusStripMgrScene.Build },
         { "PipeMusicMgr", PipeMusicMgrScene.Build },
+        { "ShipShowMgr", ShipShowMgrScene.Build },
         { "TiangongSpaceStationMgr", TiangongSpaceStationMgrScene.Build },
     };
 

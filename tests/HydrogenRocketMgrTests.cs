@@ -46,5 +46,11 @@ public class HydrogenRocketMgrTests : EngineTest
         EngineLoop.Run(0.2f);
         Assert.False(TitlePad());
         Assert.True(Shown(ui, "GameVictory"));
+
+        Click(ui, "InteractiveEndTryAgain");
+        Assert.True(TitlePad());
+        EngineLoop.Run(3f);
+        Assert.NotEqual(mgr, HydrogenRocketMgr.Instance);
+        Assert.True(Shown(HydrogenRocketMgr.Instance.transform, "page_1_Interact"));
     }
 }

@@ -1,0 +1,30 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Ship show: three display places (left, middle, right) and three ships stepped through them in
+/// a loop, the middle one first.
+/// </summary>
+public static class ShipShowMgrScene
+{
+    public static void Build()
+    {
+        ShipShowMgr mgr = I8bKit.Node(null, "ShipShow", typeof(ShipShowMgr)).GetComponent<ShipShowMgr>();
+        mgr.DisplayArea = Enumerable.Range(0, 3).Select(i => I8bKit.Node(mgr.transform, "DisplayArea_" + i).transform).ToArray();
+        for (int i = 0; i < 3; i++)
+        {
+            mgr.DisplayArea[i].localPosition = new Vector3(5 * i - 5, 0, 0);
+        }
+        Transform ships = I8bKit.Node(mgr.transform, "Ships").transform;
+        mgr.DisplayObj = Enumerable.Range(0, 3).Select(i => new DisplayObjData
+        {
+            DisplayTarget = I8bKit.Node(ships, "Ship_" + i).transform,
+            DisplayEvnet = new UnityEvent(),
+        }).ToArray();
+        mgr.OpenChangerIndex = new UnityEvent();
+        mgr.InitEvnet = new UnityEvent();
+        mgr.isLoop = true;
+        mgr.defaultIndex = 1;
+    }
+}
