@@ -46,6 +46,9 @@ public static class Host
         "扫描到DNA片段", "拖动正确", // AR_17
         "错误", "火车汽笛", "火车行驶", // AR_25 (错误 also AR_31)
         "点击星星云朵问号", "对对碰选中音效", "对对碰消除音效", // AR_31
+        "buttonAudio", "GoldCoinAudio", // AR_21
+        "QingQiFaDongJiAudio", "FaSheAudio", // HydrogenRocketMgr
+        "JiaSuAudio", // TiangongSpaceStationMgr
     };
 
     /// <summary>
@@ -81,6 +84,13 @@ public static class Host
         { "AR_17", AR_17Scene.Build },
         { "AR_25", AR_25Scene.Build },
         { "AR_31", AR_31Scene.Build },
+        { "AR_21", AR_21Scene.Build },
+        { "GoldenCutMgr", GoldenCutMgrScene.Build },
+        { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
+        { "MobiusStripMgr", MobiusStripMgrScene.Build },
+        { "PipeMusicMgr", PipeMusicMgrScene.Build },
+        { "ShipShowMgr", ShipShowMgrScene.Build },
+        { "TiangongSpaceStationMgr", TiangongSpaceStationMgrScene.Build },
     };
 
     /// <summary>
