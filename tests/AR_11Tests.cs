@@ -4,16 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
+using static Visitor;
 
 public class AR_11Tests : EngineTest
 {
     private AR_11_Contro c;
-
-    private static void Click(Transform button)
-    {
-        button.GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Step(0.02f);
-    }
 
     /// Opens the exhibit, closes the intro and taps the screen once pop2 is in.
     private void Intro()

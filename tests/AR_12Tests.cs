@@ -2,19 +2,13 @@ using System.Linq;
 using DragonBones;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
+using static Visitor;
 
 public class AR_12Tests : EngineTest
 {
     private AR_12_Contro c;
-
-    private static void Click(Transform button)
-    {
-        button.GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Step(0.02f);
-    }
 
     /// Taps hotspot i: its sound plays and the tip shows its decibels; then the scene runs on.
     private void Tap(int spot, string sound, string dB, float then)

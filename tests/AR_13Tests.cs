@@ -21,12 +21,12 @@ public class AR_13Tests : EngineTest
             MoveToRect other = step < 2 ? logic.moveItem0 : logic.moveItem1;
             PlayableDirector timeline = logic.stepTimelines[step];
             Assert.Equal(logic.tipStrings[step], logic.tipText.text);
-            I10aHand.Drop(other);
-            I10aHand.Drop(item, new Vector3(100, 100));
+            Visitor.Drop(other);
+            Visitor.Drag(item, new Vector3(100, 100));
             EngineLoop.Run(1f);
             Assert.Equal(PlayState.Paused, timeline.state);
 
-            I10aHand.Drop(item);
+            Visitor.Drop(item);
             Assert.Equal(PlayState.Playing, timeline.state);
             EngineLoop.Step(0.02f);
             Assert.Equal((step < 2 ? logic.moveItemPos1 : logic.moveItemPos0).position, item.transform.position);

@@ -4,16 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
+using static Visitor;
 
 public class AR_14Tests : EngineTest
 {
     private AR_14_Contro c;
-
-    private static void Click(Component button)
-    {
-        button.GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Step(0.02f);
-    }
 
     /// Drags 10 px right on the model, as the engine's mouse messages on its collider would.
     private static float Drag(RotPlane model)

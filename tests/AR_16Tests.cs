@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
-using static Issue9Ui;
+using static Visitor;
 
 public class AR_16Tests : EngineTest
 {

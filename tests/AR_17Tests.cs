@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static I10bVisitor;
+using static Visitor;
 
 public class AR_17Tests : EngineTest
 {
@@ -52,7 +52,7 @@ public class AR_17Tests : EngineTest
 
         foreach (MoveToRect piece in ar.combineDnas)
         {
-            Drag(piece, SlotOf(piece));
+            Drop(piece);
         }
         Assert.True(Plays("拖动正确"));
         Assert.False(ar.combineDnaPad.activeSelf);

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
-using static Issue9Ui;
+using static Visitor;
 
 public class AR_24Tests : EngineTest
 {
@@ -16,11 +16,6 @@ public class AR_24Tests : EngineTest
         drag.OnPointerDown(new PointerEventData { position = drag.transform.position });
         drag.OnDrag(new PointerEventData { position = to });
         drag.OnPointerUp(new PointerEventData { position = to });
-    }
-
-    private static bool Playing(string clip)
-    {
-        return Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
     }
 
     [Fact]
@@ -47,7 +42,7 @@ public class AR_24Tests : EngineTest
             EngineLoop.Step(0.02f);
             Assert.False(Shown("Contro/Elements/Part" + i));
             Assert.True(robot.Find("Part" + i).gameObject.activeSelf);
-            Assert.True(Playing("安装机器人"));
+            Assert.True(Plays("安装机器人"));
         }
         EngineLoop.Run(1f);
         Assert.False(robot.gameObject.activeSelf || Shown("Contro/Elements"));
@@ -56,7 +51,7 @@ public class AR_24Tests : EngineTest
 
         Click("Contro/Start");
         EngineLoop.Step(0.02f);
-        Assert.True(Playing("启动机器人"));
+        Assert.True(Plays("启动机器人"));
         Click("Contro/Dance");
         Click("Contro/Photo");
         EngineLoop.Run(0.5f);

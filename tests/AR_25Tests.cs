@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
-using static I10bVisitor;
+using static Visitor;
 
 public class AR_25Tests : EngineTest
 {
@@ -55,7 +55,7 @@ public class AR_25Tests : EngineTest
         Assert.True(Plays("错误"));
         foreach (MoveToRect item in cargo)
         {
-            Drag(item, SlotOf(item));
+            Drop(item);
         }
         Assert.True(ar.step4GoPad.activeSelf);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using ZENRARO;
-using static Issue9Ui;
+using static Visitor;
 
 public class AR_28Tests : EngineTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static I10bVisitor;
+using static Visitor;
 
 public class AR_31Tests : EngineTest
 {

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Visitor;
 
 public class AR_33Tests : EngineTest
 {
@@ -16,28 +17,16 @@ public class AR_33Tests : EngineTest
         _mgr = Object.FindObjectOfType<LanternAndJetMgr>();
     }
 
-    private bool Shown(string name)
-    {
-        return _mgr.transform.RenvaDexFindChild(name).gameObject.activeInHierarchy;
-    }
-
     private bool Part(string name)
     {
         return _mgr.SpllcingLantern_Target.RenvaDexFindChild(name).gameObject.activeSelf;
     }
 
-    private string Text(string name)
-    {
-        return _mgr.transform.RenvaDexTextMeshProFindChild(name).text;
-    }
-
-    /// A visitor taps a button they can see.
+    /// A visitor taps a button they can see and use.
     private void Click(string name)
     {
-        Button button = _mgr.transform.RenvaDexButtonFindChild(name);
-        Assert.True(button.gameObject.activeInHierarchy && button.interactable, name);
-        button.onClick.Invoke();
-        EngineLoop.Step(0.02f);
+        Assert.True(_mgr.transform.RenvaDexButtonFindChild(name).interactable, name);
+        Press(_mgr, name, 0.02f);
     }
 
     /// The select page's jet button, its intro page, then the game.
@@ -45,9 +34,9 @@ public class AR_33Tests : EngineTest
     {
         Open();
         Click("PenQiJi_But");
-        Assert.True(Shown("page_Plane_Interact"));
+        Assert.True(Shown(_mgr, "page_Plane_Interact"));
         Click("page_1_InteractExit");
-        Assert.True(Shown("PlaneGame") && !Shown("page_Plane_Interact"));
+        Assert.True(Shown(_mgr, "PlaneGame") && !Shown(_mgr, "page_Plane_Interact"));
         return AR_33_PlanePlayerMgr.Instance;
     }
 
@@ -81,60 +70,55 @@ public class AR_33Tests : EngineTest
         plane.SetContinueToShoot(false);
     }
 
-    private static string[] Playing()
-    {
-        return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
-    }
-
     [Fact]
     public void LanternJigsawTheoryTurbineAndEngineStepsLeadBackToTheSelectPage()
     {
         Open();
         Assert.Equal("AR_33", SceneManager.GetActiveScene().name);
-        Assert.True(Shown("page_Select"));
+        Assert.True(Shown(_mgr, "page_Select"));
         Click("ZouMaoDeng_But");
-        Assert.True(Shown("TrottingHorseLamp_Jigsaw") && Shown("Zhou_Target") && Shown("TiShi_1_Text") && Part("Canvas_1"));
+        Assert.True(Shown(_mgr, "TrottingHorseLamp_Jigsaw") && Shown(_mgr, "Zhou_Target") && Shown(_mgr, "TiShi_1_Text") && Part("Canvas_1"));
         string[] targets = { "Zhou_Target", "LaZhu_Target", "HuoChai_Target", "WaiZhao_Target" };
         string[] parts = { "SplicingLantern_Ma", "SplicingLantern_LaZhu", "SplicingLantern_LaZhu_Fire" };
         for (int i = 0; i < 3; i++)
         {
             _mgr.SplicingLantern();
-            Assert.True(!Shown(targets[i]) && Shown(targets[i + 1]) && Part(parts[i]));
+            Assert.True(!Shown(_mgr, targets[i]) && Shown(_mgr, targets[i + 1]) && Part(parts[i]));
         }
-        Assert.True(Shown("TiShi_3_Text") && !Shown("TiShi_2"));
-        Assert.False(Shown("TrottingHorseLamp_Theory_But"));
+        Assert.True(Shown(_mgr, "TiShi_3_Text") && !Shown(_mgr, "TiShi_2"));
+        Assert.False(Shown(_mgr, "TrottingHorseLamp_Theory_But"));
         _mgr.SplicingLantern();
-        Assert.False(Shown("WaiZhao_Target"));
+        Assert.False(Shown(_mgr, "WaiZhao_Target"));
         Assert.True(Part("SplicingLantern_ Lampshade") && !Part("SplicingLantern_Ma") && !Part("SplicingLantern_LaZhu_Fire"));
 
         Click("TrottingHorseLamp_Theory_But");
-        Assert.True(Shown("TrottingHorseLamp_Theory") && !Part("Canvas_1"));
+        Assert.True(Shown(_mgr, "TrottingHorseLamp_Theory") && !Part("Canvas_1"));
         Click("TrottingHorseLamp_Theory_Continue_But");
-        Assert.True(!Shown("TrottingHorseLamp_Theory") && Shown("TrottingHorseLamp_PrincipleOfDisplay"));
+        Assert.True(!Shown(_mgr, "TrottingHorseLamp_Theory") && Shown(_mgr, "TrottingHorseLamp_PrincipleOfDisplay"));
         Click("ZouMaDeng_But");
         Assert.True(Part("SplicingLantern_ Guang"));
         Assert.True(_mgr.SpllcingLantern_Target.RenvaDexFindChild<Animator>("SplicingLantern_Mayingzi_Anim").enabled);
         Click("RanQiWoLun_But");
-        Assert.True(Shown("PrincipleOfDisplay_2_JieShao") && Part("wolun_Jiantou"));
+        Assert.True(Shown(_mgr, "PrincipleOfDisplay_2_JieShao") && Part("wolun_Jiantou"));
         Assert.True(_mgr.SpllcingLantern_Target.RenvaDexFindChild("WoLun").GetComponentInChildren<Animator>().enabled);
         Click("RanQiLunJi_But");
         Assert.True(Part("FaDongJi_QiLiu"));
         Assert.False(_mgr.transform.RenvaDexButtonFindChild("RanQiLunJi_But").interactable);
         EngineLoop.Run(1.9f);
-        Assert.False(Shown("Engine_Theory"));
+        Assert.False(Shown(_mgr, "Engine_Theory"));
         EngineLoop.Run(0.2f);
-        Assert.True(Shown("Engine_Theory"));
+        Assert.True(Shown(_mgr, "Engine_Theory"));
         Click("Engine_Theory_Continue_But");
-        Assert.True(!Shown("Engine_Theory") && Shown("TrottingHorseLamp_Plane") && !Part("SplicingLantern_ Lampshade"));
+        Assert.True(!Shown(_mgr, "Engine_Theory") && Shown(_mgr, "TrottingHorseLamp_Plane") && !Part("SplicingLantern_ Lampshade"));
         Click("TrottingHorseLamp_Finish");
-        Assert.True(!Shown("page_TrottingHorseLamp") && Shown("page_Select"));
+        Assert.True(!Shown(_mgr, "page_TrottingHorseLamp") && Shown(_mgr, "page_Select"));
     }
 
     [Fact]
     public void PlaneFliesByJoystickShootsAndAtZeroHealthShowsTheVictoryWithItsTime()
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
-        Assert.Equal("5", Text("BloodVolume"));
+        Assert.Equal("5", Text(_mgr, "BloodVolume"));
         JoystickController stick = _mgr.GetComponentInChildren<JoystickController>();
         EngineLoop.Step(0.02f);
         stick.OnBeginDrag(new PointerEventData { position = new Vector2(100, 100) });
@@ -164,19 +148,19 @@ public class AR_33Tests : EngineTest
             EngineLoop.Run(0.2f);
             Assert.True(enemy.transform.position.y < y);
             Touch(plane, enemy);
-            Assert.Equal(health.ToString(), Text("BloodVolume"));
+            Assert.Equal(health.ToString(), Text(_mgr, "BloodVolume"));
             Assert.True(enemy.BaoZha.activeSelf);
-            Assert.Equal(health > 0, !Shown("GameVictory"));
+            Assert.Equal(health > 0, !Shown(_mgr, "GameVictory"));
         }
-        Assert.Matches(new Regex(@"^00:0\d:\d\d$"), Text("GameVictory_Time"));
-        Assert.Equal(Text("Clock"), Text("GameVictory_Time"));
+        Assert.Matches(new Regex(@"^00:0\d:\d\d$"), Text(_mgr, "GameVictory_Time"));
+        Assert.Equal(Text(_mgr, "Clock"), Text(_mgr, "GameVictory_Time"));
         Click("ReturnHomePage");
         Assert.Equal("Quit", AndroidJavaObject.calls.Last().args[0]);
 
         Click("InteractiveEndTryAgain");
         EngineLoop.Run(3f);
         _mgr = Object.FindObjectOfType<LanternAndJetMgr>();
-        Assert.True(Shown("page_Select") && !Shown("GameVictory"));
+        Assert.True(Shown(_mgr, "page_Select") && !Shown(_mgr, "GameVictory"));
     }
 
     [Fact]
@@ -187,26 +171,26 @@ public class AR_33Tests : EngineTest
         Shoot(plane);
         AR_33_Bullet bullet = Object.FindObjectOfType<AR_33_Bullet>();
         Touch(bullet, target);
-        Assert.Equal(new[] { "10", "10" }, new[] { Text("Grade"), Text("GameVictory_Grade") });
+        Assert.Equal(new[] { "10", "10" }, new[] { Text(_mgr, "Grade"), Text(_mgr, "GameVictory_Grade") });
         Assert.False(target.CompareTag("enemy"));
         EngineLoop.Run(1.1f);
         Assert.True(bullet == null && target == null);
 
         AR_33_Enemyitem foe = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
         Touch(plane, Next(AR_33_Enemyitem.EnemyType.Invincible));
-        Assert.Equal("1", Text("Invincible_Text"));
-        Assert.True(Shown("Invincible_Image"));
+        Assert.Equal("1", Text(_mgr, "Invincible_Text"));
+        Assert.True(Shown(_mgr, "Invincible_Image"));
         Touch(plane, foe);
-        Assert.Equal("5", Text("BloodVolume"));
+        Assert.Equal("5", Text(_mgr, "BloodVolume"));
         Assert.False(plane.GetComponent<Animator>().GetBool("Open"));
         EngineLoop.Run(5.1f);
-        Assert.False(Shown("Invincible_Image"));
+        Assert.False(Shown(_mgr, "Invincible_Image"));
         Touch(plane, Next(AR_33_Enemyitem.EnemyType.EnemyPlane));
-        Assert.Equal("4", Text("BloodVolume"));
+        Assert.Equal("4", Text(_mgr, "BloodVolume"));
         Assert.True(plane.GetComponent<Animator>().GetBool("Open"));
 
         Touch(plane, Next(AR_33_Enemyitem.EnemyType.Shotgun));
-        Assert.Equal("1", Text("Shotgun_Text"));
+        Assert.Equal("1", Text(_mgr, "Shotgun_Text"));
         Shoot(plane);
         Assert.Equal(6, Object.FindObjectsOfType<AR_33_Bullet>().Length);
         EngineLoop.Run(5.1f);

@@ -17,14 +17,6 @@ public class AR_5Tests : EngineTest
         EngineLoop.Step(0.02f);
     }
 
-    private static void Click(UnityEngine.UI.Button button, int times = 1)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            button.onClick.Invoke();
-        }
-    }
-
     [Fact]
     public void BuildingTheFurnaceMixingTwoToOneSmeltingAndForgingEndTheLesson()
     {
@@ -48,11 +40,11 @@ public class AR_5Tests : EngineTest
         Assert.True(logic.ronglu.activeSelf && logic.Ops[2].activeSelf);
         Assert.False(logic.luoxuan.activeSelf || logic.modelCuoni.activeSelf);
 
-        I10aHand.Drop(logic.moveItems[1]);
+        Visitor.Drop(logic.moveItems[1]);
         Assert.False(logic.moveItems[1].isComplete);
         foreach (MoveToRect item in logic.moveItems)
         {
-            I10aHand.Drop(item);
+            Visitor.Drop(item);
             Assert.True(item.isComplete);
         }
         Assert.True(logic.mutan.activeSelf && logic.tieqiao.activeSelf);
@@ -60,27 +52,27 @@ public class AR_5Tests : EngineTest
         Assert.True(logic.step30p.activeSelf && logic.hui.activeSelf);
         Assert.Equal("选矿", logic.iconTipName.text);
 
-        I10aHand.Drop(logic.step3Mag);
+        Visitor.Drop(logic.step3Mag);
         Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":吸铁石"));
         EngineLoop.Run(0.6f);
         Assert.True(logic.step31p.activeSelf);
-        Click(logic.step3sub0, 3);
+        Visitor.Click(logic.step3sub0, 0, times: 3);
         Assert.Equal("1份", logic.step3num0.text);
         Assert.False(logic.step3next.interactable);
-        Click(logic.step3add0);
+        Visitor.Click(logic.step3add0, 0);
         Assert.True(logic.step3next.interactable);
-        Click(logic.step3add1);
+        Visitor.Click(logic.step3add1, 0);
         Assert.False(logic.step3next.interactable);
-        Click(logic.step3add0, 12);
+        Visitor.Click(logic.step3add0, 0, times: 12);
         Assert.Equal("10份", logic.step3num0.text);
         Assert.False(logic.step3next.interactable);
-        Click(logic.step3sub0, 6);
+        Visitor.Click(logic.step3sub0, 0, times: 6);
         Assert.Equal(("4份", "2份"), (logic.step3num0.text, logic.step3num1.text));
         Assert.True(logic.step3next.interactable);
-        Click(logic.step3next);
-        I10aHand.Drop(logic.step32Move);
+        Visitor.Click(logic.step3next, 0);
+        Visitor.Drop(logic.step32Move);
         Assert.True(logic.knowladge.activeSelf);
-        Click(logic.knowladgeNext);
+        Visitor.Click(logic.knowladgeNext, 0);
         Assert.Equal("熔炼", logic.iconTipName.text);
         Assert.True(logic.taoguanHighter.tween);
 
@@ -88,7 +80,7 @@ public class AR_5Tests : EngineTest
         for (int i = 0; i < waits.Length; i++)
         {
             Assert.True(logic.step4padmoverects[i].gameObject.activeInHierarchy, "tool " + i);
-            I10aHand.Drop(logic.step4padmoverects[i]);
+            Visitor.Drop(logic.step4padmoverects[i]);
             EngineLoop.Run(waits[i] + 0.1f);
             Assert.Equal(i == 4, logic.liuchuHighter.tween);
         }

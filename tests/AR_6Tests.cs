@@ -45,11 +45,6 @@ public class AR_6Tests : EngineTest
         }
     }
 
-    private static bool Sounding(string clip)
-    {
-        return System.Array.Exists(ToolkitHost.Playing(), s => s.EndsWith(":" + clip));
-    }
-
     [Fact]
     public void WrapGlueAndWaterLeadThroughTheExplanationsToTheEndScreen()
     {
@@ -62,7 +57,7 @@ public class AR_6Tests : EngineTest
         pop.exitBtn.onClick.Invoke();
         EngineLoop.Run(0.5f);
         Assert.False(pop.gameObject.activeSelf);
-        Assert.True(Sounding("提示"));
+        Assert.True(Visitor.Plays("提示"));
 
         steps.buttons[0].onClick.Invoke();
         steps.buttons[1].onClick.Invoke();
@@ -75,7 +70,7 @@ public class AR_6Tests : EngineTest
         Drag(held, bottle.position);
         Stay(hose);
         Release(held);
-        Assert.True(Sounding("绕软管"));
+        Assert.True(Visitor.Plays("绕软管"));
         EngineLoop.Run(1.5f);
         Assert.Equal(0f, hose.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
         Assert.Equal(Vector3.one, hints[2].localScale);
@@ -96,7 +91,7 @@ public class AR_6Tests : EngineTest
             Stay(tip);
             Release(held);
             Assert.True(glue.GetComponent<MeshRenderer>().enabled);
-            Assert.True(Sounding("胶枪"));
+            Assert.True(Visitor.Plays("胶枪"));
             EngineLoop.Run(0.4f);
         }
         EngineLoop.Run(0.4f);

@@ -26,7 +26,7 @@ public class AR_8Tests : EngineTest
         Vector3 home = label.transform.position;
         Transform model = GameObject.Find("Mitochondria").transform;
         GameObject marker = model.Find("Marker0").gameObject;
-        I10aHand.Drop(label, logic.MoveToRects[1].TargetRects[0].transform.position);
+        Visitor.Drag(label, logic.MoveToRects[1].TargetRects[0].transform.position);
         EngineLoop.Step(0.02f);
         Assert.True(marker.activeSelf);
         Near(logic.MoveToRects[1].TargetRects[0].transform.position, logic.MoveToRects[0].GetComponent<ObjectMarkerUISync>().worldCamera.WorldToScreenPoint(marker.transform.position));
@@ -39,7 +39,7 @@ public class AR_8Tests : EngineTest
         {
             Renderer part = model.Find("Part" + i).GetComponent<Renderer>();
             Assert.Same(logic.before, part.sharedMaterial);
-            I10aHand.Drop(logic.MoveToRects[i]);
+            Visitor.Drop(logic.MoveToRects[i]);
             Assert.Same(logic.after, part.sharedMaterial);
             Assert.Equal("Description " + i, logic.desPopDes.text);
             Assert.True(logic.Despop.gameObject.activeSelf);
@@ -75,7 +75,7 @@ public class AR_8Tests : EngineTest
         label.transform.position += new Vector3(0, 80);
         NotchSolutionUtility.OnUpdateSafeRect.Invoke();
         Vector3 home = label.transform.position;
-        I10aHand.Drop(label, new Vector3(1500, 900));
+        Visitor.Drag(label, new Vector3(1500, 900));
         EngineLoop.Run(3f);
         Near(home, label.transform.position);
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static LessonGames;
+using static Visitor;
 
 public class AroundTheWindmillMgrTests : EngineTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using static LessonGames;
+using static Visitor;
 
 public class DeepInsideMgrTests : EngineTest
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
+using static Visitor;
 
 public class DragDropTests : EngineTest
 {
@@ -20,19 +20,6 @@ public class DragDropTests : EngineTest
         go.transform.SetParent(canvas, false);
         go.transform.position = screen;
         return (RectTransform)go.transform;
-    }
-
-    private static PointerEventData Pointer(Vector2 screen)
-    {
-        Input.mousePosition = screen;
-        return new PointerEventData { position = screen };
-    }
-
-    private static void Drag(IBeginDragHandler piece, Vector2 from, Vector2 to)
-    {
-        piece.OnBeginDrag(Pointer(from));
-        ((IDragHandler)piece).OnDrag(Pointer(to));
-        ((IEndDragHandler)piece).OnEndDrag(Pointer(to));
     }
 
     private static void Near(Vector2 expected, Vector3 actual, float tolerance = 0.01f)

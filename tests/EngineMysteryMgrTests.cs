@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static LessonGames;
+using static Visitor;
 
 public class EngineMysteryMgrTests : EngineTest
 {

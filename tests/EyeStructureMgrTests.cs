@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using static LessonGames;
+using static Visitor;
 
 public class EyeStructureMgrTests : EngineTest
 {

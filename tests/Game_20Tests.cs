@@ -6,11 +6,6 @@ using ZENRARO;
 
 public class Game_20Tests : EngineTest
 {
-    private static string[] Playing()
-    {
-        return ToolkitHost.Playing().Select(p => p.Split(':')[1]).OrderBy(p => p).ToArray();
-    }
-
     [Fact]
     public void SportAndFoodGiveTheMinutesOfTheTableThenReplayOrFinish()
     {
@@ -47,14 +42,14 @@ public class Game_20Tests : EngineTest
         Assert.False(game.main.gameObject.activeSelf);
         Assert.True(game.actions[1].activeSelf && game.foods[3].activeSelf);
         Assert.Equal(1, game.renwu.speed);
-        Assert.Equal(new[] { "运动中" }, Playing());
+        Assert.Equal(new[] { "运动中" }, Visitor.Playing());
         EngineLoop.Run(4.5f);
         Assert.Equal(0.5f, game.jindu.fillAmount, 1);
         Assert.False(game.wenzi.gameObject.activeSelf);
         EngineLoop.Run(5f);
         Assert.Equal("你需要游泳约60分钟才能消耗掉1个200g的汉堡包的热量", game.wenzi.text);
         Assert.Equal(0, game.renwu.speed);
-        Assert.Equal(new[] { "运动完成", "运动背景音乐" }, Playing());
+        Assert.Equal(new[] { "运动完成", "运动背景音乐" }, Visitor.Playing());
         Assert.False(game.wancheng.activeSelf);
         EngineLoop.Run(0.8f);
         Assert.True(game.wancheng.activeSelf && game.chongwan.activeSelf);

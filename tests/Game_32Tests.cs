@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Visitor;
 
 public class Game_32Tests : EngineTest
 {
@@ -19,41 +20,28 @@ public class Game_32Tests : EngineTest
         _game = Object.FindObjectOfType<Logic_Game32>();
     }
 
-    /// A visitor taps a button they can see.
-    private static void Click(Button button)
-    {
-        Assert.True(button.gameObject.activeInHierarchy, button.name);
-        button.onClick.Invoke();
-        EngineLoop.Step(0.02f);
-    }
-
     private bool Locked(int stage)
     {
         return _game.stageBtns[stage].transform.Find("lock").gameObject.activeSelf;
     }
 
-    private static string[] Playing()
-    {
-        return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
-    }
-
     /// Start, stage 0 through its hotspots, the ear test and every info card, back to the chooser.
     private void PlayStage0()
     {
-        Click(_game.startBtn);
-        Click(_game.stageBtns[0]);
+        Press(_game.startBtn, 0.02f);
+        Press(_game.stageBtns[0], 0.02f);
         foreach (Button hotspot in _game.hotspots)
         {
-            Click(hotspot);
+            Press(hotspot, 0.02f);
         }
-        Click(_game.edSend);
-        Click(_game.edNext);
+        Press(_game.edSend, 0.02f);
+        Press(_game.edNext, 0.02f);
         foreach (Toggle card in _game.infoToggles)
         {
             card.OnPointerClick(new PointerEventData());
         }
-        Click(_game.infoNext);
-        Click(_game.backToChoose);
+        Press(_game.infoNext, 0.02f);
+        Press(_game.backToChoose, 0.02f);
     }
 
     [Fact]
@@ -63,25 +51,25 @@ public class Game_32Tests : EngineTest
         Assert.Equal("Game_32", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(_titlePad);
         Assert.True(_game.startPad.activeSelf);
-        Click(_game.startBtn);
+        Press(_game.startBtn, 0.02f);
         Assert.False(_game.startPad.activeSelf);
         Assert.True(!Locked(0) && Locked(1) && Locked(2));
-        Click(_game.stageBtns[1]);
+        Press(_game.stageBtns[1], 0.02f);
         Assert.False(_game.stages[1].activeSelf);
 
-        Click(_game.stageBtns[0]);
+        Press(_game.stageBtns[0], 0.02f);
         Assert.True(_game.Stage0Steps[0].activeInHierarchy && !_game.choosePad.activeSelf);
         Assert.Equal(new[] { true, false, false }, _game.hotspots.Select(h => h.gameObject.activeSelf));
-        Click(_game.hotspots[0]);
-        Click(_game.hotspots[1]);
+        Press(_game.hotspots[0], 0.02f);
+        Press(_game.hotspots[1], 0.02f);
         Assert.Equal(new[] { true, true, false }, _game.hotspotPops.Select(p => p.activeSelf));
         Assert.False(_game.edSend.gameObject.activeSelf);
-        Click(_game.hotspots[2]);
+        Press(_game.hotspots[2], 0.02f);
         Assert.Contains("点击", Playing());
-        Click(_game.edSend);
+        Press(_game.edSend, 0.02f);
         Assert.True(_game.erduo_cs.activeSelf);
         Assert.DoesNotContain(_game.hotspotPops, p => p.activeSelf);
-        Click(_game.edNext);
+        Press(_game.edNext, 0.02f);
         Assert.True(_game.Stage0Steps[1].activeSelf && !_game.Stage0Steps[0].activeSelf);
 
         foreach (Toggle card in _game.infoToggles)
@@ -90,16 +78,16 @@ public class Game_32Tests : EngineTest
             card.OnPointerClick(new PointerEventData());
         }
         Assert.Single(_game.infoToggles, t => t.isOn);
-        Click(_game.infoNext);
+        Press(_game.infoNext, 0.02f);
         Assert.True(_game.Stage0Steps[2].activeSelf && !_game.Stage0Steps[1].activeSelf);
 
-        Click(_game.backToChoose);
+        Press(_game.backToChoose, 0.02f);
         Assert.True(_game.choosePad.activeSelf);
         Assert.True(!Locked(1) && Locked(2));
-        Click(_game.stageBtns[1]);
+        Press(_game.stageBtns[1], 0.02f);
         Assert.False(_game.stages[0].activeSelf);
         Assert.Equal(new[] { true, false }, _game.Stage1Steps.Select(s => s.activeSelf));
-        Click(_game.backToChoose);
+        Press(_game.backToChoose, 0.02f);
         Assert.False(Locked(2));
     }
 
@@ -108,10 +96,10 @@ public class Game_32Tests : EngineTest
     {
         Open();
         PlayStage0();
-        Click(_game.stageBtns[1]);
-        Click(_game.backToChoose);
-        Click(_game.stageBtns[2]);
-        Click(_game.stage2PopClose);
+        Press(_game.stageBtns[1], 0.02f);
+        Press(_game.backToChoose, 0.02f);
+        Press(_game.stageBtns[2], 0.02f);
+        Press(_game.stage2PopClose, 0.02f);
         Assert.False(_game.stage2Pop.activeSelf);
 
         int hits = 0;
@@ -151,10 +139,10 @@ public class Game_32Tests : EngineTest
         Assert.Equal(string.Format("获得了{0}分！你的正确率为{1}%。", 300 * hits, (float)hits / (hits + 1) * 100), _game.endText.text);
         Assert.Empty(_game.tuneRect.Cast<Transform>().Where(c => c.name.StartsWith("tone")));
 
-        Click(_game.back);
+        Press(_game.back, 0.02f);
         Assert.True(_game.choosePad.activeSelf);
-        Click(_game.stageBtns[2]);
-        Click(_game.replay);
+        Press(_game.stageBtns[2], 0.02f);
+        Press(_game.replay, 0.02f);
         Assert.False(_game.endGamePad.activeSelf);
         EngineLoop.Run(1f);
         Assert.Equal("58 s", _game.stage2Time.text);

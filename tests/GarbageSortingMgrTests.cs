@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static LessonGames;
+using static Visitor;
 
 public class GarbageSortingMgrTests : EngineTest
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static I13Visitor;
+using static Visitor;
 
 public class GoldenCutMgrTests : EngineTest
 {

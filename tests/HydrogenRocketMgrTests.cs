@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static I13Visitor;
+using static Visitor;
 
 public class HydrogenRocketMgrTests : EngineTest
 {

@@ -3,16 +3,11 @@ using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static I13Visitor;
+using static Visitor;
 
 public class PipeMusicMgrTests : EngineTest
 {
     private Transform ui;
-
-    private string Text(string name)
-    {
-        return ui.RenvaDexTextMeshProFindChild(name).text;
-    }
 
     /// Holds the record button for the given time, then lets go.
     private void Hold(float seconds)
@@ -45,7 +40,7 @@ public class PipeMusicMgrTests : EngineTest
             Assert.False(Shown(ui, "page_2_Select"));
             Assert.True(Shown(ui, "page_3_Interaction") && Shown(ui, "RecordButton"));
             Assert.True(ui.RenvaDexFindChild(toggles[m] + "NoActivate").gameObject.activeSelf);
-            Assert.Equal(names[m], Text("NameOfTheMediumText"));
+            Assert.Equal(names[m], Text(ui, "NameOfTheMediumText"));
             Assert.Equal(names[m], ui.RenvaDexImageFindChild("Mediums_3").sprite.name);
             if (m == 0)
             {
@@ -59,9 +54,9 @@ public class PipeMusicMgrTests : EngineTest
             Assert.True(Shown(ui, "TimePlane") && Shown(ui, "RecordAnim"));
             Assert.Equal(m < 3, Shown(ui, "TimeHandle"));
             EngineLoop.Run(2.5f);
-            Assert.Equal(m < 3, Text("TimeText") != "0.00s" && Text("TimeText") != times[m]);
+            Assert.Equal(m < 3, Text(ui, "TimeText") != "0.00s" && Text(ui, "TimeText") != times[m]);
             EngineLoop.Run(2.6f);
-            Assert.Equal(times[m], Text("TimeText"));
+            Assert.Equal(times[m], Text(ui, "TimeText"));
             Assert.False(Shown(ui, "page_3_Interaction"));
             Assert.True(Shown(ui, "page_4_Play"));
             Assert.Equal(m < 3, playback.isPlaying);

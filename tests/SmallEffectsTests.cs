@@ -13,11 +13,6 @@ public class SmallEffectsTests : EngineTest
         return go.AddComponent<T>();
     }
 
-    private static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, was {actual}");
-    }
-
     [Fact]
     public void FlashingFadesForItsTimeOnEachEnableOrScalesForEver()
     {
@@ -100,7 +95,7 @@ public class SmallEffectsTests : EngineTest
         Assert.Equal(new Vector3(5, 5, 0), floating.transform.localPosition);
 
         Assert.Equal(90f * 61 / 60, spin.transform.eulerAngles.y, 1);
-        Near(target.position, follower.transform.position, 0.1f);
+        Visitor.Near(target.position, follower.transform.position, 0.1f);
         Assert.InRange(follower.transform.eulerAngles.y, 89f, 90f);
         Assert.Equal(target.position, copy.transform.position);
         Assert.Equal(target.localScale, copy.transform.localScale);
@@ -137,13 +132,13 @@ public class SmallEffectsTests : EngineTest
         });
         EngineLoop.Run(0.5f);
         Rect uv = roll.GetComponent<RawImage>().uvRect;
-        Near(new Vector3(0.25f, 0.1f, 1), new Vector3(uv.x, uv.y, uv.width), 0.001f);
+        Visitor.Near(new Vector3(0.25f, 0.1f, 1), new Vector3(uv.x, uv.y, uv.width), 0.001f);
         EngineLoop.Run(1.6f);
         Assert.InRange(roll.GetComponent<RawImage>().uvRect.x, 0f, 0.1f);
 
         Material material = lens.GetComponent<RawImage>().material;
         Vector4 at = material.GetVector("_ScreenPosition");
-        Near(new Vector3(0.75f, 0.75f), new Vector3(at.x, at.y), 0.001f);
+        Visitor.Near(new Vector3(0.75f, 0.75f), new Vector3(at.x, at.y), 0.001f);
         Assert.Equal(0.2f, material.GetFloat("_CircleRadius"));
         Assert.Equal(2f, material.GetFloat("_Magnification"));
 
@@ -152,7 +147,7 @@ public class SmallEffectsTests : EngineTest
         Vector3 origin = camera.WorldToScreenPoint(Vector3.zero);
         Assert.True(origin.x > 1000 && origin.y > 580, origin.ToString());
         oblique.enabled = false;
-        Near(new Vector3(960, 540, 10), camera.WorldToScreenPoint(Vector3.zero));
+        Visitor.Near(new Vector3(960, 540, 10), camera.WorldToScreenPoint(Vector3.zero));
     }
 
     [Fact]
@@ -182,11 +177,11 @@ public class SmallEffectsTests : EngineTest
         }).ToArray();
         EngineLoop.Step(0.02f);
 
-        Near(screen, labels[0].transform.position);
+        Visitor.Near(screen, labels[0].transform.position);
         foreach (CoordinateMatchingMgr label in labels.Skip(1))
         {
             Vector3 seen = cam.WorldToScreenPoint(label.transform.position);
-            Near(screen, new Vector3(seen.x, seen.y), 0.05f);
+            Visitor.Near(screen, new Vector3(seen.x, seen.y), 0.05f);
             Assert.Equal(0f, label.canvas.transform.InverseTransformPoint(label.transform.position).z, 3);
         }
     }

@@ -11,13 +11,13 @@ public static class AR_11Scene
     public static void Build()
     {
         RectTransform canvas = Host.Canvas("Canvas");
-        AR_11_Contro c = I8bKit.Contro<AR_11_Contro>(canvas);
-        c.pop1 = I8bKit.Popup(canvas, "pop1");
+        AR_11_Contro c = SceneKit.Contro<AR_11_Contro>(canvas);
+        c.pop1 = SceneKit.Popup(canvas, "pop1");
         c.pop2 = Host.Ui<RectTransform>(canvas, "pop2");
         c.pop3 = (RectTransform)Host.Ui<CanvasGroup>(canvas, "pop3").transform;
         foreach (string question in new[] { "red", "blue", "duopule" })
         {
-            Button ok = I8bKit.ImageButton(Host.Ui<RectTransform>(c.pop3, question), "ok");
+            Button ok = SceneKit.Button(Host.Ui<RectTransform>(c.pop3, question), "ok");
             ok.transform.parent.gameObject.SetActive(false);
         }
         Transform explanation = c.pop3.GetChild(2);
@@ -25,29 +25,29 @@ public static class AR_11Scene
         Host.Ui<RectTransform>(explanation, "more").gameObject.SetActive(false);
         Host.Ui<RectTransform>(explanation, "first");
         c.finger = Host.Ui<RectTransform>(canvas, "finger");
-        c.red = I8bKit.ImageButton(canvas, "red");
-        c.blue = I8bKit.ImageButton(canvas, "blue");
-        c.duopule = I8bKit.ImageButton(canvas, "duopule");
-        c.point = I8bKit.ImageButton(canvas, "point").gameObject;
-        c.red1 = I8bKit.Sprite("red1");
-        c.red2 = I8bKit.Sprite("red2");
-        c.blue1 = I8bKit.Sprite("blue1");
-        c.blue2 = I8bKit.Sprite("blue2");
-        c.btn1 = I8bKit.Sprite("btn1");
-        c.btn2 = I8bKit.Sprite("btn2");
+        c.red = SceneKit.Button(canvas, "red");
+        c.blue = SceneKit.Button(canvas, "blue");
+        c.duopule = SceneKit.Button(canvas, "duopule");
+        c.point = SceneKit.Button(canvas, "point").gameObject;
+        c.red1 = SceneKit.Sprite("red1");
+        c.red2 = SceneKit.Sprite("red2");
+        c.blue1 = SceneKit.Sprite("blue1");
+        c.blue2 = SceneKit.Sprite("blue2");
+        c.btn1 = SceneKit.Sprite("btn1");
+        c.btn2 = SceneKit.Sprite("btn2");
 
-        c.display = I8bKit.Node(null, "display").transform;
-        I8bKit.Node(c.display, "model");
-        I8bKit.Node(c.display, "demo", typeof(Animator)).SetActive(false);
-        c.hongYi = I8bKit.Node(null, "hongYi").transform;
-        I8bKit.Node(c.hongYi, "wave");
-        I8bKit.Node(c.hongYi, "ambulance", typeof(Animator));
-        I8bKit.Node(c.hongYi, "listener", typeof(Animator));
-        c.lanYi = I8bKit.Node(null, "lanYi").transform;
-        I8bKit.Node(c.lanYi, "wave");
-        I8bKit.Node(I8bKit.Node(c.lanYi, "ambulance", typeof(Animator)).transform, "wave");
+        c.display = SceneKit.Node(null, "display").transform;
+        SceneKit.Node(c.display, "model");
+        SceneKit.Node(c.display, "demo", typeof(Animator)).SetActive(false);
+        c.hongYi = SceneKit.Node(null, "hongYi").transform;
+        SceneKit.Node(c.hongYi, "wave");
+        SceneKit.Node(c.hongYi, "ambulance", typeof(Animator));
+        SceneKit.Node(c.hongYi, "listener", typeof(Animator));
+        c.lanYi = SceneKit.Node(null, "lanYi").transform;
+        SceneKit.Node(c.lanYi, "wave");
+        SceneKit.Node(SceneKit.Node(c.lanYi, "ambulance", typeof(Animator)).transform, "wave");
         c.hongYi.gameObject.SetActive(false);
         c.lanYi.gameObject.SetActive(false);
-        I8bKit.End(canvas);
+        SceneKit.End(canvas);
     }
 }

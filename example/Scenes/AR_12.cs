@@ -12,7 +12,7 @@ public static class AR_12Scene
     public static void Build()
     {
         RectTransform canvas = Host.Canvas("Canvas");
-        AR_12_Contro c = I8bKit.Contro<AR_12_Contro>(canvas);
+        AR_12_Contro c = SceneKit.Contro<AR_12_Contro>(canvas);
         c.scenery = Host.Ui<Image>(canvas, "scenery").gameObject;
         c.chan = Host.Ui<Image>(c.scenery.transform, "chan").gameObject;
         c.car = Host.Ui<Image>(c.scenery.transform, "car").gameObject;
@@ -24,15 +24,15 @@ public static class AR_12Scene
         c.hopPointParent = Host.Ui<RectTransform>(canvas, "hotPoints");
         foreach (string spot in new[] { "cloud", "cicada", "car", "man" })
         {
-            I8bKit.ImageButton(c.hopPointParent, spot);
+            SceneKit.Button(c.hopPointParent, spot);
         }
         c.tips = Host.Ui<Image>(canvas, "tips").rectTransform;
         Host.Ui<TextMeshProUGUI>(c.tips, "text");
         c.tip2 = Host.Ui<TextMeshProUGUI>(canvas, "tip2").rectTransform;
-        c.zaoYinBtn = I8bKit.ImageButton(canvas, "zaoYinBtn");
-        c.pop2 = I8bKit.Popup(canvas, "pop2");
+        c.zaoYinBtn = SceneKit.Button(canvas, "zaoYinBtn");
+        c.pop2 = SceneKit.Popup(canvas, "pop2");
         c.pop2.gameObject.SetActive(false);
-        c.popTitle = I8bKit.Popup(canvas, "popTitle");
-        I8bKit.End(canvas);
+        c.popTitle = SceneKit.Popup(canvas, "popTitle");
+        SceneKit.End(canvas);
     }
 }

@@ -4,7 +4,7 @@ using HighlightingSystem;
 using RenvaDex.Game;
 using UnityEngine;
 using UnityEngine.UI;
-using static I10bKit;
+using static SceneKit;
 
 /// <summary>
 /// AR_17 DNA: the DNA model turned by the UI, its fragment slots, the knowledge board, the scan
@@ -16,11 +16,11 @@ public static class AR_17Scene
     {
         RectTransform canvas = Host.Canvas("AR_17Canvas");
         Logic_AR_17 ar = new GameObject("Logic_AR_17").AddComponent<Logic_AR_17>();
-        ar.mainCamera = new GameObject("MainCamera").AddComponent<Camera>();
+        ar.mainCamera = Camera("MainCamera");
         ar.blackCamera = new GameObject("BlackCamera");
-        ar.background = Go(canvas, "Background");
-        ar.pop = Go(canvas, "Pop");
-        ar.popExitButton = Btn(ar.pop.transform, "Exit");
+        ar.background = Child(canvas, "Background");
+        ar.pop = Child(canvas, "Pop");
+        ar.popExitButton = Button(ar.pop.transform, "Exit");
 
         ar.model = new GameObject("DNA");
         ar.highlighter_DNA = ar.model.AddComponent<Highlighter>();
@@ -46,15 +46,15 @@ public static class AR_17Scene
             b.transform.SetParent(ar.model.transform);
             b.gameObject.SetActive(false);
         }
-        ar.arrow = Go(canvas, "Arrow", false);
-        ar.tips = Gos(canvas, "Tip", 7);
+        ar.arrow = Child(canvas, "Arrow", false);
+        ar.tips = Children(canvas, "Tip", 7);
 
-        ar.knowledgePad = Go(canvas, "KnowledgePad", false);
-        ar.knowledgeCloseBtn = Btn(ar.knowledgePad.transform, "Close");
-        ar.scanBtn = Btn(canvas, "ScanBtn", false);
-        ar.scanPad = Go(canvas, "ScanPad", false);
-        ar.foundDnaAnims = Enumerable.Range(0, 4).Select(i => Go(ar.scanPad.transform, "Dna" + i).transform).ToArray();
-        ar.foundText = Go(ar.scanPad.transform, "FoundText").AddComponent<ShowHide>();
+        ar.knowledgePad = Child(canvas, "KnowledgePad", false);
+        ar.knowledgeCloseBtn = Button(ar.knowledgePad.transform, "Close");
+        ar.scanBtn = Button(canvas, "ScanBtn", false);
+        ar.scanPad = Child(canvas, "ScanPad", false);
+        ar.foundDnaAnims = Enumerable.Range(0, 4).Select(i => Child(ar.scanPad.transform, "Dna" + i).transform).ToArray();
+        ar.foundText = Child(ar.scanPad.transform, "FoundText").AddComponent<ShowHide>();
         ar.arMode = new GameObject("ArMode");
         ar.arMode.AddComponent<ARSession>();
         ImageTrackerFrameFilter tracker = new GameObject("ImageTracker").AddComponent<ImageTrackerFrameFilter>();
@@ -67,18 +67,18 @@ public static class AR_17Scene
         }
         ar.arMode.SetActive(false);
 
-        ar.DNAEnd = Go(canvas, "DNAEnd", false);
-        ar.combineDnaBtn = Btn(ar.DNAEnd.transform, "Combine");
-        ar.combineDnaPad = Go(canvas, "CombineDnaPad", false);
+        ar.DNAEnd = Child(canvas, "DNAEnd", false);
+        ar.combineDnaBtn = Button(ar.DNAEnd.transform, "Combine");
+        ar.combineDnaPad = Child(canvas, "CombineDnaPad", false);
         // Each piece's slot lies over its place on the helix.
         MoveToRectReceiver[] slots = ar.highlighter_sub_pds.Select(sub => ar.mainCamera.WorldToScreenPoint(sub.transform.position))
-            .Select((p, i) => Slot(ar.combineDnaPad.transform, "Slot" + i, i, p.x, p.y)).ToArray();
-        ar.combineDnas = Enumerable.Range(0, 4).Select(i => Piece(ar.combineDnaPad.transform, "Piece" + i, i, 300f + 400f * i, 150f, slots)).ToArray();
+            .Select((p, i) => Receiver(ar.combineDnaPad.transform, "Slot" + i, OnScreen(p.x, p.y), i)).ToArray();
+        ar.combineDnas = Enumerable.Range(0, 4).Select(i => Piece(ar.combineDnaPad.transform, "Piece" + i, OnScreen(300f + 400f * i, 150f), i, slots)).ToArray();
 
-        ar.TAGCBtns = "TAGC".Select(c => Btn(canvas, c + "Btn", false)).ToArray();
-        ar.TAGCPops = Gos(canvas, "TAGCPop", 4);
-        ar.gameEnd = Go(canvas, "GameEnd", false);
-        ar.retryButton = Btn(ar.gameEnd.transform, "Retry");
-        ar.homeButton = Btn(ar.gameEnd.transform, "Home");
+        ar.TAGCBtns = "TAGC".Select(c => Button(canvas, c + "Btn", false)).ToArray();
+        ar.TAGCPops = Children(canvas, "TAGCPop", 4);
+        ar.gameEnd = Child(canvas, "GameEnd", false);
+        ar.retryButton = Button(ar.gameEnd.transform, "Retry");
+        ar.homeButton = Button(ar.gameEnd.transform, "Home");
     }
 }

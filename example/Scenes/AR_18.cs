@@ -2,7 +2,7 @@ using System.Linq;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.UI;
-using static Issue9Kit;
+using static SceneKit;
 
 /// <summary>
 /// AR_18 senses and brain: the man with his head anchor, the music, the object page (title, six
@@ -15,43 +15,41 @@ public static class AR_18Scene
 
     public static void Build()
     {
-        Cam().transform.position = new Vector3(0, 0, -20);
+        MainCamera(new Vector3(0, 0, -20));
         Transform sounds = new GameObject("Audio").transform;
-        Animator man = Thing(null, "Man", new Vector3(1.17f, -10f, 0f)).gameObject.AddComponent<Animator>();
+        Animator man = Node(null, "Man", new Vector3(1.17f, -10f, 0f)).gameObject.AddComponent<Animator>();
         man.transform.localScale = Vector3.one * 7.3f;
-        Transform head = Thing(man.transform, "Head", new Vector3(0, 1.5f, 0));
+        Transform head = Node(man.transform, "Head", new Vector3(0, 1.5f, 0));
 
         RectTransform canvas = Host.Canvas("Canvas");
         AR_18_UIContro contro = Host.Ui<AR_18_UIContro>(canvas, "UIContro");
-        contro.audioPlayer1 = Audio(sounds, "audioPlayer1");
-        contro.audioPlayer2 = Audio(sounds, "audioPlayer2");
-        contro.bgm = Audio(sounds, "bgm");
-        contro.bgm.trackType = TrackType.Music;
-        contro.bgm.audioKey = "背景音乐";
+        contro.audioPlayer1 = Player(sounds, "audioPlayer1");
+        contro.audioPlayer2 = Player(sounds, "audioPlayer2");
+        contro.bgm = Player(sounds, "bgm", "背景音乐", TrackType.Music, true);
         contro.bgm.volume = 0.74f;
-        contro.bgm.loop = contro.bgm.playOnEnable = true;
+        contro.bgm.playOnEnable = true;
         contro.man = man;
 
-        RectTransform page = Rect(contro.transform, "Objects");
+        RectTransform page = Host.Ui<RectTransform>(contro.transform, "Objects");
         contro.popTitle = Host.Ui<Image>(page, "PopTitle").rectTransform;
-        Pad(Rect(contro.popTitle, "Panel"), 1);
+        Pad(Host.Ui<RectTransform>(contro.popTitle, "Panel"), 1);
         Host.Ui<Button>(contro.popTitle.GetChild(0), "Close");
         contro.btnsCg = Host.Ui<CanvasGroup>(page, "Buttons");
         contro.btnsNameCg = Host.Ui<CanvasGroup>(page, "Names");
         foreach (string name in Objects)
         {
             Host.Ui<Button>(contro.btnsCg.transform, name);
-            Rect(contro.btnsNameCg.transform, name);
+            Host.Ui<RectTransform>(contro.btnsNameCg.transform, name);
         }
         contro.hua = Host.Ui<UnityArmatureComponent>(page, "Hua");
-        contro.fen = Rect(page, "Fen").gameObject;
-        contro.xian = Rect(page, "Xian").gameObject;
-        contro.cake = Rect(page, "CakeBite").gameObject;
-        contro.earpods = Rect(page, "Earpods").gameObject;
+        contro.fen = Child(page, "Fen");
+        contro.xian = Child(page, "Xian");
+        contro.cake = Child(page, "CakeBite");
+        contro.earpods = Child(page, "Earpods");
         contro.circle = Host.Ui<Image>(page, "Circle");
         contro.enterBtn = Host.Ui<Button>(page, "Enter");
-        contro.tip1 = Rect(page, "Tip1");
-        contro.tip2 = Rect(page, "Tip2");
+        contro.tip1 = Host.Ui<RectTransform>(page, "Tip1");
+        contro.tip2 = Host.Ui<RectTransform>(page, "Tip2");
         contro.complete = Host.Ui<CanvasGroup>(page, "Complete").GetComponent<RectTransform>();
 
         PosBrain brain = Host.Ui<PosBrain>(page, "PosBrain");
@@ -67,25 +65,25 @@ public static class AR_18Scene
         board.gameObject.AddComponent<CanvasGroup>();
         board.contro = contro;
         board.audioPlayer1 = contro.audioPlayer1;
-        RectTransform boards = Rect(board.transform, "Pages");
+        RectTransform boards = Host.Ui<RectTransform>(board.transform, "Pages");
         Host.Ui<Button>(board.transform, "Close");
         foreach (string name in Objects)
         {
             Host.Ui<Image>(contro.complete, name);
             Host.Ui<Image>(brain.transform, name);
-            Rect(label.transform, name);
-            Rect(boards, name);
+            Host.Ui<RectTransform>(label.transform, name);
+            Host.Ui<RectTransform>(boards, name);
         }
 
-        RectTransform brainPage = Rect(contro.transform, "Brain");
+        RectTransform brainPage = Host.Ui<RectTransform>(contro.transform, "Brain");
         brainPage.gameObject.SetActive(false);
-        contro.tip3 = Rect(brainPage, "Tip3");
-        contro.content = Rect(brainPage, "Content");
+        contro.tip3 = Host.Ui<RectTransform>(brainPage, "Tip3");
+        contro.content = Host.Ui<RectTransform>(brainPage, "Content");
         contro.brainImg = Host.Ui<Image>(brainPage, "BrainImg").rectTransform;
         contro.endBtn = Host.Ui<Button>(brainPage, "End");
-        contro.brainDark = Blank("brainDark");
-        contro.textNormal = Objects.Select(n => Blank(n + "Normal")).ToArray();
-        contro.textPress = Objects.Select(n => Blank(n + "Press")).ToArray();
+        contro.brainDark = Sprite("brainDark");
+        contro.textNormal = Objects.Select(n => Sprite(n + "Normal")).ToArray();
+        contro.textPress = Objects.Select(n => Sprite(n + "Press")).ToArray();
         foreach (string name in Objects)
         {
             Host.Ui<Button>(contro.content, name).gameObject.AddComponent<Image>();

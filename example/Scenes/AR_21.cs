@@ -12,41 +12,39 @@ public static class AR_21Scene
 {
     public static void Build()
     {
-        SkiTrainingMachineMgr mgr = I13Kit.Manager<SkiTrainingMachineMgr>();
+        SkiTrainingMachineMgr mgr = SceneKit.Manager<SkiTrainingMachineMgr>();
         mgr.gameObject.AddComponent<GyroManager>();
         Transform canvas = mgr.transform;
-        I13Kit.Button(I13Kit.Page(canvas, "page_1_Interact").transform, "page_1_InteractExit");
+        SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
         Host.Ui<CanvasGroup>(canvas, "page_2_HuoXue").gameObject.AddComponent<ShowHide>().showHideType = ShowHide.ShowHideType.ActiveCanvasFade;
         Host.Ui<Animator>(canvas, "PrepareAnim");
         Host.Ui<Animator>(canvas, "PlayerRoute");
-        I13Kit.Page(canvas, "LuXianJingDu");
+        SceneKit.Page(canvas, "LuXianJingDu");
         foreach (string text in new[] { "JiaFen", "Grade", "JieShuMianBan_Text" })
         {
-            I13Kit.Text(canvas, text);
+            SceneKit.Text(canvas, text);
         }
-        I13Kit.Audio(canvas, "buttonAudio");
-        I13Kit.End(canvas);
+        SceneKit.Player(canvas, "buttonAudio", "buttonAudio");
+        SceneKit.Victory(canvas);
 
-        AR_21_Player player = I8bKit.Node(null, "Skier", typeof(NavMeshAgent), typeof(Animator), typeof(AR_21_Player)).GetComponent<AR_21_Player>();
+        AR_21_Player player = SceneKit.Node(null, "Skier", typeof(NavMeshAgent), typeof(Animator), typeof(AR_21_Player)).GetComponent<AR_21_Player>();
         player.PlayerAnim = player.GetComponent<Animator>();
-        player.PlayerTarget = I8bKit.Node(player.transform, "PlayerTarget", typeof(BoxCollider)).transform;
+        player.PlayerTarget = SceneKit.Node(player.transform, "PlayerTarget", typeof(BoxCollider)).transform;
         player.PlayerTarget.tag = "Player";
-        player.Pos_1 = I8bKit.Node(player.transform, "Pos_1").transform;
+        player.Pos_1 = SceneKit.Node(player.transform, "Pos_1").transform;
         player.Pos_1.localPosition = -Vector3.right;
-        player.Pos_2 = I8bKit.Node(player.transform, "Pos_2").transform;
+        player.Pos_2 = SceneKit.Node(player.transform, "Pos_2").transform;
         player.Pos_2.localPosition = Vector3.right;
-        player.targetpos = I8bKit.Node(null, "Finish").transform;
+        player.targetpos = SceneKit.Node(null, "Finish").transform;
         player.targetpos.position = new Vector3(0, 0, 40);
-        GameObject camera = I8bKit.Node(null, "Main Camera", typeof(Camera), typeof(CameraMove));
-        camera.tag = "MainCamera";
-        player.cameraMove = camera.GetComponent<CameraMove>();
+        player.cameraMove = SceneKit.MainCamera().gameObject.AddComponent<CameraMove>();
 
-        GoldCoinMgr coins = I8bKit.Node(null, "GoldCoins", typeof(GoldCoinMgr)).GetComponent<GoldCoinMgr>();
+        GoldCoinMgr coins = SceneKit.Node(null, "GoldCoins", typeof(GoldCoinMgr)).GetComponent<GoldCoinMgr>();
         coins.grade = 10;
-        coins.audioPlayer = I13Kit.Audio(coins.transform, "GoldCoinAudio");
+        coins.audioPlayer = SceneKit.Player(coins.transform, "GoldCoinAudio", "GoldCoinAudio");
         for (int i = 1; i <= 3; i++)
         {
-            I8bKit.Node(coins.transform, "Coin_" + i, typeof(MeshRenderer)).transform.position = new Vector3(0, 0, 10 * i);
+            SceneKit.Node(coins.transform, "Coin_" + i, typeof(MeshRenderer)).transform.position = new Vector3(0, 0, 10 * i);
         }
     }
 }

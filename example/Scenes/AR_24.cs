@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static Issue9Kit;
+using static SceneKit;
 
 /// <summary>
 /// AR_24 robot: the static robot with a hidden piece per part, the dancing robot, the backdrop,
@@ -12,26 +12,26 @@ public static class AR_24Scene
     public static void Build()
     {
         Transform sounds = new GameObject("Audio").transform;
-        AudioPlayer click = Audio(sounds, "audioPlayer1"), sound = Audio(sounds, "audioPlayer2");
-        AR_24_RobotShow robot = Thing(null, "Robot", Vector3.zero).gameObject.AddComponent<AR_24_RobotShow>();
+        AudioPlayer click = Player(sounds, "audioPlayer1"), sound = Player(sounds, "audioPlayer2");
+        AR_24_RobotShow robot = Node(null, "Robot", Vector3.zero).gameObject.AddComponent<AR_24_RobotShow>();
 
         RectTransform canvas = Host.Canvas("Canvas");
         AR_24_Contro contro = Host.Ui<AR_24_Contro>(canvas, "Contro");
         contro.audioPlayer1 = click;
         contro.audioPlayer2 = sound;
         contro.robot = robot.gameObject;
-        contro.danceRobot = Thing(null, "DanceRobot", Vector3.zero).gameObject;
+        contro.danceRobot = Node(null, "DanceRobot", Vector3.zero).gameObject;
         contro.danceRobot.AddComponent<Animator>();
-        contro.spr = Thing(null, "Bg", new Vector3(0, 0, 10)).gameObject.AddComponent<SpriteRenderer>();
+        contro.spr = Node(null, "Bg", new Vector3(0, 0, 10)).gameObject.AddComponent<SpriteRenderer>();
         contro.canvasGroup = Host.Ui<CanvasGroup>(contro.transform, "CanvasGroup").gameObject;
-        contro.anim = Rect(contro.transform, "Anim").gameObject;
-        contro.tip = Rect(contro.transform, "Tip");
-        contro.elements = Rect(contro.transform, "Elements");
-        RectTransform slots = Rect(contro.transform, "Slots");
+        contro.anim = Child(contro.transform, "Anim");
+        contro.tip = Host.Ui<RectTransform>(contro.transform, "Tip");
+        contro.elements = Host.Ui<RectTransform>(contro.transform, "Elements");
+        RectTransform slots = Host.Ui<RectTransform>(contro.transform, "Slots");
         for (int i = 0; i < 4; i++)
         {
-            Thing(robot.transform, "Part" + i, Vector3.zero);
-            RectTransform slot = Rect(slots, "Slot" + i);
+            Node(robot.transform, "Part" + i, Vector3.zero);
+            RectTransform slot = Host.Ui<RectTransform>(slots, "Slot" + i);
             slot.anchoredPosition = new Vector2(300, 300 - 200 * i);
             AR_24_Drag part = Host.Ui<AR_24_Drag>(contro.elements, "Part" + i);
             ((RectTransform)part.transform).anchoredPosition = new Vector2(-600, 300 - 200 * i);
@@ -40,7 +40,7 @@ public static class AR_24Scene
             part.checkRects = new[] { slot };
         }
         contro.pop_title = Host.Ui<Image>(contro.transform, "PopTitle").rectTransform;
-        Pad(Rect(contro.pop_title, "Icon"), 1);
+        Pad(Host.Ui<RectTransform>(contro.pop_title, "Icon"), 1);
         Host.Ui<Button>(contro.pop_title.GetChild(0), "Close");
         contro.buttons = new[] { "Start", "Dance", "Photo", "TakePhoto", "Complete" }.Select(n => Host.Ui<Button>(contro.transform, n)).ToArray();
         contro.photoArea = Host.Ui<RawImage>(contro.transform, "PhotoArea");

@@ -16,29 +16,29 @@ public static class AR_3Scene
 
     public static void Build()
     {
-        Camera camera = I8aKit.MainCamera(new Vector3(0, 0, -10));
+        Camera camera = SceneKit.MainCamera(new Vector3(0, 0, -10));
         ImageTrackerFrameFilter imageTracker = new GameObject("ImageTracker").AddComponent<ImageTrackerFrameFilter>();
         AR_3_ImageTarget target = new GameObject("ImageTarget").AddComponent<AR_3_ImageTarget>();
         target.Tracker = imageTracker;
         target.cam = camera.transform;
-        AR_3_Target clock = I8aKit.Part<AR_3_Target>(target.transform, "FlowerClock", Vector3.zero);
-        Transform buds = I8aKit.Node(clock.transform, "Flower", Vector3.zero);
-        Transform blooms = I8aKit.Node(clock.transform, "FlowerCenter", Vector3.zero);
-        Sprite[] budSprites = Enumerable.Range(0, Flowers).Select(i => I8aKit.Sprite("bud" + i)).ToArray();
+        AR_3_Target clock = SceneKit.Part<AR_3_Target>(target.transform, "FlowerClock", Vector3.zero);
+        Transform buds = SceneKit.Node(clock.transform, "Flower", Vector3.zero);
+        Transform blooms = SceneKit.Node(clock.transform, "FlowerCenter", Vector3.zero);
+        Sprite[] budSprites = Enumerable.Range(0, Flowers).Select(i => SceneKit.Sprite("bud" + i)).ToArray();
         for (int i = 0; i < Flowers; i++)
         {
             float angle = i * 30 * Mathf.Deg2Rad;
-            Transform bud = I8aKit.Node(buds, "Bud" + i, new Vector3(3 * Mathf.Sin(angle), 3 * Mathf.Cos(angle), 0));
+            Transform bud = SceneKit.Node(buds, "Bud" + i, new Vector3(3 * Mathf.Sin(angle), 3 * Mathf.Cos(angle), 0));
             bud.gameObject.AddComponent<SpriteRenderer>().sprite = budSprites[i];
             bud.gameObject.AddComponent<BoxCollider>();
-            Transform bloom = I8aKit.Node(blooms, "Bloom" + i, Vector3.zero);
+            Transform bloom = SceneKit.Node(blooms, "Bloom" + i, Vector3.zero);
             bloom.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip { name = "Bloom", length = 1f });
             bloom.gameObject.AddComponent<AnimatorEx>();
             bloom.gameObject.SetActive(false);
         }
         AR_3_Tracker tracker = new GameObject("Tracker").AddComponent<AR_3_Tracker>();
         tracker.ImageTracker = target;
-        tracker.flower = I8aKit.Node(target.transform, "flower", Vector3.zero).gameObject;
+        tracker.flower = SceneKit.Node(target.transform, "flower", Vector3.zero).gameObject;
         tracker.aR_3_Target = clock;
 
         RectTransform canvas = Host.Canvas("Canvas");
@@ -66,8 +66,8 @@ public static class AR_3Scene
         ui.down = Host.Ui<RectTransform>(ui.transform, "Down");
         Host.Ui<TextMeshProUGUI>(ui.down, "Text");
         ui.buds = budSprites;
-        ui.flowers = Enumerable.Range(0, Flowers).Select(i => I8aKit.Sprite("flower" + i)).ToArray();
-        ui.setARFlowers = Enumerable.Range(0, Flowers).Select(i => I8aKit.Sprite("open" + i)).ToArray();
-        I8aKit.GameEnd(canvas);
+        ui.flowers = Enumerable.Range(0, Flowers).Select(i => SceneKit.Sprite("flower" + i)).ToArray();
+        ui.setARFlowers = Enumerable.Range(0, Flowers).Select(i => SceneKit.Sprite("open" + i)).ToArray();
+        SceneKit.End(canvas);
     }
 }

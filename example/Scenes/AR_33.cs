@@ -1,6 +1,5 @@
 using System.Linq;
 using RenvaDex.Game;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,23 +58,21 @@ public static class AR_33Scene
             bullet.AddComponent<AR_33_Bullet>().rigidbody2D = bullet.AddComponent<Rigidbody2D>();
         }).transform;
         plane.ShootInterval = 0.2f;
-        plane.SheJiAudio = Host.Ui<AudioPlayer>(plane.transform, "SheJiAudio");
-        plane.SheJiAudio.trackType = TrackType.Sfx;
-        plane.SheJiAudio.audioKey = "SheJi";
+        plane.SheJiAudio = SceneKit.Player(plane.transform, "SheJiAudio", "SheJi", TrackType.Sfx);
         Host.Ui<Image>(plane.transform, "Invincible_Image").gameObject.SetActive(false);
-        plane.Grade_textMeshPro = Text(game, "Grade");
-        plane.bloodVolume_textMeshPro = Text(game, "BloodVolume");
-        plane.m_ClockText = Text(game, "Clock");
-        Text(game, "Invincible_Text");
-        Text(game, "Shotgun_Text");
+        plane.Grade_textMeshPro = SceneKit.Text(game, "Grade", "0");
+        plane.bloodVolume_textMeshPro = SceneKit.Text(game, "BloodVolume", "0");
+        plane.m_ClockText = SceneKit.Text(game, "Clock", "0");
+        SceneKit.Text(game, "Invincible_Text", "0");
+        SceneKit.Text(game, "Shotgun_Text", "0");
         AR_33_EnemyMgr enemies = Host.Ui<AR_33_EnemyMgr>(game, "EnemyMgr");
         enemies.transform.localPosition = new Vector3(0, 600, 0);
         enemies.Enemyitem = new[] { AR_33_Enemyitem.EnemyType.EnemyPlane, AR_33_Enemyitem.EnemyType.Invincible, AR_33_Enemyitem.EnemyType.Shotgun }.Select(Enemy).ToArray();
         Host.Ui<PolygonCollider2D>(game, "Bottom").tag = "Finish";
 
         Transform victory = Page(canvas, "GameVictory");
-        plane.GameVictory_Grade = Text(victory, "GameVictory_Grade");
-        plane.GameVictory_Time = Text(victory, "GameVictory_Time");
+        plane.GameVictory_Grade = SceneKit.Text(victory, "GameVictory_Grade", "0");
+        plane.GameVictory_Time = SceneKit.Text(victory, "GameVictory_Time", "0");
         Host.Ui<Button>(victory, "InteractiveEndTryAgain");
         Host.Ui<Button>(victory, "ReturnHomePage");
     }
@@ -143,12 +140,5 @@ public static class AR_33Scene
     private static void PageButton(Transform parent, string name)
     {
         Page(parent, name).gameObject.AddComponent<Button>();
-    }
-
-    private static TextMeshProUGUI Text(Transform parent, string name)
-    {
-        TextMeshProUGUI text = Host.Ui<TextMeshProUGUI>(parent, name);
-        text.text = "0";
-        return text;
     }
 }

@@ -11,35 +11,35 @@ public static class AR_6Scene
 {
     public static void Build()
     {
-        I8aKit.MainCamera(Vector3.zero);
-        Transform root = I8aKit.Node(null, "AR_6", new Vector3(0, 0, 5));
-        Transform model = I8aKit.Node(root, "Model", Vector3.zero);
+        SceneKit.MainCamera();
+        Transform root = SceneKit.Node(null, "AR_6", new Vector3(0, 0, 5));
+        Transform model = SceneKit.Node(root, "Model", Vector3.zero);
         model.gameObject.AddComponent<Animator>().enabled = false;
-        Transform parts = I8aKit.Node(model, "Parts", Vector3.zero);
-        SkinnedMeshRenderer hose = I8aKit.Part<SkinnedMeshRenderer>(parts, "GuanZi", Vector3.zero);
+        Transform parts = SceneKit.Node(model, "Parts", Vector3.zero);
+        SkinnedMeshRenderer hose = SceneKit.Part<SkinnedMeshRenderer>(parts, "GuanZi", Vector3.zero);
         hose.gameObject.AddComponent<BoxCollider>();
         hose.gameObject.AddComponent<AR_6_Drag>();
-        I8aKit.Node(hose.transform, "Flow", Vector3.zero);
-        BoxCollider bottle = I8aKit.Part<BoxCollider>(parts, "PingZi", Vector3.zero);
+        SceneKit.Node(hose.transform, "Flow", Vector3.zero);
+        BoxCollider bottle = SceneKit.Part<BoxCollider>(parts, "PingZi", Vector3.zero);
         for (int i = 0; i < 2; i++)
         {
-            I8aKit.Part<BoxCollider>(bottle.transform, "Jiao", new Vector3(0, 0.4f - 0.8f * i, 0)).transform.localScale = Vector3.one * 0.2f;
+            SceneKit.Part<BoxCollider>(bottle.transform, "Jiao", new Vector3(0, 0.4f - 0.8f * i, 0)).transform.localScale = Vector3.one * 0.2f;
             bottle.transform.GetChild(i).gameObject.AddComponent<MeshRenderer>().enabled = false;
         }
-        Transform water = I8aKit.Node(model, "Water", Vector3.zero);
-        I8aKit.Part<MeshRenderer>(water, "Shui", Vector3.zero);
+        Transform water = SceneKit.Node(model, "Water", Vector3.zero);
+        SceneKit.Part<MeshRenderer>(water, "Shui", Vector3.zero);
         water.gameObject.SetActive(false);
-        I8aKit.Part<RotateMouseDown>(model, "HotSpot", new Vector3(0, 0.5f, 0)).gameObject.AddComponent<BoxCollider>();
+        SceneKit.Part<RotateMouseDown>(model, "HotSpot", new Vector3(0, 0.5f, 0)).gameObject.AddComponent<BoxCollider>();
 
         AR_6_Button steps = new GameObject("AR_6_Button").AddComponent<AR_6_Button>();
         steps.ap1 = steps.gameObject.AddComponent<AudioPlayer>();
         steps.ap2 = steps.gameObject.AddComponent<AudioPlayer>();
         steps.model = model;
-        steps.jiaoQiang = I8aKit.Part<AR_6_Drag1>(root, "JiaoQiang", new Vector3(1.5f, -1, 0)).transform;
+        steps.jiaoQiang = SceneKit.Part<AR_6_Drag1>(root, "JiaoQiang", new Vector3(1.5f, -1, 0)).transform;
         steps.jiaoQiang.gameObject.AddComponent<BoxCollider>();
-        I8aKit.Part<JiangQiangTrigger>(steps.jiaoQiang, "Tip", new Vector3(-0.6f, 0, 0)).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        SceneKit.Part<JiangQiangTrigger>(steps.jiaoQiang, "Tip", new Vector3(-0.6f, 0, 0)).gameObject.AddComponent<BoxCollider>().isTrigger = true;
         steps.jiaoQiang.GetChild(0).localScale = Vector3.one * 0.2f;
-        steps.shuiGang = I8aKit.Node(root, "ShuiGang", Vector3.zero);
+        steps.shuiGang = SceneKit.Node(root, "ShuiGang", Vector3.zero);
 
         RectTransform canvas = Host.Canvas("Canvas");
         string[] names = { "GuanZi", "PingZi", "JiaoQiang", "ShuiGang", "Info", "End" };
@@ -77,6 +77,6 @@ public static class AR_6Scene
             int page = i;
             Host.Ui<Button>(canvas, "Explain" + i).onClick.AddListener(() => pop.SetActiveAndTween(page));
         }
-        I8aKit.GameEnd(canvas);
+        SceneKit.End(canvas);
     }
 }

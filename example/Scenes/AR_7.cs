@@ -11,30 +11,30 @@ public static class AR_7Scene
 {
     public static void Build()
     {
-        Camera camera = I8aKit.MainCamera(new Vector3(0, 0, -10));
-        Transform root = I8aKit.Node(null, "AR_7", Vector3.zero);
-        ZENRARO_RotateModel turn = I8aKit.Part<ZENRARO_RotateModel>(root, "Earth", Vector3.zero);
+        Camera camera = SceneKit.MainCamera(new Vector3(0, 0, -10));
+        Transform root = SceneKit.Node(null, "AR_7", Vector3.zero);
+        ZENRARO_RotateModel turn = SceneKit.Part<ZENRARO_RotateModel>(root, "Earth", Vector3.zero);
         turn._Camera = camera;
         RectTransform canvas = Host.Canvas("Canvas");
         AR_7_Controller field = Host.Ui<AR_7_Controller>(canvas, "AR_7_Controller");
         turn.rotateEvent.AddListener(field.HideRotatePop);
         field.ap1 = field.gameObject.AddComponent<AudioPlayer>();
         field.ap2 = field.gameObject.AddComponent<AudioPlayer>();
-        field.earth1 = I8aKit.Node(turn.transform, "Earth1", Vector3.zero).gameObject;
-        field.earth2 = I8aKit.Node(turn.transform, "Earth2", Vector3.zero).gameObject;
-        field.animal = I8aKit.Node(root, "Animal", Vector3.zero).gameObject;
+        field.earth1 = SceneKit.Node(turn.transform, "Earth1", Vector3.zero).gameObject;
+        field.earth2 = SceneKit.Node(turn.transform, "Earth2", Vector3.zero).gameObject;
+        field.animal = SceneKit.Node(root, "Animal", Vector3.zero).gameObject;
         field.ciGanXian = new Transform[2];
         for (int i = 0; i < field.ciGanXian.Length; i++)
         {
-            field.ciGanXian[i] = I8aKit.Node(turn.transform, "CiGanXian" + i, Vector3.zero);
+            field.ciGanXian[i] = SceneKit.Node(turn.transform, "CiGanXian" + i, Vector3.zero);
             for (int j = 0; j < 2; j++)
             {
-                I8aKit.Part<MeshRenderer>(field.ciGanXian[i], "Line" + j, Vector3.zero).material.SetFloat("_Opacity", 1f);
+                SceneKit.Part<MeshRenderer>(field.ciGanXian[i], "Line" + j, Vector3.zero).material.SetFloat("_Opacity", 1f);
             }
         }
-        field.nanbeiji = I8aKit.Node(turn.transform, "NanBeiJi", Vector3.zero);
-        I8aKit.Node(field.nanbeiji, "N", new Vector3(0, 2, 0));
-        I8aKit.Node(field.nanbeiji, "S", new Vector3(0, -2, 0));
+        field.nanbeiji = SceneKit.Node(turn.transform, "NanBeiJi", Vector3.zero);
+        SceneKit.Node(field.nanbeiji, "N", new Vector3(0, 2, 0));
+        SceneKit.Node(field.nanbeiji, "S", new Vector3(0, -2, 0));
 
         field.pop = Host.Ui<Image>(canvas, "Pop").transform;
         Host.Ui<Button>(field.pop, "Close").onClick.AddListener(field.PopExitEvent);
@@ -76,6 +76,6 @@ public static class AR_7Scene
             Host.Ui<TextMeshProUGUI>(panel, "Text");
             Host.Ui<Button>(panel, "Close");
         }
-        I8aKit.GameEnd(canvas);
+        SceneKit.End(canvas);
     }
 }

@@ -2,7 +2,7 @@ using RenvaDex.Game;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static LessonGamesKit;
+using static SceneKit;
 
 /// <summary>
 /// The windmill lesson: the pages and tips in flow order, the wind button held to blow, the wind
@@ -15,44 +15,44 @@ public static class AroundTheWindmillMgrScene
         RectTransform canvas = Host.Canvas("AroundTheWindmillCanvas");
         AroundTheWindmillMgr mgr = Host.Ui<AroundTheWindmillMgr>(canvas, "AroundTheWindmill");
         Transform root = mgr.transform;
-        Sound(root, "windAudio", "风车风声", true).playOnEnable = true;
-        Sound(root, "flowAudio", "风车流水", true).playOnEnable = true;
-        mgr.TuDiBianHua = Panel(root, "TuDiBianHua");
+        Player(root, "windAudio", "风车风声", loop: true).playOnEnable = true;
+        Player(root, "flowAudio", "风车流水", loop: true).playOnEnable = true;
+        mgr.TuDiBianHua = Page(root, "TuDiBianHua");
         Host.Ui<RectTransform>(root, "ShuiQi");
         mgr.particleSystems = new[] { Host.Ui<ParticleSystem>(root, "ShuiLiu") };
 
         Page(root, "page_1_Interact", "page_1_InteractExit");
-        Panel(root, "page_2");
-        Panel(root, "TiShi");
+        Page(root, "page_2");
+        Page(root, "TiShi");
         Page(root, "TiShi_1", "TiShi_1_Exit");
-        Button wind = PanelButton(root, "WindPowerBut");
+        Button wind = PageButton(root, "WindPowerBut");
         On(wind.gameObject, EventTriggerType.PointerDown, () => mgr.SetIsChuiFeng(true));
         On(wind.gameObject, EventTriggerType.PointerUp, () => mgr.SetIsChuiFeng(false));
-        Transform bar = Panel(root, "WindPowerPlane").transform;
+        Transform bar = Page(root, "WindPowerPlane").transform;
         Host.Ui<Image>(bar, "FengLiQuan");
         Host.Ui<RectTransform>(bar, "FengLiTiao").sizeDelta = new Vector2(40, 30);
         Page(root, "TiShi_2", "TiShi_2_Exit");
-        Transform check = Panel(root, "FixTheWindmill").transform;
-        Panel(check, "ChiLunJianCha");
+        Transform check = Page(root, "FixTheWindmill").transform;
+        Page(check, "ChiLunJianCha");
         for (int i = 1; i <= 3; i++)
         {
-            PanelButton(check, "ChiLun_" + i);
+            PageButton(check, "ChiLun_" + i);
         }
         Page(root, "TiShi_3", "TiShi_3_Exit");
-        Panel(root, "ChiLunSuiHuai");
-        PanelButton(root, "FixTheWindmillBut");
+        Page(root, "ChiLunSuiHuai");
+        PageButton(root, "FixTheWindmillBut");
         Page(root, "FixTheWindmillPlane", "FixTheWindmillPlane_Exit");
         Page(root, "TiShi_4", "TiShi_4_Exit");
         Page(root, "SucceedPlane", "SucceedPlane_Exit");
-        ShowHide map = Panel(root, "SmallMapMgr");
+        ShowHide map = Page(root, "SmallMapMgr");
         SmallMapMgr small = map.gameObject.AddComponent<SmallMapMgr>();
         small.Maps = new ShowHide[4];
         for (int i = 0; i < 4; i++)
         {
-            small.Maps[i] = Panel(map.transform, "Map_" + (i + 1));
+            small.Maps[i] = Page(map.transform, "Map_" + (i + 1));
         }
         Victory(root);
-        ShowHide failure = Panel(root, "FailurePlane");
+        ShowHide failure = Page(root, "FailurePlane");
         Button retry = Host.Ui<Button>(failure.transform, "FailurePlane_Exit");
         retry.onClick.AddListener(failure.Hide);
         retry.onClick.AddListener(mgr.ChiFengStart);

@@ -1,7 +1,7 @@
 using RenvaDex.Game;
 using UnityEngine;
 using UnityEngine.UI;
-using static LessonGamesKit;
+using static SceneKit;
 
 /// <summary>
 /// The deep sea dive: fourteen levels of 250 m, five animals at their depths with their panels and
@@ -20,7 +20,7 @@ public static class DeepInsideMgrScene
         RectTransform canvas = Host.Canvas("DeepInsideCanvas");
         DeepInsideMgr mgr = Host.Ui<DeepInsideMgr>(canvas, "DeepInside");
         Transform root = mgr.transform;
-        Sound(root, "buttonAudio", "点击");
+        Player(root, "buttonAudio", "点击");
         mgr.TargetCamera = Host.Ui<RectTransform>(root, "TargetCamera");
         mgr.SubmarineDive = Host.Ui<Animator>(root, "SubmarineDive").transform;
         ShowHide page = Page(root, "page_1_Interact", "page_1_InteractExit");
@@ -29,8 +29,8 @@ public static class DeepInsideMgrScene
         dive.onClick.AddListener(() => mgr.SetIsCameraDive(true));
         Text(root, "SeaDeep", "0m");
         Host.Ui<RectTransform>(root, "JinDu_Tiao").sizeDelta = new Vector2(10, 8);
-        Transform intro = Panel(root, "MarineFishIntroduce").transform;
-        Panel(intro, "MarineFishIntroduce_Bg");
+        Transform intro = Page(root, "MarineFishIntroduce").transform;
+        Page(intro, "MarineFishIntroduce_Bg");
         Transform markers = Host.Ui<RectTransform>(root, "Markers");
         mgr.SubmarineDiveDataArr = new DeepInsideMgr.SubmarineDiveData[14];
         mgr.MarineFishTans = new Transform[Animals.Length];
@@ -39,7 +39,7 @@ public static class DeepInsideMgrScene
             mgr.SubmarineDiveDataArr[i] = new DeepInsideMgr.SubmarineDiveData
             {
                 DeepV = 250 * i, CameraPos = new Vector3(0, -10 * i, -10), SubmarinePos = new Vector3(0, -10 * i, 0),
-                showHide = Panel(intro, "Level_" + i), MarineFish = new Transform[0],
+                showHide = Page(intro, "Level_" + i), MarineFish = new Transform[0],
             };
         }
         for (int i = 0; i < Animals.Length; i++)
@@ -47,13 +47,13 @@ public static class DeepInsideMgrScene
             DeepInsideMgr.SubmarineDiveData level = mgr.SubmarineDiveDataArr[Animals[i].level];
             level.MarineFishName = Animals[i].name;
             level.MarineFish = new[] { mgr.MarineFishTans[i] = Host.Ui<RectTransform>(intro, Animals[i].name + "_Info") };
-            Panel(markers, Animals[i].marker);
+            Page(markers, Animals[i].marker);
             MarineFishItem fish = Host.Ui<MarineFishItem>(root, Animals[i].name);
             fish.MaringFishName = Animals[i].name;
             fish.transform.localPosition = level.SubmarinePos + Vector3.right * 5;
         }
         Page(root, "WanCheng_Plane", "JudgeExit");
-        Panel(root, "JudgeTiShi");
+        Page(root, "JudgeTiShi");
         Victory(root);
     }
 }

@@ -1,7 +1,7 @@
 using RenvaDex.Game;
 using UnityEngine;
 using UnityEngine.UI;
-using static LessonGamesKit;
+using static SceneKit;
 
 /// <summary>
 /// The engine mystery: a three-lane road map with enemies, the player's car with its health, and
@@ -17,14 +17,14 @@ public static class EngineMysteryMgrScene
         mgr.gyroManager = root.gameObject.AddComponent<GyroManager>();
         Host.Ui<Animator>(root, "ScheduleAnim");
         Host.Ui<Animator>(root, "PrepareAnim");
-        Sound(root, "VictorySound", "发动机关卡胜利");
-        Sound(root, "XiaoQiCheAudioPlayer", "小汽车行驶", true);
-        Sound(root, "CorrectSound", "发动机答对");
-        Sound(root, "ErrorSound", "发动机答错");
-        Host.Ui<Button>(Panel(root, "page_1_Interact", true).transform, "page_1_InteractExit");
-        Panel(root, "ExplainMap");
+        Player(root, "VictorySound", "发动机关卡胜利");
+        Player(root, "XiaoQiCheAudioPlayer", "小汽车行驶", loop: true);
+        Player(root, "CorrectSound", "发动机答对");
+        Player(root, "ErrorSound", "发动机答错");
+        Page(root, "page_1_Interact", "page_1_InteractExit", true);
+        Page(root, "ExplainMap");
 
-        Transform plane = Panel(root, "MapPlane", true).transform;
+        Transform plane = Page(root, "MapPlane", shown: true).transform;
         RectTransform map = Host.Ui<RectTransform>(plane, "Map");
         for (int i = 0; i < 3; i++)
         {
@@ -41,11 +41,11 @@ public static class EngineMysteryMgrScene
         CarMgr car = Host.Ui<CarMgr>(plane, "Player");
         car.gameObject.AddComponent<Animator>();
         ((RectTransform)car.transform).anchoredPosition = tracks[1].anchoredPosition;
-        Sound(car.transform, "AudioPlayer", "小汽车撞击");
+        Player(car.transform, "AudioPlayer", "小汽车撞击");
         Text(car.transform, "BloodVolume", "5");
         for (int i = 1; i <= 4; i++)
         {
-            Panel(car.transform, "Player_" + i);
+            Page(car.transform, "Player_" + i);
         }
         Page(plane, "GameFailed", "TryAgain");
 
@@ -53,16 +53,16 @@ public static class EngineMysteryMgrScene
         string[] answers = { "A", "C", "D", null };
         for (int i = 0; i < 4; i++)
         {
-            Transform engine = Panel(root, "Engine_" + (i + 1) + "_Plane").transform;
+            Transform engine = Page(root, "Engine_" + (i + 1) + "_Plane").transform;
             mgr.EngineObtains[i] = engine.gameObject.AddComponent<EngineObtain>();
             mgr.EngineObtains[i].RightAnswers = answers[i];
             Page(engine, "Performance", "GoOn");
             if (answers[i] != null)
             {
-                Transform question = Panel(engine, "Question").transform;
+                Transform question = Page(engine, "Question").transform;
                 foreach (string option in new[] { "A", "B", "C", "D" })
                 {
-                    Panel(Host.Ui<Button>(question, option).transform, "mistake");
+                    Page(Host.Ui<Button>(question, option).transform, "mistake");
                 }
                 Text(question, "answer");
                 Host.Ui<Button>(question, "QueDing");

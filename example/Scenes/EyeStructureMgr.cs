@@ -1,7 +1,7 @@
 using RenvaDex.Game;
 using UnityEngine;
 using UnityEngine.UI;
-using static LessonGamesKit;
+using static SceneKit;
 
 /// <summary>
 /// The eye structure lesson: intro and structure pages, the exercise select page with the locks of
@@ -14,29 +14,29 @@ public static class EyeStructureMgrScene
     {
         RectTransform canvas = Host.Canvas("EyeStructureCanvas");
         Transform root = Host.Ui<EyeStructureMgr>(canvas, "EyeStructure").transform;
-        Sound(root, "buttonAudio", "点击");
+        Player(root, "buttonAudio", "点击");
         Page(root, "page_1_Interact", "page_1_InteractExit");
         Page(root, "page_2_JingZhuangTi", "page_2_InteractExit");
-        Transform select = Panel(root, "page_3_Select").transform;
+        Transform select = Page(root, "page_3_Select").transform;
         foreach (string exercise in new[] { "ZhengChang", "JinShi", "YuanShi" })
         {
             Host.Ui<Button>(select, exercise + "_But");
         }
         foreach (string locked in new[] { "JinShiJieSuo", "YuanShiJieSuo" })
         {
-            ShowHide padlock = Panel(select, locked);
+            ShowHide padlock = Page(select, locked);
             padlock.playOnAwake = false;
             padlock.hideOnDisable = false;
         }
 
         // Hidden at its own Start, after the manager has found the target checker in it.
-        ShowHide shooting = Panel(root, "page_4_DaQiang");
+        ShowHide shooting = Page(root, "page_4_DaQiang");
         shooting.playOnAwake = false;
         shooting.doDefaultStart = true;
         Transform page = shooting.transform;
         foreach (string panel in new[] { "ZhengChang_JieShao", "JineShiPlane", "JineShi_JieShao", "YuanShiPlane", "YuanShi_JieShao" })
         {
-            Panel(page, panel);
+            Page(page, panel);
         }
         BaZiMgr targets = page.gameObject.AddComponent<BaZiMgr>();
         targets.BaZis = new BaZiMgr.BaZiData[3];
@@ -44,7 +44,7 @@ public static class EyeStructureMgrScene
         {
             Transform target = Host.Ui<RectTransform>(page, "BaZi_" + (i + 1));
             target.localPosition = new Vector3(80 * i - 80, 0, 0);
-            targets.BaZis[i] = new BaZiMgr.BaZiData { BaZi = target, vector = new Vector2(15, 15), showHide = Panel(target, "Hit") };
+            targets.BaZis[i] = new BaZiMgr.BaZiData { BaZi = target, vector = new Vector2(15, 15), showHide = Page(target, "Hit") };
         }
         JiQiangMgr gun = Host.Ui<JiQiangMgr>(page, "QiangZhi");
         gun.JiQiang_X_Range = new Vector2(-100, 100);

@@ -49,8 +49,8 @@ public static class Game_20Scene
         game.jindu.fillAmount = 0;
         game.wenzi = Host.Ui<TextMeshProUGUI>(result, "wenzi");
         game.wenzi.gameObject.SetActive(false);
-        game.foods = Enumerable.Range(0, 6).Select(i => Issue11aKit.Child(result, "food" + i, false)).ToArray();
-        game.actions = Enumerable.Range(0, 4).Select(i => Issue11aKit.Child(result, "action" + i, false)).ToArray();
+        game.foods = SceneKit.Children(result, "food", 6);
+        game.actions = SceneKit.Children(result, "action", 4);
         game.wancheng = Host.Ui<Button>(result, "wancheng").gameObject;
         game.chongwan = Host.Ui<Button>(result, "chongwan").gameObject;
         game.wancheng.SetActive(false);
@@ -62,12 +62,12 @@ public static class Game_20Scene
         Host.Ui<Button>(game.pop.transform, "close").interactable = false;
         game.target = Host.Ui<RectTransform>(canvas, "target");
 
-        game.yundongzhong = Issue11aKit.Player(game.transform, "yundongzhong", "运动中", TrackType.Sfx);
+        game.yundongzhong = SceneKit.Player(game.transform, "yundongzhong", "运动中", TrackType.Sfx);
         game.yundongzhong.loop = true;
-        game.yundongwancheng = Issue11aKit.Player(game.transform, "yundongwancheng", "运动完成");
-        game.bgm = Issue11aKit.Player(game.transform, "bgm", "运动背景音乐", TrackType.Music);
+        game.yundongwancheng = SceneKit.Player(game.transform, "yundongwancheng", "运动完成");
+        game.bgm = SceneKit.Player(game.transform, "bgm", "运动背景音乐", TrackType.Music);
         game.bgm.loop = true;
         game.bgm.playOnEnable = true;
-        Issue11aKit.End(canvas);
+        SceneKit.End(canvas);
     }
 }

@@ -14,35 +14,26 @@ public static class Game_27Scene
 
     public static void Build()
     {
-        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 1, -10);
-        camera.gameObject.AddComponent<GyroController>();
+        SceneKit.MainCamera(new Vector3(0, 1, -10)).gameObject.AddComponent<GyroController>();
 
         Transform shapes = new GameObject("Shapes").AddComponent<RotateObj>().transform;
         RectTransform canvas = Host.Canvas("Game27Canvas");
         Game27Main game = Host.Ui<Game27Main>(canvas, "Game27Main");
-        game.AllBall = Shapes.Select((name, i) =>
-        {
-            Transform shape = new GameObject(name).transform;
-            shape.SetParent(shapes, false);
-            shape.gameObject.SetActive(i == 0);
-            return shape;
-        }).ToList();
+        game.AllBall = Shapes.Select((name, i) => SceneKit.Node(shapes, name, i == 0).transform).ToList();
         game.MoveDingPos = new GameObject("MoveDingPos").transform;
         game.MoveDingPos.position = new Vector3(0, 10, 0);
         game.MoveDingPos.eulerAngles = new Vector3(90, 0, 0);
         game.jieshao = Host.Ui<TextMeshProUGUI>(canvas, "jieshao");
         game.Alljieshao = Shapes.Select(name => name + "的介绍").ToList();
         game.title = Host.Ui<Image>(canvas, "title");
-        game.titlename = Shapes.Select(name => Issue11aKit.Sprite(name + "问题")).ToList();
+        game.titlename = Shapes.Select(name => SceneKit.Sprite(name + "问题")).ToList();
         game.entitle = Host.Ui<Image>(canvas, "entitle");
-        game.Entitle = Shapes.Select(name => Issue11aKit.Sprite(name + "英文")).ToList();
+        game.Entitle = Shapes.Select(name => SceneKit.Sprite(name + "英文")).ToList();
         game.FinishBtn = Host.Ui<Button>(canvas, "FinishBtn").gameObject;
         game.FinishBtn.SetActive(false);
         game.CloseBtn = Host.Ui<Button>(canvas, "CloseBtn");
         game.AganiBtn = Host.Ui<Button>(canvas, "AganiBtn");
         game.FirstShow = Host.Ui<RectTransform>(canvas, "FirstShow");
-        game.FourPanel = Issue11aKit.Child(canvas, "FourPanel");
+        game.FourPanel = SceneKit.Child(canvas, "FourPanel");
     }
 }

@@ -15,24 +15,23 @@ public static class Game_32Scene
     {
         RectTransform canvas = Host.Canvas("Game_32");
         Logic_Game32 game = Host.Ui<Logic_Game32>(canvas, "Logic_Game32");
-        game.startPad = Panel(canvas, "StartPad");
+        game.startPad = SceneKit.Child(canvas, "StartPad");
         game.startBtn = Host.Ui<Button>(game.startPad.transform, "StartBtn");
-        game.stages = Enumerable.Range(0, 3).Select(i => Panel(canvas, "Stage" + i)).ToArray();
-        game.choosePad = Panel(canvas, "ChoosePad");
-        game.choosePad.SetActive(false);
+        game.stages = SceneKit.Children(canvas, "Stage", 3, true);
+        game.choosePad = SceneKit.Child(canvas, "ChoosePad", false);
         game.stageBtns = Enumerable.Range(0, 3).Select(i => Host.Ui<Button>(game.choosePad.transform, "StageBtn" + i)).ToArray();
         foreach (Button stageBtn in game.stageBtns)
         {
-            Panel(stageBtn.transform, "lock");
+            SceneKit.Child(stageBtn.transform, "lock");
         }
         game.backToChoose = Host.Ui<Button>(canvas, "BackToChoose");
 
-        game.Stage0Steps = Steps(game.stages[0], 3);
+        game.Stage0Steps = SceneKit.Children(game.stages[0].transform, "Step", 3, true);
         Transform ear = game.Stage0Steps[0].transform;
         game.hotspots = Enumerable.Range(0, 3).Select(i => Host.Ui<Button>(ear, "Hotspot" + i)).ToArray();
-        game.hotspotPops = Enumerable.Range(0, 3).Select(i => Panel(ear, "HotspotPop" + i)).ToArray();
+        game.hotspotPops = SceneKit.Children(ear, "HotspotPop", 3, true);
         game.edSend = Host.Ui<Button>(ear, "edSend");
-        game.erduo_cs = Panel(ear, "erduo_cs");
+        game.erduo_cs = SceneKit.Child(ear, "erduo_cs");
         game.edNext = Host.Ui<Button>(ear, "edNext");
         Transform info = game.Stage0Steps[1].transform;
         game.infoToggleGroup = Host.Ui<ToggleGroup>(info, "InfoToggleGroup");
@@ -42,9 +41,9 @@ public static class Game_32Scene
             toggle.group = game.infoToggleGroup;
         }
         game.infoNext = Host.Ui<Button>(info, "InfoNext");
-        game.Stage1Steps = Steps(game.stages[1], 2);
+        game.Stage1Steps = SceneKit.Children(game.stages[1].transform, "Step", 2, true);
 
-        game.Stage2Steps = Steps(game.stages[2], 1);
+        game.Stage2Steps = SceneKit.Children(game.stages[2].transform, "Step", 1, true);
         Transform rhythm = game.Stage2Steps[0].transform;
         game.stage2MiddleTime = Host.Ui<TextMeshProUGUI>(rhythm, "MiddleTime");
         game.stage2Time = Host.Ui<TextMeshProUGUI>(rhythm, "Time");
@@ -62,28 +61,16 @@ public static class Game_32Scene
         {
             game.tunes[i] = Host.Ui<RectTransform>(game.tuneRect, "Tune" + i);
             game.tunes[i].localPosition = new Vector3(-300 + 200 * i, -419.6f, 0);
-            game.tonePrefabs[i] = Panel(rhythm, "TonePrefab" + i);
-            game.tonePrefabs[i].SetActive(false);
+            game.tonePrefabs[i] = SceneKit.Child(rhythm, "TonePrefab" + i, false);
             game.toneImgs[i] = Host.Ui<ShowHide>(rhythm, "ToneImg" + i);
             game.audioBtns[i] = Host.Ui<Button>(rhythm, "AudioBtn" + i);
         }
         game.shengbo = Host.Ui<UiParticles.UiParticles>(rhythm, "shengbo");
-        game.stage2Pop = Panel(rhythm, "Stage2Pop");
+        game.stage2Pop = SceneKit.Child(rhythm, "Stage2Pop");
         game.stage2PopClose = Host.Ui<Button>(game.stage2Pop.transform, "Close");
-        game.endGamePad = Panel(rhythm, "EndGamePad");
-        game.endGamePad.SetActive(false);
+        game.endGamePad = SceneKit.Child(rhythm, "EndGamePad", false);
         game.endText = Host.Ui<TextMeshProUGUI>(game.endGamePad.transform, "EndText");
         game.replay = Host.Ui<Button>(game.endGamePad.transform, "Replay");
         game.back = Host.Ui<Button>(game.endGamePad.transform, "Back");
-    }
-
-    private static GameObject Panel(Transform parent, string name)
-    {
-        return Host.Ui<RectTransform>(parent, name).gameObject;
-    }
-
-    private static GameObject[] Steps(GameObject stage, int count)
-    {
-        return Enumerable.Range(0, count).Select(i => Panel(stage.transform, "Step" + i)).ToArray();
     }
 }

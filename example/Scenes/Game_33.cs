@@ -15,8 +15,8 @@ public static class Game_33Scene
     {
         RectTransform canvas = Host.Canvas("Game33Canvas");
         Game_33_Contro game = Host.Ui<Game_33_Contro>(canvas, "Game_33_Contro");
-        game.audioPlay1 = Issue11aKit.Player(game.transform, "audioPlay1", null);
-        game.audioPlay2 = Issue11aKit.Player(game.transform, "audioPlay2", null);
+        game.audioPlay1 = SceneKit.Player(game.transform, "audioPlay1");
+        game.audioPlay2 = SceneKit.Player(game.transform, "audioPlay2");
 
         game.guiDaoParent = new GameObject("GuiDao").transform;
         Display_RailCtr display = Rail<Display_RailCtr>(game.guiDaoParent, "g1", "g2");
@@ -68,11 +68,11 @@ public static class Game_33Scene
         Host.Ui<TextMeshProUGUI>(game.displayTip, "text");
         for (int i = 1; i <= 3; i++)
         {
-            Issue11aKit.Child(game.displayTip, "icon" + i, false);
+            SceneKit.Child(game.displayTip, "icon" + i, false);
         }
         game.displayLight = Light(demo, "displayLight");
         game.displaySquareTip = SquareTip(demo, "displaySquareTip");
-        game.hand = Issue11aKit.Child(demo, "hand", false).transform;
+        game.hand = SceneKit.Child(demo, "hand", false).transform;
 
         game.level1 = Level(canvas, 1);
         game.level_1_SquareTip = new[] { SquareTip(game.level1, "point1"), SquareTip(game.level1, "point2") };
@@ -94,7 +94,7 @@ public static class Game_33Scene
         Transform digits = Host.Ui<RectTransform>(game.time, "digits");
         for (int i = 0; i < 4; i++)
         {
-            Issue11aKit.Child(digits, i.ToString(), false);
+            SceneKit.Child(digits, i.ToString(), false);
         }
         game.gameFeild = Host.Ui<Image>(canvas, "gameFeild").transform;
         Transform failed = Host.Ui<RectTransform>(game.gameFeild, "pop");
@@ -104,12 +104,12 @@ public static class Game_33Scene
 
         Game_33_LevelTipCtr tip = Host.Ui<Game_33_LevelTipCtr>(canvas, "LevelTip");
         tip.gameObject.AddComponent<RawImage>();
-        tip.audioPlay2 = Issue11aKit.Player(canvas, "tipAudio", null);
+        tip.audioPlay2 = SceneKit.Player(canvas, "tipAudio");
         for (int i = 1; i <= 5; i++)
         {
             Host.Ui<Button>(Host.Ui<RectTransform>(tip.transform, "pass" + i), "next");
         }
-        Issue11aKit.End(canvas);
+        SceneKit.End(canvas);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public static class Game_33Scene
 
     private static Transform Level(Transform canvas, int level)
     {
-        return Issue11aKit.Child(canvas, "level" + level, false).transform;
+        return SceneKit.Child(canvas, "level" + level, false).transform;
     }
 
     /// <summary>
@@ -158,8 +158,8 @@ public static class Game_33Scene
     {
         Game_33_SquareTip tip = Host.Ui<Game_33_SquareTip>(parent, name);
         tip.gameObject.AddComponent<Button>();
-        Issue11aKit.Child(tip.transform, "tip1");
-        Issue11aKit.Child(tip.transform, "tip2", false);
+        SceneKit.Child(tip.transform, "tip1");
+        SceneKit.Child(tip.transform, "tip2", false);
         return tip;
     }
 
@@ -169,8 +169,8 @@ public static class Game_33Scene
     private static Game_33_LightBtn Light(Transform parent, string name)
     {
         Game_33_LightBtn light = Host.Ui<Game_33_LightBtn>(parent, name);
-        Issue11aKit.Child(light.transform, "red");
-        Issue11aKit.Child(light.transform, "green");
+        SceneKit.Child(light.transform, "red");
+        SceneKit.Child(light.transform, "green");
         Host.Ui<Button>(light.transform, "button");
         return light;
     }

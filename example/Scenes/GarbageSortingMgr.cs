@@ -1,5 +1,5 @@
 using UnityEngine;
-using static LessonGamesKit;
+using static SceneKit;
 using Type = GarbageSortingMgr.TrashCanType;
 
 /// <summary>
@@ -21,9 +21,9 @@ public static class GarbageSortingMgrScene
     {
         GarbageSortingMgr mgr = new GameObject("GarbageSorting").AddComponent<GarbageSortingMgr>();
         Transform world = mgr.transform;
-        Sound(world, "ClickAudio", "点击");
-        Sound(world, "AwardedMarks", "垃圾分类加分");
-        Sound(world, "Deduction", "垃圾分类扣分");
+        Player(world, "ClickAudio", "点击");
+        Player(world, "AwardedMarks", "垃圾分类加分");
+        Player(world, "Deduction", "垃圾分类扣分");
         Transform display = Host.Ui<RectTransform>(world, "DisplayPoint");
         display.localPosition = new Vector3(0, 3, -2);
         for (int i = 0; i < 6; i++)
@@ -34,9 +34,9 @@ public static class GarbageSortingMgrScene
             can.gameObject.AddComponent<BoxCollider>();
             can.RubbishAnim = can.gameObject.AddComponent<Animator>();
             Host.Ui<RectTransform>(can.transform, "Arrows").localPosition = Vector3.up;
-            can.ScoreChange = Panel(can.transform, "ScoreChange");
-            Panel(can.ScoreChange.transform, "AwardedMarks");
-            Panel(can.ScoreChange.transform, "Deduction");
+            can.ScoreChange = Page(can.transform, "ScoreChange");
+            Page(can.ScoreChange.transform, "AwardedMarks");
+            Page(can.ScoreChange.transform, "Deduction");
         }
         for (int i = 0; i < Items.Length; i++)
         {
@@ -52,16 +52,16 @@ public static class GarbageSortingMgrScene
         RectTransform canvas = Host.Canvas("GarbageSortingCanvas");
         Transform ui = Host.Ui<GarbageSortingUIMgr>(canvas, "GarbageSortingUI").transform;
         Page(ui, "page_1_Interact", "page_1_InteractExit");
-        Panel(ui, "OpeningTip");
-        Transform play = Panel(ui, "InteractivePage").transform;
+        Page(ui, "OpeningTip");
+        Transform play = Page(ui, "InteractivePage").transform;
         Text(play, "NumberText", "0/12");
         Text(play, "GradeText", "0");
         Text(play, "CommentText");
-        Text(Panel(play, "RubbishName").transform, "RubbishNameText");
-        Transform correct = Panel(play, "Correct").transform;
+        Text(Page(play, "RubbishName").transform, "RubbishNameText");
+        Transform correct = Page(play, "Correct").transform;
         for (int i = 1; i <= 4; i++)
         {
-            Panel(correct, "Correct" + i);
+            Page(correct, "Correct" + i);
         }
         Text(Page(ui, "GameOver", "GameOverNextStep").transform, "GameOverScoreText");
         Page(ui, "Taxonomy", "TaxonomyExit");

@@ -9,31 +9,32 @@ public static class GoldenCutMgrScene
 {
     public static void Build()
     {
-        Transform canvas = I13Kit.Manager<GoldenCutMgr>().transform;
-        I13Kit.Button(I13Kit.Page(canvas, "page_1_Interact").transform, "page_1_InteractExit");
-        I13Kit.Page(canvas, "page_2_Select");
-        I13Kit.Button(I13Kit.Page(canvas, "JieShao").transform, "JieShaoExit");
-        I13Kit.Page(canvas, "FangZi");
-        I13Kit.Button(canvas, "page_3_MengNaLiSha_JiXu_But");
-        I13Kit.Retry(canvas);
+        Transform canvas = SceneKit.Manager<GoldenCutMgr>().transform;
+        SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
+        SceneKit.Page(canvas, "page_2_Select");
+        SceneKit.Page(canvas, "JieShao", "JieShaoExit");
+        SceneKit.Page(canvas, "FangZi");
+        SceneKit.Button(canvas, "page_3_MengNaLiSha_JiXu_But");
+        SceneKit.Button(canvas, "InteractiveEndTryAgain");
+        SceneKit.Button(canvas, "ReturnHomePage");
 
         GoldenSectionDisplay display = Host.Ui<GoldenSectionDisplay>(canvas, "GoldenSectionDisplay");
         display.Traget = Host.Ui<RectTransform>(display.transform, "Traget");
         display.vector2 = new Vector2(-400, 400);
         display.DisplacementDistance = 200;
-        I13Kit.Button(display.transform, "LeftBut").onClick.AddListener(display.LeftMove);
-        I13Kit.Button(display.transform, "RightBut").onClick.AddListener(display.RightMove);
+        SceneKit.Button(display.transform, "LeftBut").onClick.AddListener(display.LeftMove);
+        SceneKit.Button(display.transform, "RightBut").onClick.AddListener(display.RightMove);
 
-        MengNaLiShaMgr mona = I8bKit.Node(null, "MengNaLiSha", typeof(MengNaLiShaMgr)).GetComponent<MengNaLiShaMgr>();
-        I8bKit.Node(mona.transform, "joint1");
-        I8bKit.Node(mona.transform, "joint5");
+        MengNaLiShaMgr mona = SceneKit.Node(null, "MengNaLiSha", typeof(MengNaLiShaMgr)).GetComponent<MengNaLiShaMgr>();
+        SceneKit.Node(mona.transform, "joint1");
+        SceneKit.Node(mona.transform, "joint5");
         mona.MengNaLiSha_Z_Clamp = new Vector2(-0.002f, 0.002f);
         mona.MengNaLiSha_Scale_Clamp = new Vector2(0.9f, 1.1f);
         mona.ChuFaGuo_Event = new UnityEngine.Events.UnityEvent();
         mona.Reset();
 
-        WeiNaSiMgr venus = I8bKit.Node(null, "WeiNaSi", typeof(WeiNaSiMgr)).GetComponent<WeiNaSiMgr>();
-        I8bKit.Node(venus.transform, "ShanBanShen");
+        WeiNaSiMgr venus = SceneKit.Node(null, "WeiNaSi", typeof(WeiNaSiMgr)).GetComponent<WeiNaSiMgr>();
+        SceneKit.Node(venus.transform, "ShanBanShen");
         venus.Reset();
     }
 }

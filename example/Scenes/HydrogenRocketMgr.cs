@@ -11,32 +11,32 @@ public static class HydrogenRocketMgrScene
 {
     public static void Build()
     {
-        HydrogenRocketMgr mgr = I13Kit.Manager<HydrogenRocketMgr>();
+        HydrogenRocketMgr mgr = SceneKit.Manager<HydrogenRocketMgr>();
         Transform canvas = mgr.transform;
-        I13Kit.Button(I13Kit.Page(canvas, "page_1_Interact").transform, "page_1_InteractExit");
-        I13Kit.Page(canvas, "page_Structure");
-        I13Kit.PageButton(canvas, "UnderstandStructure_But");
-        I13Kit.Page(canvas, "YuanLiZhanShi");
-        I13Kit.Page(canvas, "YuanLiZhanShi_Bg");
-        Transform pages = I13Kit.Page(canvas, "Structure_Introduce").transform;
+        SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
+        SceneKit.Page(canvas, "page_Structure");
+        SceneKit.PageButton(canvas, "UnderstandStructure_But");
+        SceneKit.Page(canvas, "YuanLiZhanShi");
+        SceneKit.Page(canvas, "YuanLiZhanShi_Bg");
+        Transform pages = SceneKit.Page(canvas, "Structure_Introduce").transform;
         mgr.Structure_Introduce_ShowHide = new ShowHide[4];
         mgr.Structure_Introduce_texts = new TextMeshProUGUI[4];
         for (int i = 0; i < 4; i++)
         {
-            mgr.Structure_Introduce_ShowHide[i] = I13Kit.Page(canvas, "Structure_" + i);
-            mgr.Structure_Introduce_texts[i] = I13Kit.Text(pages, "Structure_Text_" + i);
+            mgr.Structure_Introduce_ShowHide[i] = SceneKit.Page(canvas, "Structure_" + i);
+            mgr.Structure_Introduce_texts[i] = SceneKit.Text(pages, "Structure_Text_" + i);
         }
-        I13Kit.Text(I13Kit.PageButton(canvas, "Structure_NextStep_But").transform, "Structure_NextStep_But_Text").text = "下一步";
-        I13Kit.PageButton(canvas, "QiangWang_Rocket_But");
-        I13Kit.Button(I13Kit.Page(canvas, "page_Rocket").transform, "Rocket_But");
-        I13Kit.Audio(canvas, "QingQiFaDongJiAudio").loop = true;
-        I13Kit.Audio(canvas, "FaSheAudio");
-        I13Kit.End(canvas);
+        SceneKit.Text(SceneKit.PageButton(canvas, "Structure_NextStep_But").transform, "Structure_NextStep_But_Text").text = "下一步";
+        SceneKit.PageButton(canvas, "QiangWang_Rocket_But");
+        SceneKit.Page(canvas, "page_Rocket", "Rocket_But");
+        SceneKit.Player(canvas, "QingQiFaDongJiAudio", "QingQiFaDongJiAudio").loop = true;
+        SceneKit.Player(canvas, "FaSheAudio", "FaSheAudio");
+        SceneKit.Victory(canvas);
 
-        mgr.HuoJianFaShe = I8bKit.Node(null, "HuoJian", typeof(Animator)).GetComponent<Animator>();
+        mgr.HuoJianFaShe = SceneKit.Node(null, "HuoJian", typeof(Animator)).GetComponent<Animator>();
         mgr.HuoJianFaShe.enabled = false;
-        I8bKit.Node(mgr.HuoJianFaShe.transform, "tuowei_ps").SetActive(false);
-        I8bKit.Node(mgr.HuoJianFaShe.transform, "penqi_ps").SetActive(false);
+        SceneKit.Node(mgr.HuoJianFaShe.transform, "tuowei_ps").SetActive(false);
+        SceneKit.Node(mgr.HuoJianFaShe.transform, "penqi_ps").SetActive(false);
         mgr.HuoJianFaShe.gameObject.SetActive(false);
     }
 }

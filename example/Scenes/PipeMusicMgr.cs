@@ -12,15 +12,15 @@ public static class PipeMusicMgrScene
 {
     public static void Build()
     {
-        PipeMusicMgr mgr = I13Kit.Manager<PipeMusicMgr>();
+        PipeMusicMgr mgr = SceneKit.Manager<PipeMusicMgr>();
         Transform canvas = mgr.transform;
-        I13Kit.Button(I13Kit.Page(canvas, "page_1_Interact").transform, "page_1_InteractExit");
-        Transform select = I13Kit.Page(canvas, "page_2_Select").transform;
-        I13Kit.Button(select, "page_2_SelectAffirmBut");
+        SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
+        Transform select = SceneKit.Page(canvas, "page_2_Select").transform;
+        SceneKit.Button(select, "page_2_SelectAffirmBut");
         foreach (string medium in new[] { "DaLiShi", "HaiShui", "KongQI", "ZhenKong" })
         {
             Host.Ui<Toggle>(select, medium + "Tog");
-            I8bKit.Node(select, medium + "NoActivate").SetActive(false);
+            SceneKit.Node(select, medium + "NoActivate").SetActive(false);
         }
         mgr.mediumDatas = new[]
         {
@@ -28,28 +28,28 @@ public static class PipeMusicMgrScene
             Data(Medium.air, "空气", 340), Data(Medium.vacuo, "真空", 0),
         };
 
-        Transform record = I13Kit.Page(canvas, "page_3_Interaction").transform;
+        Transform record = SceneKit.Page(canvas, "page_3_Interaction").transform;
         foreach (string text in new[] { "NameOfTheMediumText", "PropagationDistance", "PropagationSpeed" })
         {
-            I13Kit.Text(record, text);
+            SceneKit.Text(record, text);
         }
         Host.Ui<Image>(record, "Mediums_3");
         Host.Ui<Image>(record, "RecordPlaneBut");
-        I13Kit.Page(record, "RecordButton");
-        I13Kit.Page(record, "RecordAnim");
-        I13Kit.Text(I13Kit.Page(record, "TimePlane").transform, "TimeText");
-        I13Kit.Page(record, "TimeHandle");
-        Transform play = I13Kit.Page(canvas, "page_4_Play").transform;
+        SceneKit.Page(record, "RecordButton");
+        SceneKit.Page(record, "RecordAnim");
+        SceneKit.Text(SceneKit.Page(record, "TimePlane").transform, "TimeText");
+        SceneKit.Page(record, "TimeHandle");
+        Transform play = SceneKit.Page(canvas, "page_4_Play").transform;
         foreach (string text in new[] { "MediumsName", "MediumsCon", "SpreadTheResults" })
         {
-            I13Kit.Text(play, text);
+            SceneKit.Text(play, text);
         }
         Host.Ui<Image>(play, "Mediums_4");
-        I13Kit.Button(play, "confirm_4");
-        I13Kit.End(canvas, "page_5_Finish", "DoItAgain", "ReturnToHome");
+        SceneKit.Button(play, "confirm_4");
+        SceneKit.Victory(canvas, "page_5_Finish", "DoItAgain", "ReturnToHome");
 
-        mgr.SoundWave = I8bKit.Node(null, "SoundWave", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-        I8bKit.Node(null, "SoundRecording", typeof(SoundRecording));
+        mgr.SoundWave = SceneKit.Node(null, "SoundWave", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        SceneKit.Node(null, "SoundRecording", typeof(SoundRecording));
     }
 
     private static PipeMusicMgr.MediumData Data(Medium medium, string name, int speed)
@@ -60,7 +60,7 @@ public static class PipeMusicMgrScene
             mediumEnum = medium, Name = name, resultName = name,
             propagationDistance = "1000m", propagationSpeed = speed + "m/s",
             propagationTimeF = time, propagationTimeS = speed > 0 ? time.ToString("F2") + "s" : "无法传播",
-            MediumSprite_1 = I8bKit.Sprite(name), MediumSprite_2 = I8bKit.Sprite(name),
+            MediumSprite_1 = SceneKit.Sprite(name), MediumSprite_2 = SceneKit.Sprite(name),
         };
     }
 }

@@ -10,16 +10,16 @@ public static class ShipShowMgrScene
 {
     public static void Build()
     {
-        ShipShowMgr mgr = I8bKit.Node(null, "ShipShow", typeof(ShipShowMgr)).GetComponent<ShipShowMgr>();
-        mgr.DisplayArea = Enumerable.Range(0, 3).Select(i => I8bKit.Node(mgr.transform, "DisplayArea_" + i).transform).ToArray();
+        ShipShowMgr mgr = SceneKit.Node(null, "ShipShow", typeof(ShipShowMgr)).GetComponent<ShipShowMgr>();
+        mgr.DisplayArea = Enumerable.Range(0, 3).Select(i => SceneKit.Node(mgr.transform, "DisplayArea_" + i).transform).ToArray();
         for (int i = 0; i < 3; i++)
         {
             mgr.DisplayArea[i].localPosition = new Vector3(5 * i - 5, 0, 0);
         }
-        Transform ships = I8bKit.Node(mgr.transform, "Ships").transform;
+        Transform ships = SceneKit.Node(mgr.transform, "Ships").transform;
         mgr.DisplayObj = Enumerable.Range(0, 3).Select(i => new DisplayObjData
         {
-            DisplayTarget = I8bKit.Node(ships, "Ship_" + i).transform,
+            DisplayTarget = SceneKit.Node(ships, "Ship_" + i).transform,
             DisplayEvnet = new UnityEvent(),
         }).ToArray();
         mgr.OpenChangerIndex = new UnityEvent();

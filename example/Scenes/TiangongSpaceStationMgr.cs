@@ -12,12 +12,12 @@ public static class TiangongSpaceStationMgrScene
 {
     public static void Build()
     {
-        TiangongSpaceStationMgr mgr = I13Kit.Manager<TiangongSpaceStationMgr>();
+        TiangongSpaceStationMgr mgr = SceneKit.Manager<TiangongSpaceStationMgr>();
         Transform canvas = mgr.transform;
-        I13Kit.Button(I13Kit.Page(canvas, "page_1_Interact").transform, "page_1_InteractExit");
-        I13Kit.PageButton(canvas, "page_2_OpenGame");
-        Transform game = I13Kit.Page(canvas, "page_2_Game").transform;
-        mgr.CountDown = I13Kit.Text(game, "CountDown");
+        SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
+        SceneKit.PageButton(canvas, "page_2_OpenGame");
+        Transform game = SceneKit.Page(canvas, "page_2_Game").transform;
+        mgr.CountDown = SceneKit.Text(game, "CountDown");
         mgr.BoosterPack = Host.Ui<Image>(game, "BoosterPack").transform;
         mgr.BoosterPack.gameObject.SetActive(false);
         mgr.BoosterPacks = Enumerable.Range(0, 4).Select(i => Host.Ui<Image>(game, "BoosterPacks_" + i).transform).ToArray();
@@ -27,20 +27,18 @@ public static class TiangongSpaceStationMgrScene
         }
         Host.Ui<Image>(game, "BoosterPacksBut_Imgae").gameObject.SetActive(false);
         Host.Ui<Image>(game, "Caution").gameObject.SetActive(false);
-        I13Kit.Audio(canvas, "JiaSuAudio");
-        I13Kit.Button(I13Kit.Page(canvas, "GameFail").transform, "GameFail_But");
-        I13Kit.Button(I13Kit.Page(canvas, "page_Theory").transform, "page_Theory_But");
-        I13Kit.End(canvas);
+        SceneKit.Player(canvas, "JiaSuAudio", "JiaSuAudio");
+        SceneKit.Page(canvas, "GameFail", "GameFail_But");
+        SceneKit.Page(canvas, "page_Theory", "page_Theory_But");
+        SceneKit.Victory(canvas);
 
-        TianGongHaoMgr craft = I8bKit.Node(null, "TianGongHao", typeof(Animator), typeof(TianGongHaoMgr)).GetComponent<TianGongHaoMgr>();
+        TianGongHaoMgr craft = SceneKit.Node(null, "TianGongHao", typeof(Animator), typeof(TianGongHaoMgr)).GetComponent<TianGongHaoMgr>();
         craft.TianGongHao_Anim = craft.GetComponent<Animator>();
-        craft.Satellite = I8bKit.Node(craft.transform, "Satellite", typeof(BoxCollider)).transform;
+        craft.Satellite = SceneKit.Node(craft.transform, "Satellite", typeof(BoxCollider)).transform;
         craft.DownloadingSpeed = 0.01f;
-        I8bKit.Node(craft.transform, "TianGongHao_Penhuo").SetActive(false);
-        GameObject camera = I8bKit.Node(null, "Main Camera", typeof(Camera));
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
-        I8bKit.Node(null, "Meteorite", typeof(BoxCollider)).tag = "enemy";
-        I8bKit.Node(null, "Danger", typeof(BoxCollider));
+        SceneKit.Node(craft.transform, "TianGongHao_Penhuo").SetActive(false);
+        SceneKit.MainCamera(new Vector3(0, 0, -10));
+        SceneKit.Node(null, "Meteorite", typeof(BoxCollider)).tag = "enemy";
+        SceneKit.Node(null, "Danger", typeof(BoxCollider));
     }
 }
