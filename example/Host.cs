@@ -26,27 +26,27 @@ public static class Host
     public static readonly string[] Sounds =
     {
         "点击", "提示", "游戏胜利",
+        "开花音效", // AR_3
+        "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
+        "搓泥条", "盘泥条", "装炭", "火燃烧", "铲炭灰", "吸铁石", "安装", "鼓风", "装原料粉", "锤子", "锤凿", "打铁", // AR_5
+        "绕软管", "胶枪", // AR_6
+        "拖动正确", "错误", // AR_8
         "救护车-低", "救护车-高", // AR_11
         "风吹树叶", "蝉的叫声", "汽车加速音效", "汽车喇叭", "男声哇哦", // AR_12
         "风声", // AR_14
-        "运动中", "运动完成", "运动背景音乐", // Game_20
-        "游戏失败", // Game_33
-        "蚂蚱声音", "蜜蜂嗡嗡", "蝉的叫声", "蚊子嗡嗡", "苍蝇嗡嗡", "蜻蜓嘶嘶", "抓住昆虫", "宝书音效", // AR_4
-        "搓泥条", "盘泥条", "装炭", "火燃烧", "铲炭灰", "吸铁石", "安装", "鼓风", "装原料粉", "锤子", "锤凿", "打铁", // AR_5
-        "拖动正确", "错误", // AR_8
-        "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
-        "风车风声", "风车流水", // AroundTheWindmillMgr
-        "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
-        "开花音效", // AR_3
-        "绕软管", "胶枪", // AR_6
-        "点击错误", "c2", "c3", "c4", "c5", // Game_32
-        "SheJi", // AR_33
-        "耳机音乐", "背景音乐", // AR_18
-        "安装机器人", "启动机器人", // AR_24
         "扫描到DNA片段", "拖动正确", // AR_17
+        "耳机音乐", "背景音乐", // AR_18
+        "buttonAudio", "GoldCoinAudio", // AR_21
+        "安装机器人", "启动机器人", // AR_24
         "错误", "火车汽笛", "火车行驶", // AR_25 (错误 also AR_31)
         "点击星星云朵问号", "对对碰选中音效", "对对碰消除音效", // AR_31
-        "buttonAudio", "GoldCoinAudio", // AR_21
+        "SheJi", // AR_33
+        "运动中", "运动完成", "运动背景音乐", // Game_20
+        "点击错误", "c2", "c3", "c4", "c5", // Game_32
+        "游戏失败", // Game_33
+        "风车风声", "风车流水", // AroundTheWindmillMgr
+        "发动机关卡胜利", "小汽车行驶", "发动机答对", "发动机答错", "小汽车撞击", // EngineMysteryMgr
+        "垃圾分类加分", "垃圾分类扣分", // GarbageSortingMgr
         "QingQiFaDongJiAudio", "FaSheAudio", // HydrogenRocketMgr
         "JiaSuAudio", // TiangongSpaceStationMgr
     };
@@ -56,35 +56,35 @@ public static class Host
     /// </summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
     {
+        { "AR_3", AR_3Scene.Build },
+        { "AR_4", AR_4Scene.Build },
+        { "AR_5", AR_5Scene.Build },
+        { "AR_6", AR_6Scene.Build },
+        { "AR_7", AR_7Scene.Build },
+        { "AR_8", AR_8Scene.Build },
         { "AR_11", AR_11Scene.Build },
         { "AR_12", AR_12Scene.Build },
+        { "AR_13", AR_13Scene.Build },
         { "AR_14", AR_14Scene.Build },
+        { "AR_16", AR_16Scene.Build },
+        { "AR_17", AR_17Scene.Build },
+        { "AR_18", AR_18Scene.Build },
+        { "AR_21", AR_21Scene.Build },
+        { "AR_24", AR_24Scene.Build },
+        { "AR_25", AR_25Scene.Build },
+        { "AR_28", AR_28Scene.Build },
+        { "AR_31", AR_31Scene.Build },
+        { "AR_33", AR_33Scene.Build },
         { "Game_20", Game_20Scene.Build },
         { "Game_23", Game_23Scene.Build },
         { "Game_27", Game_27Scene.Build },
+        { "Game_32", Game_32Scene.Build },
         { "Game_33", Game_33Scene.Build },
-        { "AR_4", AR_4Scene.Build },
-        { "AR_5", AR_5Scene.Build },
-        { "AR_8", AR_8Scene.Build },
-        { "AR_13", AR_13Scene.Build },
-        { "GarbageSortingMgr", GarbageSortingMgrScene.Build },
         { "AroundTheWindmillMgr", AroundTheWindmillMgrScene.Build },
         { "DeepInsideMgr", DeepInsideMgrScene.Build },
         { "EngineMysteryMgr", EngineMysteryMgrScene.Build },
         { "EyeStructureMgr", EyeStructureMgrScene.Build },
-        { "AR_3", AR_3Scene.Build },
-        { "AR_6", AR_6Scene.Build },
-        { "AR_7", AR_7Scene.Build },
-        { "Game_32", Game_32Scene.Build },
-        { "AR_33", AR_33Scene.Build },
-        { "AR_16", AR_16Scene.Build },
-        { "AR_18", AR_18Scene.Build },
-        { "AR_24", AR_24Scene.Build },
-        { "AR_28", AR_28Scene.Build },
-        { "AR_17", AR_17Scene.Build },
-        { "AR_25", AR_25Scene.Build },
-        { "AR_31", AR_31Scene.Build },
-        { "AR_21", AR_21Scene.Build },
+        { "GarbageSortingMgr", GarbageSortingMgrScene.Build },
         { "GoldenCutMgr", GoldenCutMgrScene.Build },
         { "HydrogenRocketMgr", HydrogenRocketMgrScene.Build },
         { "MobiusStripMgr", MobiusStripMgrScene.Build },
