@@ -64,7 +64,7 @@ public class AR_11Tests : EngineTest
         Assert.NotEqual(Vector3.one, Game_End.Instance.transform.localScale);
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.one, Game_End.Instance.transform.localScale);
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":游戏胜利"));
+        Assert.Contains("游戏胜利", Visitor.Playing());
     }
 
     [Fact]

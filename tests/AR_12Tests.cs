@@ -59,6 +59,6 @@ public class AR_12Tests : EngineTest
         Assert.NotEqual(Vector3.one, Game_End.Instance.transform.localScale);
         EngineLoop.Run(3.4f);
         Assert.Equal(Vector3.one, Game_End.Instance.transform.localScale);
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":游戏胜利"));
+        Assert.Contains("游戏胜利", Visitor.Playing());
     }
 }

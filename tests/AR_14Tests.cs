@@ -43,7 +43,7 @@ public class AR_14Tests : EngineTest
 
         Click(c.pop_title.GetChild(0).GetChild(1));
         EngineLoop.Run(0.5f);
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":风声"));
+        Assert.Contains("风声", Visitor.Playing());
         Assert.Equal(-15f, Drag(model), 3);
 
         for (int level = 1; level <= 5; level++)
@@ -88,7 +88,7 @@ public class AR_14Tests : EngineTest
         Assert.NotEqual(Vector3.one, Game_End.Instance.transform.localScale);
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.one, Game_End.Instance.transform.localScale);
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":游戏胜利"));
+        Assert.Contains("游戏胜利", Visitor.Playing());
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public class AR_21Tests : EngineTest
         AR_21_Player player = AR_21_Player.Instance;
         Assert.True(Shown(ui, "page_1_Interact"));
         Click(ui, "page_1_InteractExit");
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":buttonAudio"));
+        Assert.Contains("buttonAudio", Visitor.Playing());
         Assert.False(Shown(ui, "page_1_Interact"));
         Assert.True(Shown(ui, "page_2_HuoXue") && ui.RenvaDexFindChild<Animator>("PrepareAnim").GetBool("Open"));
 
@@ -39,7 +39,7 @@ public class AR_21Tests : EngineTest
         coins[1].gameObject.SendMessage("OnTriggerEnter", skier);
         EngineLoop.Step(0.02f);
         Assert.Equal(new[] { "+10分", "20分", "一共获得了20分" }, new[] { "JiaFen", "Grade", "JieShuMianBan_Text" }.Select(t => ui.RenvaDexTextMeshProFindChild(t).text));
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":GoldCoinAudio"));
+        Assert.Contains("GoldCoinAudio", Visitor.Playing());
         EngineLoop.Run(0.25f);
         Assert.False(coins[0].gameObject.activeSelf || coins[1].gameObject.activeSelf);
         Assert.True(coins[2].gameObject.activeSelf);

@@ -65,7 +65,7 @@ public class AR_3Tests : EngineTest
             Assert.True(ui._ARflowerCenter.GetChild(i).gameObject.activeSelf);
             Assert.True(ui._ARflowerCenter.GetChild(i).GetComponent<Animator>().GetBool("Bloom"));
             Assert.False(ui.AR_buds.GetChild(i).GetComponent<SpriteRenderer>().enabled);
-            Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":开花音效"));
+            Assert.Contains("开花音效", Visitor.Playing());
             EngineLoop.Run(3.1f);
             Assert.Equal(ui.flowers[i], ui.flower.GetChild(0).GetComponent<Image>().sprite);
             Assert.Equal(Vector3.one, ui.flower.localScale);

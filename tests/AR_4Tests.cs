@@ -59,7 +59,7 @@ public class AR_4Tests : EngineTest
         Assert.False(logic.bookPage.activeSelf);
         EngineLoop.Run(0.4f);
         Assert.True(logic.bookPage.activeSelf);
-        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":宝书音效"));
+        Assert.Contains("宝书音效", Visitor.Playing());
 
         logic.bookBtns[3].onClick.Invoke();
         EngineLoop.Step(0.02f);

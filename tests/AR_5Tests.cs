@@ -29,7 +29,7 @@ public class AR_5Tests : EngineTest
         Assert.Equal("造炉", logic.iconTipName.text);
 
         Rub(logic.model0, 5);
-        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":搓泥条"));
+        Assert.Contains("搓泥条", Visitor.Playing());
         Assert.True(logic.modelCuoni.transform.localScale.x > 4.5f);
         Rub(logic.model0, 5);
         Assert.True(logic.luoxuan.activeSelf && logic.Ops[1].activeSelf);
@@ -53,7 +53,7 @@ public class AR_5Tests : EngineTest
         Assert.Equal("选矿", logic.iconTipName.text);
 
         Visitor.Drop(logic.step3Mag);
-        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":吸铁石"));
+        Assert.Contains("吸铁石", Visitor.Playing());
         EngineLoop.Run(0.6f);
         Assert.True(logic.step31p.activeSelf);
         Visitor.Click(logic.step3sub0, 0, times: 3);

@@ -30,7 +30,7 @@ public class AR_8Tests : EngineTest
         EngineLoop.Step(0.02f);
         Assert.True(marker.activeSelf);
         Near(logic.MoveToRects[1].TargetRects[0].transform.position, logic.MoveToRects[0].GetComponent<ObjectMarkerUISync>().worldCamera.WorldToScreenPoint(marker.transform.position));
-        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":错误"));
+        Assert.Contains("错误", Visitor.Playing());
         EngineLoop.Run(3f);
         Near(home, label.transform.position);
         Assert.False(marker.activeSelf);
@@ -43,7 +43,7 @@ public class AR_8Tests : EngineTest
             Assert.Same(logic.after, part.sharedMaterial);
             Assert.Equal("Description " + i, logic.desPopDes.text);
             Assert.True(logic.Despop.gameObject.activeSelf);
-            Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":拖动正确"));
+            Assert.Contains("拖动正确", Visitor.Playing());
             Assert.Equal(i == 4, logic.step5.gameObject.activeSelf);
         }
 

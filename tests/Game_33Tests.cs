@@ -103,7 +103,7 @@ public class Game_33Tests : EngineTest
         Transform orange = game.levelScenes[1].transform.GetChild(0);
         EngineLoop.Run(4.8f);
         Assert.True(game.gameFeild.gameObject.activeSelf);
-        Assert.Contains(ToolkitHost.Playing(), p => p.EndsWith(":游戏失败"));
+        Assert.Contains("游戏失败", Visitor.Playing());
         EngineLoop.Run(5f);
         Assert.Equal(Vector3.one, game.gameFeild.GetChild(0).localScale);
         Assert.True(orange.position.x < 2);

@@ -24,11 +24,11 @@ public class HydrogenRocketMgrTests : EngineTest
         }
         EngineLoop.Run(0.2f);
         Assert.False(Shown(ui, "Structure_Introduce") || Shown(ui, "Structure_NextStep_But") || Shown(ui, "YuanLiZhanShi"));
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":QingQiFaDongJiAudio"));
+        Assert.Contains("QingQiFaDongJiAudio", Visitor.Playing());
 
         Click(ui, "QiangWang_Rocket_But");
         EngineLoop.Run(0.2f);
-        Assert.DoesNotContain(ToolkitHost.Playing(), s => s.EndsWith(":QingQiFaDongJiAudio"));
+        Assert.DoesNotContain("QingQiFaDongJiAudio", Visitor.Playing());
         Assert.False(Shown(ui, "page_Structure"));
         Assert.True(Shown(ui, "page_Rocket") && mgr.HuoJianFaShe.gameObject.activeInHierarchy);
 
@@ -37,7 +37,7 @@ public class HydrogenRocketMgrTests : EngineTest
         EngineLoop.Run(3.3f);
         Assert.False(mgr.HuoJianFaShe.enabled);
         EngineLoop.Run(0.3f);
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":FaSheAudio"));
+        Assert.Contains("FaSheAudio", Visitor.Playing());
         Assert.True(mgr.HuoJianFaShe.enabled && Shown(mgr.HuoJianFaShe.transform, "tuowei_ps") && Shown(mgr.HuoJianFaShe.transform, "penqi_ps"));
         Assert.False(Shown(ui, "page_Rocket"));
         EngineLoop.Run(23.8f);

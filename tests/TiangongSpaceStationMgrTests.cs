@@ -41,7 +41,7 @@ public class TiangongSpaceStationMgrTests : EngineTest
         EngineLoop.Run(1.05f);
         Assert.False(mgr.BoosterPack.gameObject.activeSelf);
         Assert.True(Shown(craft.transform, "TianGongHao_Penhuo"));
-        Assert.Contains(ToolkitHost.Playing(), s => s.EndsWith(":JiaSuAudio"));
+        Assert.Contains("JiaSuAudio", Visitor.Playing());
         EngineLoop.Run(1f);
 
         craft.gameObject.SendMessage("OnTriggerEnter", GameObject.Find("Danger").GetComponent<Collider>());

@@ -157,7 +157,7 @@ internal static class Visitor
     /// The clips playing now, in order of name.
     public static string[] Playing()
     {
-        return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).OrderBy(n => n).ToArray();
+        return ToolkitHost.Playing().Select(p => p.Substring(p.IndexOf(':') + 1)).OrderBy(n => n).ToArray();
     }
 
     /// Whether a clip is playing on some channel.
