@@ -30,6 +30,9 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Deferred = new List<GameObject>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> s_Messages = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly MainThreadContext s_MainThread = new MainThreadContext();
+        private static HashSet<(Behaviour, Behaviour)> s_Contacts = new HashSet<(Behaviour, Behaviour)>();
+        private static GameObject s_MouseTarget;
+        private static bool s_MouseHeld;
         private static int s_BuildDepth;
         private static float s_FixedTime;
 
@@ -58,11 +61,13 @@ namespace UnityEngine
                 Guard(action);
             }
             s_MainThread.RunPosted();
+            SendMouseEvents();
             while (s_FixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 s_FixedTime += Time.fixedDeltaTime;
                 Time.BeginFixedStep();
                 CallAll("FixedUpdate");
+                SendContacts();
                 Time.EndFixedStep();
             }
             foreach (Behaviour b in s_Behaviours.ToArray())
@@ -142,6 +147,9 @@ namespace UnityEngine
             s_NextFrame.Clear();
             s_MainThread.Clear();
             s_Deferred.Clear();
+            s_Contacts.Clear();
+            s_MouseTarget = null;
+            s_MouseHeld = false;
             s_BuildDepth = 0;
             s_FixedTime = 0f;
             Time.Reset();
@@ -331,6 +339,83 @@ namespace UnityEngine
             foreach (Transform child in go.transform.m_Children.ToArray())
             {
                 Deactivate(child.gameObject);
+            }
+        }
+
+        /// What Unity's input sends: OnMouseDown to the object whose collider a ray from the main
+        /// camera through the pointer hits first, when the mouse button or the first touch goes
+        /// down; OnMouseDrag to it on each later frame while held; OnMouseUp on release.
+        private static void SendMouseEvents()
+        {
+            bool held = Input.GetMouseButton(0) || Input.touchCount > 0;
+            if (held && !s_MouseHeld)
+            {
+                Vector3 pointer = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
+                Camera camera = Camera.main;
+                s_MouseTarget = camera != null && Physics.Raycast(camera.ScreenPointToRay(pointer), out RaycastHit hit) ? hit.collider.gameObject : null;
+                if (s_MouseTarget != null)
+                {
+                    s_MouseTarget.SendMessage("OnMouseDown");
+                }
+            }
+            else if (s_MouseHeld && s_MouseTarget != null)
+            {
+                s_MouseTarget.SendMessage(held ? "OnMouseDrag" : "OnMouseUp");
+            }
+            s_MouseHeld = held;
+        }
+
+        /// What Unity's physics sends after a step: to both of two enabled colliders on active
+        /// objects, 3D with 3D or 2D with 2D, one of them a trigger, OnTriggerEnter on the first
+        /// step that their world bounds overlap, OnTriggerStay while they do, OnTriggerExit when
+        /// they part (with "2D" for 2D colliders), the other collider as the argument.
+        private static void SendContacts()
+        {
+            var shapes = new List<(Behaviour collider, bool trigger, Bounds bounds)>();
+            foreach (GameObject go in GameObject.LiveObjects().Where(go => go.activeInHierarchy))
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (c is Collider collider && !c.m_Destroyed && collider.enabled && collider.WorldBounds(out Bounds bounds))
+                    {
+                        shapes.Add((collider, collider.isTrigger, bounds));
+                    }
+                    else if (c is Collider2D collider2D && !c.m_Destroyed && collider2D.enabled)
+                    {
+                        shapes.Add((collider2D, collider2D.isTrigger, collider2D.WorldBounds()));
+                    }
+                }
+            }
+            var touching = new HashSet<(Behaviour, Behaviour)>();
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                for (int j = i + 1; j < shapes.Count; j++)
+                {
+                    if (shapes[i].collider is Collider2D == shapes[j].collider is Collider2D && (shapes[i].trigger || shapes[j].trigger) && shapes[i].bounds.Intersects(shapes[j].bounds))
+                    {
+                        touching.Add((shapes[i].collider, shapes[j].collider));
+                    }
+                }
+            }
+            HashSet<(Behaviour, Behaviour)> before = s_Contacts;
+            s_Contacts = touching;
+            foreach ((Behaviour a, Behaviour b) in before.Where(pair => !touching.Contains(pair)))
+            {
+                SendContact(a, b, "OnTriggerExit");
+            }
+            foreach ((Behaviour a, Behaviour b) in touching)
+            {
+                SendContact(a, b, before.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
+            }
+        }
+
+        private static void SendContact(Behaviour a, Behaviour b, string message)
+        {
+            if (a != null && b != null)
+            {
+                message += a is Collider2D ? "2D" : "";
+                a.gameObject.SendMessage(message, b);
+                b.gameObject.SendMessage(message, a);
             }
         }
 

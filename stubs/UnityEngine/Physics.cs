@@ -1,4 +1,4 @@
-// Stand-in for Unity's 3D physics queries: colliders as boxes in their transform's space, Raycast and OverlapSphere, layers. No simulation.
+// Stand-in for Unity's 3D physics queries: colliders as boxes in their transform's space, Raycast and OverlapSphere, layers, world bounds for trigger contacts. No simulation.
 using System;
 using System.Collections.Generic;
 
@@ -23,6 +23,13 @@ namespace UnityEngine
 
         internal virtual bool OverlapsSphere(Vector3 center, float radius)
         {
+            return false;
+        }
+
+        /// The world axis-aligned box around the shape; false without a shape.
+        internal virtual bool WorldBounds(out Bounds bounds)
+        {
+            bounds = default;
             return false;
         }
     }
@@ -103,6 +110,19 @@ namespace UnityEngine
             float[] half = HalfSize();
             var closest = new Vector3(Mathf.Clamp(p.x, -half[0], half[0]), Mathf.Clamp(p.y, -half[1], half[1]), Mathf.Clamp(p.z, -half[2], half[2]));
             return Vector3.Distance(transform.TransformPoint(closest + m_Center), center) <= radius;
+        }
+
+        /// The axis-aligned box around the eight corners of the box in world space.
+        internal override bool WorldBounds(out Bounds bounds)
+        {
+            float[] half = HalfSize();
+            bounds = new Bounds(transform.TransformPoint(m_Center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3((i & 1) == 0 ? -half[0] : half[0], (i & 2) == 0 ? -half[1] : half[1], (i & 4) == 0 ? -half[2] : half[2]);
+                bounds.Encapsulate(transform.TransformPoint(corner + m_Center));
+            }
+            return true;
         }
     }
 

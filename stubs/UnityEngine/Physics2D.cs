@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics components: plain colliders, a Rigidbody2D that moves by its velocity, forces and gravity; no contacts are simulated.
+// Stand-in for Unity's 2D physics components: colliders as boxes for trigger contacts, a Rigidbody2D that moves by its velocity, forces and gravity; no collisions are simulated.
 using System;
 
 namespace UnityEngine
@@ -9,9 +9,30 @@ namespace UnityEngine
         Impulse = 1
     }
 
-    /// A component in Unity with its own enabled flag; a Behaviour here.
+    /// A component in Unity with its own enabled flag; a Behaviour here. Its shape is the rect of
+    /// its RectTransform, else a 1x1 square around the pivot, in local space.
     public class Collider2D : Behaviour
     {
+        private bool m_IsTrigger;
+
+        public bool isTrigger
+        {
+            get { return m_IsTrigger; }
+            set { m_IsTrigger = value; }
+        }
+
+        /// The axis-aligned box around the shape's corners in world x and y.
+        internal Bounds WorldBounds()
+        {
+            Rect shape = transform is RectTransform rt ? rt.rect : new Rect(-0.5f, -0.5f, 1f, 1f);
+            var bounds = new Bounds((Vector2)transform.TransformPoint(shape.min), Vector3.zero);
+            for (int i = 1; i < 4; i++)
+            {
+                var corner = new Vector2((i & 1) == 0 ? shape.min.x : shape.max.x, (i & 2) == 0 ? shape.min.y : shape.max.y);
+                bounds.Encapsulate((Vector2)transform.TransformPoint(corner));
+            }
+            return bounds;
+        }
     }
 
     public class PolygonCollider2D : Collider2D

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventTrigger: a component whose entries run when its pointer and drag handlers are called.
+// Stand-in for UnityEngine.EventSystems.EventTrigger: a component whose entries run when its pointer and drag handlers are called, unless a CanvasGroup above stops raycasts.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -42,6 +42,10 @@ namespace UnityEngine.EventSystems
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
         {
+            if (!CanvasGroup.AllowsRaycasts(transform))
+            {
+                return;
+            }
             foreach (Entry entry in m_Delegates.ToArray())
             {
                 if (entry.eventID == id)

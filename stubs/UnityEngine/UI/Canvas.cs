@@ -139,14 +139,14 @@ namespace UnityEngine
         // True when no enabled group on the object or above it switches interaction off.
         internal static bool AllowsInteraction(Transform t)
         {
-            foreach (CanvasGroup group in t.GetComponentsInParent<CanvasGroup>(true))
-            {
-                if (group.enabled && !group.m_Interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
+            return t.GetComponentsInParent<CanvasGroup>(true).All(group => !group.enabled || group.m_Interactable);
+        }
+
+        // True when pointer events reach the object: no enabled group on it or above it lets
+        // raycasts through to what lies behind.
+        internal static bool AllowsRaycasts(Transform t)
+        {
+            return t.GetComponentsInParent<CanvasGroup>(true).All(group => !group.enabled || group.m_BlocksRaycasts);
         }
     }
 

@@ -22,8 +22,9 @@ namespace UnityEngine.UI
         }
     }
 
-    // A click that reaches the button (OnPointerClick, as the event system sends it) raises
-    // onClick while the button is active, enabled and interactable.
+    // A click that reaches the button (OnPointerClick, as the event system sends it, unless a
+    // CanvasGroup above stops raycasts) raises onClick while the button is active, enabled and
+    // interactable.
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -40,7 +41,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && IsInteractable())
+            if (isActiveAndEnabled && IsInteractable() && CanvasGroup.AllowsRaycasts(transform))
             {
                 m_OnClick.Invoke();
             }

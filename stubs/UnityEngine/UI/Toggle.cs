@@ -7,7 +7,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    // A click (OnPointerClick) flips isOn while the toggle is active, enabled and interactable.
+    // A click (OnPointerClick) that no CanvasGroup above stops flips isOn while the toggle is
+    // active, enabled and interactable.
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -77,7 +78,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && IsInteractable())
+            if (isActiveAndEnabled && IsInteractable() && CanvasGroup.AllowsRaycasts(transform))
             {
                 isOn = !isOn;
             }
