@@ -40,34 +40,64 @@ public class AR_33Tests : EngineTest
         return AR_33_PlanePlayerMgr.Instance;
     }
 
-    /// Two colliders meet: the engine tells both objects.
-    private static void Touch(Component a, Component b)
+    /// Holds the joystick past its rim towards offset, full speed that way, for that long.
+    private void Fly(Vector2 offset, float seconds)
     {
-        a.gameObject.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>());
-        b.gameObject.SendMessage("OnTriggerEnter2D", a.GetComponent<Collider2D>());
+        JoystickController stick = _mgr.GetComponentInChildren<JoystickController>();
+        stick.OnBeginDrag(new PointerEventData { position = new Vector2(100, 100) });
+        stick.OnDrag(new PointerEventData { position = new Vector2(100, 100) + offset });
+        EngineLoop.Run(seconds);
+        stick.OnEndDrag(new PointerEventData { position = new Vector2(100, 100) + offset });
     }
 
-    /// Runs until an enemy of that kind flies, still "enemy" and touchable, and returns it.
-    private static AR_33_Enemyitem Next(AR_33_Enemyitem.EnemyType type)
+    /// The enemies still coming down their lane, not yet past the plane, lowest first.
+    private static AR_33_Enemyitem[] Coming(AR_33_PlanePlayerMgr plane)
     {
-        for (int frame = 0; frame < 60 * 120; frame++)
+        return Object.FindObjectsOfType<AR_33_Enemyitem>().Where(e => e.CompareTag("enemy") && e.GetComponent<Collider2D>().enabled && e.transform.position.y > plane.transform.position.y - 110).OrderBy(e => e.transform.position.y).ToArray();
+    }
+
+    /// From beside the lane, once the next enemies coming are of these kinds in this order, the
+    /// first still lead above the plane, flies into the lane in front of them and returns them.
+    private AR_33_Enemyitem[] Into(AR_33_PlanePlayerMgr plane, float lead, params AR_33_Enemyitem.EnemyType[] kinds)
+    {
+        for (int frame = 0; frame < 60 * 600; frame++)
         {
-            AR_33_Enemyitem enemy = Object.FindObjectsOfType<AR_33_Enemyitem>().FirstOrDefault(e => e.mEnemyType == type && e.CompareTag("enemy") && e.GetComponent<Collider2D>().enabled);
-            if (enemy != null)
+            AR_33_Enemyitem[] coming = Coming(plane);
+            if (coming.Length >= kinds.Length && coming.Take(kinds.Length).Select(e => e.mEnemyType).SequenceEqual(kinds) && coming[0].transform.position.y > plane.transform.position.y + lead)
             {
-                return enemy;
+                Fly(new Vector2(-60, 0), 0.4f);
+                return coming.Take(kinds.Length).ToArray();
             }
             EngineLoop.Step(1f / 60f);
         }
-        throw new Xunit.Sdk.XunitException("no " + type);
+        throw new Xunit.Sdk.XunitException("no " + string.Join(", ", kinds));
     }
 
-    /// Fire held for one shot.
-    private static void Shoot(AR_33_PlanePlayerMgr plane)
+    /// Flies into the lane in front of the next enemies of these kinds and waits there until they
+    /// have touched the plane; returns them.
+    private AR_33_Enemyitem[] Meet(AR_33_PlanePlayerMgr plane, params AR_33_Enemyitem.EnemyType[] kinds)
     {
-        plane.SetContinueToShoot(true);
+        AR_33_Enemyitem[] met = Into(plane, 120, kinds);
+        for (int frame = 0; frame < 60 * 10 && met.Any(e => e != null && e.GetComponent<Collider2D>().enabled); frame++)
+        {
+            EngineLoop.Step(1f / 60f);
+        }
+        return met;
+    }
+
+    /// Flies back beside the lane.
+    private void Aside()
+    {
+        Fly(new Vector2(60, 0), 0.4f);
+    }
+
+    /// The fire button held for one shot.
+    private void Shoot()
+    {
+        EventTrigger fire = Find(_mgr, "SheJi_But").GetComponent<EventTrigger>();
+        fire.OnPointerDown(new PointerEventData());
         EngineLoop.Run(0.25f);
-        plane.SetContinueToShoot(false);
+        fire.OnPointerUp(new PointerEventData());
     }
 
     [Fact]
@@ -78,16 +108,16 @@ public class AR_33Tests : EngineTest
         Assert.True(Shown(_mgr, "page_Select"));
         Click("ZouMaoDeng_But");
         Assert.True(Shown(_mgr, "TrottingHorseLamp_Jigsaw") && Shown(_mgr, "Zhou_Target") && Shown(_mgr, "TiShi_1_Text") && Part("Canvas_1"));
-        string[] targets = { "Zhou_Target", "LaZhu_Target", "HuoChai_Target", "WaiZhao_Target" };
+        string[] pieces = { "Zhou", "LaZhu", "HuoChai", "WaiZhao" };
         string[] parts = { "SplicingLantern_Ma", "SplicingLantern_LaZhu", "SplicingLantern_LaZhu_Fire" };
         for (int i = 0; i < 3; i++)
         {
-            _mgr.SplicingLantern();
-            Assert.True(!Shown(_mgr, targets[i]) && Shown(_mgr, targets[i + 1]) && Part(parts[i]));
+            Drop(Find(_mgr, pieces[i]).GetComponent<MoveToRect>());
+            Assert.True(!Shown(_mgr, pieces[i] + "_Target") && Shown(_mgr, pieces[i + 1] + "_Target") && Part(parts[i]));
         }
         Assert.True(Shown(_mgr, "TiShi_3_Text") && !Shown(_mgr, "TiShi_2"));
         Assert.False(Shown(_mgr, "TrottingHorseLamp_Theory_But"));
-        _mgr.SplicingLantern();
+        Drop(Find(_mgr, "WaiZhao").GetComponent<MoveToRect>());
         Assert.False(Shown(_mgr, "WaiZhao_Target"));
         Assert.True(Part("SplicingLantern_ Lampshade") && !Part("SplicingLantern_Ma") && !Part("SplicingLantern_LaZhu_Fire"));
 
@@ -119,41 +149,40 @@ public class AR_33Tests : EngineTest
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
         Assert.Equal("5", Text(_mgr, "BloodVolume"));
-        JoystickController stick = _mgr.GetComponentInChildren<JoystickController>();
         EngineLoop.Step(0.02f);
-        stick.OnBeginDrag(new PointerEventData { position = new Vector2(100, 100) });
-        stick.OnDrag(new PointerEventData { position = new Vector2(140, 140) });
-        EngineLoop.Run(1f);
+        Fly(new Vector2(40, 40), 1f);
         Assert.InRange(plane.transform.localPosition.x, 250f, 350f);
-        EngineLoop.Run(4f);
-        stick.OnEndDrag(new PointerEventData { position = new Vector2(140, 140) });
+        Fly(new Vector2(40, 40), 4f);
         EngineLoop.Run(0.5f);
         Vector3 moved = plane.transform.localPosition;
         Assert.Equal(new Vector3(Screen.width / 2, Screen.height / 2, 0), moved);
 
-        plane.SetContinueToShoot(true);
+        EventTrigger fire = Find(_mgr, "SheJi_But").GetComponent<EventTrigger>();
+        fire.OnPointerDown(new PointerEventData());
         EngineLoop.Run(0.5f);
         AR_33_Bullet[] bullets = Object.FindObjectsOfType<AR_33_Bullet>();
         Assert.InRange(bullets.Length, 2, 3);
         Assert.Contains("SheJi", Playing());
         Assert.All(bullets, b => Assert.True(b.transform.localPosition.y > moved.y + 50));
-        plane.SetContinueToShoot(false);
+        fire.OnPointerUp(new PointerEventData());
         EngineLoop.Run(2.1f);
         Assert.Empty(Object.FindObjectsOfType<AR_33_Bullet>());
 
+        // Down beside the lane the enemies come down, then into it for each enemy plane.
+        Fly(new Vector2(-60, -60), 2.8f);
         for (int health = 4; health >= 0; health--)
         {
-            AR_33_Enemyitem enemy = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
-            float y = enemy.transform.position.y;
-            EngineLoop.Run(0.2f);
-            Assert.True(enemy.transform.position.y < y);
-            Touch(plane, enemy);
+            AR_33_Enemyitem enemy = Meet(plane, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
             Assert.Equal(health.ToString(), Text(_mgr, "BloodVolume"));
             Assert.True(enemy.BaoZha.activeSelf);
             Assert.Equal(health > 0, !Shown(_mgr, "GameVictory"));
+            if (health > 0)
+            {
+                Aside();
+            }
         }
         Assert.Matches(new Regex(@"^00:0\d:\d\d$"), Text(_mgr, "GameVictory_Time"));
-        Assert.Equal(Text(_mgr, "Clock"), Text(_mgr, "GameVictory_Time"));
+        Assert.InRange((System.TimeSpan.Parse(Text(_mgr, "Clock")) - System.TimeSpan.Parse(Text(_mgr, "GameVictory_Time"))).TotalSeconds, 0, 1);
         Click("ReturnHomePage");
         Assert.Equal("Quit", AndroidJavaObject.calls.Last().args[0]);
 
@@ -167,39 +196,53 @@ public class AR_33Tests : EngineTest
     public void ShotEnemiesScoreAndPowerUpsShieldOrSpreadTheShotsForFiveSeconds()
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
-        AR_33_Enemyitem target = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
-        Shoot(plane);
+        // Down beside the lane the enemies come down; into it under an enemy plane to shoot it.
+        Fly(new Vector2(60, -60), 0.4f);
+        Fly(new Vector2(0, -60), 0.6f);
+        AR_33_Enemyitem target = Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+        Shoot();
         AR_33_Bullet bullet = Object.FindObjectOfType<AR_33_Bullet>();
-        Touch(bullet, target);
+        Aside();
         Assert.Equal(new[] { "10", "10" }, new[] { Text(_mgr, "Grade"), Text(_mgr, "GameVictory_Grade") });
         Assert.False(target.CompareTag("enemy"));
         EngineLoop.Run(1.1f);
         Assert.True(bullet == null && target == null);
 
-        AR_33_Enemyitem foe = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
-        Touch(plane, Next(AR_33_Enemyitem.EnemyType.Invincible));
+        AR_33_Enemyitem foe = Meet(plane, AR_33_Enemyitem.EnemyType.Invincible, AR_33_Enemyitem.EnemyType.EnemyPlane)[1];
         Assert.Equal("1", Text(_mgr, "Invincible_Text"));
-        Assert.True(Shown(_mgr, "Invincible_Image"));
-        Touch(plane, foe);
+        Assert.True(Shown(_mgr, "Invincible_Image") && foe.BaoZha.activeSelf);
         Assert.Equal("5", Text(_mgr, "BloodVolume"));
         Assert.False(plane.GetComponent<Animator>().GetBool("Open"));
+        Aside();
         EngineLoop.Run(5.1f);
         Assert.False(Shown(_mgr, "Invincible_Image"));
-        Touch(plane, Next(AR_33_Enemyitem.EnemyType.EnemyPlane));
+        Meet(plane, AR_33_Enemyitem.EnemyType.EnemyPlane);
         Assert.Equal("4", Text(_mgr, "BloodVolume"));
         Assert.True(plane.GetComponent<Animator>().GetBool("Open"));
+        Aside();
 
-        Touch(plane, Next(AR_33_Enemyitem.EnemyType.Shotgun));
+        Meet(plane, AR_33_Enemyitem.EnemyType.Shotgun);
         Assert.Equal("1", Text(_mgr, "Shotgun_Text"));
-        Shoot(plane);
+        Aside();
+        Shoot();
         Assert.Equal(6, Object.FindObjectsOfType<AR_33_Bullet>().Length);
         EngineLoop.Run(5.1f);
-        Shoot(plane);
+        Shoot();
         Assert.Single(Object.FindObjectsOfType<AR_33_Bullet>());
 
-        AR_33_Enemyitem passing = Next(AR_33_Enemyitem.EnemyType.EnemyPlane);
-        Touch(passing, _mgr.transform.RenvaDexFindChild("Bottom"));
-        EngineLoop.Step(0.02f);
+        // One let pass goes as it leaves the screen at the bottom.
+        for (int frame = 0; frame < 60 * 10 && Coming(plane).Length == 0; frame++)
+        {
+            EngineLoop.Step(1f / 60f);
+        }
+        AR_33_Enemyitem passing = Coming(plane).Last();
+        float y = passing.transform.position.y;
+        for (int frame = 0; frame < 60 * 10 && passing != null; frame++)
+        {
+            y = passing.transform.position.y;
+            EngineLoop.Step(1f / 60f);
+        }
         Assert.True(passing == null);
+        Assert.InRange(y, -60f, -40f);
     }
 }

@@ -1,14 +1,15 @@
 using System.Linq;
 using RenvaDex.Game;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// AR_33, lantern and jet: the lantern model with its parts, and on the canvas (LanternAndJetMgr)
-/// the select page, the lantern pages (jigsaw targets and tips, theory, principle with the lantern,
-/// turbine and engine buttons, engine theory, plane intro), the plane page, the plane game
-/// (joystick, plane with its muzzles, enemy spawner and its three kinds, the bottom edge, the
-/// counters) and the victory page.
+/// the select page, the lantern pages (jigsaw pieces, their targets and tips, theory, principle with
+/// the lantern, turbine and engine buttons, engine theory, plane intro), the plane page, the plane
+/// game (joystick, fire button, plane with its muzzles, enemy spawner above the screen and its three
+/// kinds, the edge below the screen, the counters) and the victory page.
 /// </summary>
 public static class AR_33Scene
 {
@@ -23,9 +24,12 @@ public static class AR_33Scene
         Host.Ui<Button>(select, "PenQiJi_But");
         Transform lamp = Page(canvas, "page_TrottingHorseLamp");
         Transform jigsaw = Page(lamp, "TrottingHorseLamp_Jigsaw");
-        foreach (string part in new[] { "Zhou", "LaZhu", "HuoChai", "WaiZhao" })
+        string[] pieces = { "Zhou", "LaZhu", "HuoChai", "WaiZhao" };
+        for (int i = 0; i < pieces.Length; i++)
         {
-            Page(jigsaw, part + "_Target");
+            MoveToRectReceiver target = Page(jigsaw, pieces[i] + "_Target").gameObject.AddComponent<MoveToRectReceiver>();
+            target.receiveIds = new[] { i };
+            SceneKit.Piece(jigsaw, pieces[i], SceneKit.OnScreen(360 + 400 * i, 150), i, target).onComplete.AddListener(mgr.SplicingLantern);
         }
         for (int i = 1; i <= 3; i++)
         {
@@ -51,10 +55,14 @@ public static class AR_33Scene
         plane.gameObject.AddComponent<PolygonCollider2D>();
         plane.gameObject.AddComponent<Animator>();
         plane.FireBullets = Enumerable.Range(0, 6).Select(i => (Transform)Host.Ui<RectTransform>(plane.transform, "FireBullet" + i)).ToArray();
+        GameObject fire = Host.Ui<Image>(game, "SheJi_But").gameObject;
+        SceneKit.On(fire, EventTriggerType.PointerDown, () => plane.SetContinueToShoot(true));
+        SceneKit.On(fire, EventTriggerType.PointerUp, () => plane.SetContinueToShoot(false));
         plane.Bullet = EngineLoop.Prefab("Bullet", bullet =>
         {
+            bullet.AddComponent<RectTransform>();
             bullet.tag = "Player";
-            bullet.AddComponent<PolygonCollider2D>();
+            bullet.AddComponent<PolygonCollider2D>().isTrigger = true;
             bullet.AddComponent<AR_33_Bullet>().rigidbody2D = bullet.AddComponent<Rigidbody2D>();
         }).transform;
         plane.ShootInterval = 0.2f;
@@ -68,7 +76,10 @@ public static class AR_33Scene
         AR_33_EnemyMgr enemies = Host.Ui<AR_33_EnemyMgr>(game, "EnemyMgr");
         enemies.transform.localPosition = new Vector3(0, 600, 0);
         enemies.Enemyitem = new[] { AR_33_Enemyitem.EnemyType.EnemyPlane, AR_33_Enemyitem.EnemyType.Invincible, AR_33_Enemyitem.EnemyType.Shotgun }.Select(Enemy).ToArray();
-        Host.Ui<PolygonCollider2D>(game, "Bottom").tag = "Finish";
+        PolygonCollider2D bottom = Host.Ui<PolygonCollider2D>(game, "Bottom");
+        bottom.tag = "Finish";
+        bottom.transform.localPosition = new Vector3(0, -Screen.height / 2 - 150, 0);
+        ((RectTransform)bottom.transform).sizeDelta = new Vector2(Screen.width, 100);
 
         Transform victory = Page(canvas, "GameVictory");
         plane.GameVictory_Grade = SceneKit.Text(victory, "GameVictory_Grade", "0");
@@ -104,18 +115,20 @@ public static class AR_33Scene
     }
 
     /// <summary>
-    /// A flying object of one kind, tagged "enemy", pushed down by its body; an enemy plane has its
-    /// explosion (hidden).
+    /// A flying object of one kind, tagged "enemy", a trigger pushed down by its body across the
+    /// screen in a few seconds; an enemy plane has its explosion (hidden).
     /// </summary>
     private static AR_33_Enemyitem Enemy(AR_33_Enemyitem.EnemyType type)
     {
         return EngineLoop.Prefab(type.ToString(), enemy =>
         {
+            enemy.AddComponent<RectTransform>();
             enemy.tag = "enemy";
             enemy.AddComponent<Rigidbody2D>();
-            enemy.AddComponent<PolygonCollider2D>();
+            enemy.AddComponent<PolygonCollider2D>().isTrigger = true;
             AR_33_Enemyitem item = enemy.AddComponent<AR_33_Enemyitem>();
             item.mEnemyType = type;
+            item.Speed = 200;
             item.Grade = 10;
             if (type == AR_33_Enemyitem.EnemyType.EnemyPlane)
             {

@@ -4,8 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game20 exercise and food: the sport choice with its four effects and the food slider on the
-/// main panel, the result panel with bar, sentence, pictures and buttons, the pop-up, the end screen.
+/// Game20 exercise and food: the four sport buttons with their effects, the food slider passing its
+/// foods under the frame, the confirm and pop-up buttons on the main panel, the result panel with
+/// bar, sentence, pictures and the finish and replay buttons, the pop-up, the end screen.
 /// </summary>
 public static class Game_20Scene
 {
@@ -23,6 +24,7 @@ public static class Game_20Scene
         game.bes = Enumerable.Range(0, 4).Select(i =>
         {
             ButtonEfect effect = Host.Ui<ButtonEfect>(game.main.transform, "action" + i);
+            effect.gameObject.AddComponent<Button>().onClick.AddListener(() => game.ChoseAction(i));
             effect.speed = 90;
             effect.quan = Host.Ui<RectTransform>(effect.transform, "quan");
             effect.icon = Host.Ui<Animator>(effect.transform, "icon");
@@ -35,12 +37,15 @@ public static class Game_20Scene
         slider.allItem = Enumerable.Range(0, 6).Select(i =>
         {
             CanvasGroup item = Host.Ui<CanvasGroup>(slider.transform, i.ToString());
+            item.transform.localPosition = new Vector3(306 * i - 750, 0, 0);
             item.gameObject.AddComponent<Collider2D>();
             return item;
         }).ToArray();
         DragButtonItem frame = Host.Ui<DragButtonItem>(game.main.transform, "frame");
-        frame.gameObject.AddComponent<Collider2D>();
+        frame.gameObject.AddComponent<Collider2D>().isTrigger = true;
         frame.dbs = slider;
+        Host.Ui<Button>(game.main.transform, "queding").onClick.AddListener(game.ClickQueding);
+        Host.Ui<Button>(game.main.transform, "open").onClick.AddListener(game.ShowPop);
 
         game.result = Host.Ui<CanvasGroup>(canvas, "result");
         game.result.gameObject.SetActive(false);
@@ -51,15 +56,21 @@ public static class Game_20Scene
         game.wenzi.gameObject.SetActive(false);
         game.foods = SceneKit.Children(result, "food", 6);
         game.actions = SceneKit.Children(result, "action", 4);
-        game.wancheng = Host.Ui<Button>(result, "wancheng").gameObject;
-        game.chongwan = Host.Ui<Button>(result, "chongwan").gameObject;
+        Button wancheng = Host.Ui<Button>(result, "wancheng");
+        wancheng.onClick.AddListener(game.ClickWancheng);
+        game.wancheng = wancheng.gameObject;
+        Button chongwan = Host.Ui<Button>(result, "chongwan");
+        chongwan.onClick.AddListener(game.ClickChongwan);
+        game.chongwan = chongwan.gameObject;
         game.wancheng.SetActive(false);
         game.chongwan.SetActive(false);
 
         game.pop = Host.Ui<CanvasGroup>(canvas, "pop");
         game.pop.transform.position = new Vector3(0, -1080, 0);
         Host.Ui<TextMeshProUGUI>(game.pop.transform, "text");
-        Host.Ui<Button>(game.pop.transform, "close").interactable = false;
+        Button close = Host.Ui<Button>(game.pop.transform, "close");
+        close.interactable = false;
+        close.onClick.AddListener(game.HidePop);
         game.target = Host.Ui<RectTransform>(canvas, "target");
 
         game.yundongzhong = SceneKit.Player(game.transform, "yundongzhong", "运动中", TrackType.Sfx);
