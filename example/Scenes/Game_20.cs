@@ -43,6 +43,7 @@ public static class Game_20Scene
         }).ToArray();
         DragButtonItem frame = Host.Ui<DragButtonItem>(game.main.transform, "frame");
         frame.gameObject.AddComponent<Collider2D>().isTrigger = true;
+        frame.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         frame.dbs = slider;
         Host.Ui<Button>(game.main.transform, "queding").onClick.AddListener(game.ClickQueding);
         Host.Ui<Button>(game.main.transform, "open").onClick.AddListener(game.ShowPop);
