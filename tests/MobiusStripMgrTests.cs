@@ -46,7 +46,8 @@ public class MobiusStripMgrTests : EngineTest
         Assert.Equal(-Vector3.right, mouse.localPosition);
         Input.acceleration = Vector3.zero;
 
-        mouse.gameObject.SendMessage("OnTriggerEnter", runway0.RenvaDexFindChild<Collider>("Enemy"));
+        Assert.False(Shown(ui, "GameFailed"));
+        EngineLoop.Run(4.5f);
         Assert.True(Shown(ui, "GameFailed"));
         float z = mouse.position.z;
         EngineLoop.Run(1f);
@@ -54,8 +55,11 @@ public class MobiusStripMgrTests : EngineTest
         Click(ui, "ToChallenge");
         Assert.False(Shown(ui, "GameFailed"));
         Assert.True(mouse.position.z < 0.1f);
+        Input.SetKey(KeyCode.RightArrow, true);
+        EngineLoop.Run(0.5f);
+        Input.SetKey(KeyCode.RightArrow, false);
 
-        EngineLoop.Run(19.8f);
+        EngineLoop.Run(19.3f);
         Assert.True(Shown(runway0, "StartMen"));
         EngineLoop.Run(0.4f);
         Assert.False(Shown(runway0, "StartMen"));

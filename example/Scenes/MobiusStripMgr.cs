@@ -7,8 +7,8 @@ using UnityEngine.Events;
 /// and third locked, and its two arrows), the explanations, the three mouse maps (Animator), the
 /// stage clear, failure and victory pages, and the gyroscope on the manager. Each of the three 3D
 /// runways carries its MousePlayer and PathAnimator: a straight 24-unit path with the runner
-/// (the "Mouse" with its trigger, and the two lanes) and an enemy, and its start and finish
-/// scenery.
+/// (the "Mouse" with its trigger, and the two lanes), an enemy narrower than a lane on the left
+/// lane 6 units on, and its start and finish scenery.
 /// </summary>
 public static class MobiusStripMgrScene
 {
@@ -45,7 +45,9 @@ public static class MobiusStripMgrScene
         GameObject runway = SceneKit.Node(null, "PaoDao_" + i, typeof(MousePlayer), typeof(PathAnimator));
         SceneKit.Node(runway.transform, "StartMen");
         SceneKit.Node(runway.transform, "FinalMen");
-        SceneKit.Node(runway.transform, "Enemy", typeof(BoxCollider)).tag = "enemy";
+        Transform enemy = SceneKit.Part<BoxCollider>(runway.transform, "Enemy", new Vector3(-1, 0, 6)).transform;
+        enemy.tag = "enemy";
+        enemy.localScale = new Vector3(0.5f, 1, 1);
         PathAnimator path = runway.GetComponent<PathAnimator>();
         path.runner = SceneKit.Node(runway.transform, "Runner").transform;
         path.path = new[] { 0, 12, 24 }.Select(z => SceneKit.Node(runway.transform, "Point_" + z).transform).ToArray();
@@ -55,7 +57,9 @@ public static class MobiusStripMgrScene
         }
         MousePlayer player = runway.GetComponent<MousePlayer>();
         player.pathAnimator = path;
-        SceneKit.Node(path.runner, "Mouse", typeof(BoxCollider), typeof(PlayerTrigger)).GetComponent<PlayerTrigger>().TriggerEnter = new UnityEvent();
+        GameObject mouse = SceneKit.Node(path.runner, "Mouse", typeof(BoxCollider), typeof(PlayerTrigger));
+        mouse.GetComponent<BoxCollider>().isTrigger = true;
+        mouse.GetComponent<PlayerTrigger>().TriggerEnter = new UnityEvent();
         player.RouteMouse_1 = SceneKit.Node(path.runner, "RouteMouse_1").transform;
         player.RouteMouse_1.localPosition = Vector3.right;
         player.RouteMouse_2 = SceneKit.Node(path.runner, "RouteMouse_2").transform;
