@@ -32,6 +32,25 @@ public class EngineMysteryMgrTests : EngineTest
         return engine;
     }
 
+    /// Steers the car onto the lane of that enemy and drives on until they meet.
+    private void Hit(int enemy)
+    {
+        float lane = ((RectTransform)Find(_game, "Enemy_" + enemy)).anchoredPosition.x;
+        for (int i = 0; i < 2 && Car.x != lane; i++)
+        {
+            KeyCode key = lane < Car.x ? KeyCode.LeftArrow : KeyCode.RightArrow;
+            Input.SetKey(key, true);
+            EngineLoop.Step(1f / 60f);
+            Input.SetKey(key, false);
+            EngineLoop.Run(0.6f);
+        }
+        string health = Text(_game, "BloodVolume");
+        for (int i = 0; i < 200 && Text(_game, "BloodVolume") == health; i++)
+        {
+            EngineLoop.Step(0.1f);
+        }
+    }
+
     private static void Answer(EngineObtain engine)
     {
         Press(engine, engine.RightAnswers);
@@ -73,23 +92,20 @@ public class EngineMysteryMgrTests : EngineTest
     }
 
     [Fact]
-    public void FiveCrashesFailTheStageWhichStartsAgainOnTryAgain()
+    public void FiveCrashesFailTheStageWhichStartsAgainOnTryAgainWithOneCarSound()
     {
         Open();
-        Wait(10);
         Vector2 start = new Vector2(0, 0);
-        Assert.NotEqual(start, _game.Map.anchoredPosition);
-        GameObject enemy = Find(_game, "Enemy_0").gameObject;
         for (int i = 0; i < 4; i++)
         {
-            _game.Player.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+            Hit(i);
         }
-        EngineLoop.Step(0.1f);
+        GameObject enemy = Find(_game, "Enemy_3").gameObject;
         Assert.Equal("1", Text(_game, "BloodVolume"));
         Assert.True(enemy.GetComponent<Animator>().GetBool("Die"));
         Assert.True(_game.Player.GetComponent<Animator>().GetBool("injured"));
         Assert.Contains("小汽车撞击", Playing());
-        _game.Player.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+        Hit(4);
         Assert.Equal("5", Text(_game, "BloodVolume"));
         Assert.True(Shown(_game, "GameFailed"));
         Assert.False(enemy.GetComponent<Animator>().GetBool("Die"));
@@ -100,7 +116,9 @@ public class EngineMysteryMgrTests : EngineTest
         Assert.False(Shown(_game, "GameFailed"));
         Wait(10);
         Assert.NotEqual(start, _game.Map.anchoredPosition);
+        Assert.Single(Playing(), "小汽车行驶");
         Wait(77);
         Assert.True(Shown(_game.EngineObtains[0], "Performance"));
+        Assert.DoesNotContain("小汽车行驶", Playing());
     }
 }

@@ -4,8 +4,10 @@ using UnityEngine.UI;
 using static SceneKit;
 
 /// <summary>
-/// The engine mystery: a three-lane road map with enemies, the player's car with its health, and
-/// four engine panels (performance, question, success); the last success page is the victory page.
+/// The engine mystery: a three-lane road map with six enemies (triggers) along it, two on each lane
+/// in turn, the player's car (a Collider2D) with its health, the car's looping sound on a fixed
+/// channel, and four engine panels (performance, question, success); the last success page is the
+/// victory page.
 /// </summary>
 public static class EngineMysteryMgrScene
 {
@@ -18,7 +20,7 @@ public static class EngineMysteryMgrScene
         Host.Ui<Animator>(root, "ScheduleAnim");
         Host.Ui<Animator>(root, "PrepareAnim");
         Player(root, "VictorySound", "发动机关卡胜利");
-        Player(root, "XiaoQiCheAudioPlayer", "小汽车行驶", loop: true);
+        Player(root, "XiaoQiCheAudioPlayer", "小汽车行驶", loop: true).channel = 0;
         Player(root, "CorrectSound", "发动机答对");
         Player(root, "ErrorSound", "发动机答错");
         Page(root, "page_1_Interact", "page_1_InteractExit", true);
@@ -26,11 +28,13 @@ public static class EngineMysteryMgrScene
 
         Transform plane = Page(root, "MapPlane", shown: true).transform;
         RectTransform map = Host.Ui<RectTransform>(plane, "Map");
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 6; i++)
         {
-            Transform enemy = Host.Ui<EnemyMgr>(map, "Enemy_" + i).transform;
+            RectTransform enemy = (RectTransform)Host.Ui<EnemyMgr>(map, "Enemy_" + i).transform;
             enemy.gameObject.AddComponent<Animator>();
-            enemy.gameObject.AddComponent<Collider2D>().tag = "enemy";
+            enemy.gameObject.AddComponent<Collider2D>().isTrigger = true;
+            enemy.tag = "enemy";
+            enemy.anchoredPosition = new Vector2(200 - 200 * (i % 3), 1000 + 600 * i);
         }
         RectTransform[] tracks = new RectTransform[3];
         for (int i = 0; i < 3; i++)
@@ -40,6 +44,7 @@ public static class EngineMysteryMgrScene
         }
         CarMgr car = Host.Ui<CarMgr>(plane, "Player");
         car.gameObject.AddComponent<Animator>();
+        car.gameObject.AddComponent<Collider2D>();
         ((RectTransform)car.transform).anchoredPosition = tracks[1].anchoredPosition;
         Player(car.transform, "AudioPlayer", "小汽车撞击");
         Text(car.transform, "BloodVolume", "5");
