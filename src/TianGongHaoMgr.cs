@@ -37,9 +37,6 @@ public class TianGongHaoMgr : MonoBehaviour
          SatelliteY = Satellite.localPosition.y;
          oldSatelliteY=SatelliteY;
          oldSatelliteEuler=SatelliteEuler;
-        // After 30 seconds this clears isOpen, which stops flight input and falling; it does not
-        // call Fail_Fun.
-        StartCoroutine(YouXiJieShu());
     }
     IEnumerator YouXiJieShu()
     {
@@ -124,6 +121,9 @@ public class TianGongHaoMgr : MonoBehaviour
     {
         TianGongHao_Anim.SetBool("Open",true);
         isOpen = true;
+        // After 30 seconds this clears isOpen, which stops flight input and falling; it does not
+        // call Fail_Fun.
+        StartCoroutine(YouXiJieShu());
     }
     /// <summary>关闭 </summary>
     public void Shut()
@@ -134,8 +134,7 @@ public class TianGongHaoMgr : MonoBehaviour
         SatelliteEuler = oldSatelliteEuler;
         Satellite.localPosition = new Vector3(Satellite.localPosition.x, SatelliteY, Satellite.localPosition.z);
         Satellite.localEulerAngles = new Vector3(Satellite.localEulerAngles.x, Satellite.localEulerAngles.y, SatelliteEuler);
-        // Stops the 30 second timer, so a later OpenTianGongHao runs without it until Start runs
-        // again.
+        // Stops the 30 second timer; the next OpenTianGongHao starts a new one.
         StopAllCoroutines();
     }
 }

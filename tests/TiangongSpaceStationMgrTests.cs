@@ -5,14 +5,27 @@ using static Visitor;
 
 public class TiangongSpaceStationMgrTests : EngineTest
 {
+    /// Keeps the craft up for that long, pressing Space whenever it sinks below -1.
+    private static void Fly(Transform craft, float seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(seconds * 2); i++)
+        {
+            Input.SetKey(KeyCode.Space, craft.localPosition.y < -1f);
+            EngineLoop.Step(0.02f);
+            Input.SetKey(KeyCode.Space, false);
+            EngineLoop.Run(0.48f);
+        }
+    }
+
     [Fact]
-    public void TheCraftFliesTheCountdownWithBoostsAndACrashRestartThenTheTheoryAndVictory()
+    public void AfterTheIntroTheCraftFliesTheCountdownWithBoostsAndACrashRestartThenTheTheoryAndVictory()
     {
         App.OpenGame("TiangongSpaceStationMgr");
         TiangongSpaceStationMgr mgr = TiangongSpaceStationMgr.instance;
         Transform ui = mgr.transform;
         TianGongHaoMgr craft = TianGongHaoMgr.Instance;
         Transform satellite = craft.Satellite;
+        EngineLoop.Run(15f);
         Click(ui, "page_1_InteractExit");
         Assert.False(Shown(ui, "page_1_Interact"));
         Click(ui, "page_2_OpenGame");
@@ -34,21 +47,20 @@ public class TiangongSpaceStationMgrTests : EngineTest
         Assert.Equal(340f, satellite.localEulerAngles.z, 0);
         Assert.False(Shown(craft.transform, "TianGongHao_Penhuo"));
 
-        mgr.LaunchBoosterPack();
-        mgr.LaunchBoosterPack();
+        Press(ui, "BoosterPacksBut_Imgae");
+        Press(ui, "BoosterPacksBut_Imgae");
         Assert.Equal(new[] { 1 }, Enumerable.Range(0, 4).Where(i => mgr.BoosterPacks[i].gameObject.activeSelf));
         Assert.True(mgr.BoosterPack.gameObject.activeSelf);
         EngineLoop.Run(1.05f);
         Assert.False(mgr.BoosterPack.gameObject.activeSelf);
         Assert.True(Shown(craft.transform, "TianGongHao_Penhuo"));
         Assert.Contains("JiaSuAudio", Visitor.Playing());
-        EngineLoop.Run(1f);
 
-        craft.gameObject.SendMessage("OnTriggerEnter", GameObject.Find("Danger").GetComponent<Collider>());
+        EngineLoop.Run(5f);
         Assert.True(Shown(ui, "Caution"));
-        craft.gameObject.SendMessage("OnTriggerExit", GameObject.Find("Danger").GetComponent<Collider>());
-        Assert.False(Shown(ui, "Caution"));
-        craft.gameObject.SendMessage("OnTriggerEnter", GameObject.Find("Meteorite").GetComponent<Collider>());
+        EngineLoop.Run(4.5f);
+        Assert.False(Shown(ui, "Caution") || Shown(ui, "GameFail"));
+        EngineLoop.Run(3f);
         Assert.True(Shown(ui, "GameFail"));
         Assert.Equal(Vector3.zero, satellite.localPosition);
         Assert.Equal(new[] { 0 }, Enumerable.Range(0, 4).Where(i => mgr.BoosterPacks[i].gameObject.activeSelf));
@@ -60,11 +72,12 @@ public class TiangongSpaceStationMgrTests : EngineTest
         Click(ui, "GameFail_But");
         Assert.False(Shown(ui, "GameFail"));
         Assert.Equal("00:30", mgr.CountDown.text);
-        EngineLoop.Run(30.5f);
+        Fly(satellite, 30.5f);
         Assert.Equal("00:00", mgr.CountDown.text);
-        Assert.True(satellite.localPosition.y < -10f);
         Assert.False(Shown(ui, "page_Theory"));
+        y = satellite.localPosition.y;
         EngineLoop.Run(1.2f);
+        Assert.Equal(y, satellite.localPosition.y);
         Assert.False(Shown(ui, "page_2_Game"));
         Assert.True(Shown(ui, "page_Theory"));
         Click(ui, "page_Theory_But");

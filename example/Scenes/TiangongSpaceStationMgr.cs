@@ -4,9 +4,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Tiangong: the pages, the flight page with the countdown, the booster pack that flies and its
-/// four stage images (the first shown), the booster button image, the caution sign, the boost
-/// sound; the craft (Animator, the satellite model, its flame off) before the camera, a meteorite
-/// ("enemy") and a danger zone.
+/// four stage images (the first shown), the booster button, the caution sign, the boost sound; the
+/// craft (Animator, a box that is the satellite it moves, its flame off) before the camera, and
+/// below it on its fall a danger zone and a meteorite ("enemy"), both triggers.
 /// </summary>
 public static class TiangongSpaceStationMgrScene
 {
@@ -25,20 +25,22 @@ public static class TiangongSpaceStationMgrScene
         {
             mgr.BoosterPacks[i].gameObject.SetActive(false);
         }
-        Host.Ui<Image>(game, "BoosterPacksBut_Imgae").gameObject.SetActive(false);
+        SceneKit.Button(game, "BoosterPacksBut_Imgae").onClick.AddListener(mgr.LaunchBoosterPack);
         Host.Ui<Image>(game, "Caution").gameObject.SetActive(false);
         SceneKit.Player(canvas, "JiaSuAudio", "JiaSuAudio");
         SceneKit.Page(canvas, "GameFail", "GameFail_But");
         SceneKit.Page(canvas, "page_Theory", "page_Theory_But");
         SceneKit.Victory(canvas);
 
-        TianGongHaoMgr craft = SceneKit.Node(null, "TianGongHao", typeof(Animator), typeof(TianGongHaoMgr)).GetComponent<TianGongHaoMgr>();
+        TianGongHaoMgr craft = SceneKit.Node(null, "TianGongHao", typeof(Animator), typeof(TianGongHaoMgr), typeof(BoxCollider)).GetComponent<TianGongHaoMgr>();
         craft.TianGongHao_Anim = craft.GetComponent<Animator>();
-        craft.Satellite = SceneKit.Node(craft.transform, "Satellite", typeof(BoxCollider)).transform;
+        craft.Satellite = craft.transform;
         craft.DownloadingSpeed = 0.01f;
         SceneKit.Node(craft.transform, "TianGongHao_Penhuo").SetActive(false);
         SceneKit.MainCamera(new Vector3(0, 0, -10));
-        SceneKit.Node(null, "Meteorite", typeof(BoxCollider)).tag = "enemy";
-        SceneKit.Node(null, "Danger", typeof(BoxCollider));
+        SceneKit.Part<BoxCollider>(null, "Danger", new Vector3(0, -3, 0)).isTrigger = true;
+        BoxCollider meteorite = SceneKit.Part<BoxCollider>(null, "Meteorite", new Vector3(0, -7, 0));
+        meteorite.isTrigger = true;
+        meteorite.tag = "enemy";
     }
 }
