@@ -72,7 +72,8 @@ public class AR_5Tests : EngineTest
         Visitor.Click(logic.step3next, 0);
         Visitor.Drop(logic.step32Move);
         Assert.True(logic.knowladge.activeSelf);
-        Visitor.Click(logic.knowladgeNext, 0);
+        Visitor.Press(logic.knowladgeNext);
+        Assert.False(logic.knowladge.activeInHierarchy);
         Assert.Equal("熔炼", logic.iconTipName.text);
         Assert.True(logic.taoguanHighter.tween);
 

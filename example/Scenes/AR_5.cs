@@ -89,7 +89,7 @@ public static class AR_5Scene
         logic.step3blendImage = Host.Ui<Image>(mix, "Blend");
         logic.step32p = Child(op3, "Step32", false);
         logic.step32Move = Piece(logic.step32p.transform, "Powder", new Vector2(-600, -400), new Vector2(0, 200));
-        logic.knowladge = Child(canvas, "Knowledge", false);
+        logic.knowladge = Child(op3, "Knowledge", false);
         logic.knowladgeNext = Button(logic.knowladge.transform, "Next");
 
         logic.step4pads = Children(logic.Ops[4].transform, "Pad", 8);
