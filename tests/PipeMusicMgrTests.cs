@@ -35,7 +35,13 @@ public class PipeMusicMgrTests : EngineTest
         for (int m = 0; m < 4; m++)
         {
             Assert.True(Shown(ui, "page_2_Select") && TitlePad());
+            Toggle seawater = ui.RenvaDexToggleFindChild("HaiShuiTog");
+            if (m == 0)
+            {
+                seawater.OnPointerClick(new PointerEventData());
+            }
             ui.RenvaDexToggleFindChild(toggles[m] + "Tog").OnPointerClick(new PointerEventData());
+            Assert.Equal(m == 1, seawater.isOn);
             Click(ui, "page_2_SelectAffirmBut");
             Assert.False(Shown(ui, "page_2_Select"));
             Assert.True(Shown(ui, "page_3_Interaction") && Shown(ui, "RecordButton"));

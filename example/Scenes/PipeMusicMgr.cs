@@ -3,10 +3,10 @@ using UnityEngine.UI;
 using Medium = PipeMusicMgr.MediumEnum;
 
 /// <summary>
-/// Pipe music: the pages, the four media (their toggles and lock overlays on the select page,
-/// their data over 1000 m of pipe), the record page (record button with its hold area, recording
-/// animation, travel time and its handle), the play and finish pages, the sound wave and the
-/// recorder with its AudioSource.
+/// Pipe music: the pages, the four media (their toggles, in one group that the affirm may switch
+/// off, and lock overlays on the select page, their data over 1000 m of pipe), the record page
+/// (record button with its hold area, recording animation, travel time and its handle), the play
+/// and finish pages, the sound wave and the recorder with its AudioSource.
 /// </summary>
 public static class PipeMusicMgrScene
 {
@@ -17,9 +17,11 @@ public static class PipeMusicMgrScene
         SceneKit.Page(canvas, "page_1_Interact", "page_1_InteractExit");
         Transform select = SceneKit.Page(canvas, "page_2_Select").transform;
         SceneKit.Button(select, "page_2_SelectAffirmBut");
+        ToggleGroup media = select.gameObject.AddComponent<ToggleGroup>();
+        SceneKit.Set(media, "m_AllowSwitchOff", true);
         foreach (string medium in new[] { "DaLiShi", "HaiShui", "KongQI", "ZhenKong" })
         {
-            Host.Ui<Toggle>(select, medium + "Tog");
+            Host.Ui<Toggle>(select, medium + "Tog").group = media;
             SceneKit.Node(select, medium + "NoActivate").SetActive(false);
         }
         mgr.mediumDatas = new[]
