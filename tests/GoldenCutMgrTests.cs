@@ -16,8 +16,6 @@ public class GoldenCutMgrTests : EngineTest
         Click(ui, "JieShaoExit");
         Assert.False(Shown(ui, "JieShao"));
         Assert.True(Shown(ui, "FangZi") && TitlePad());
-        Click(ui, "page_3_MengNaLiSha_JiXu_But");
-        Assert.False(TitlePad());
 
         RectTransform target = Object.FindObjectOfType<GoldenSectionDisplay>().Traget;
         float[] xs = new float[6];
@@ -33,25 +31,28 @@ public class GoldenCutMgrTests : EngineTest
         }
         Assert.Equal(new float[] { 200, 400, 200, 0, -200, -400 }, xs);
 
+        Assert.False(Shown(ui, "page_3_MengNaLiSha_JiXu_But"));
         MengNaLiShaMgr mona = Object.FindObjectOfType<MengNaLiShaMgr>();
         int fired = 0;
         mona.ChuFaGuo_Event.AddListener(() => fired++);
         for (int i = 0; i < 6; i++)
         {
-            mona.NaoDai_LeftMove();
+            Press(ui, "NaoDai_LeftMove");
         }
         Assert.Equal(0.002f, mona.NaoDai.localPosition.z, 6);
         Assert.Equal(0.001f, mona.XiongBu.localPosition.z, 6);
-        Assert.Equal(0, fired);
+        Assert.False(Shown(ui, "page_3_MengNaLiSha_JiXu_But"));
         for (int i = 0; i < 15; i++)
         {
-            mona.FangDa();
+            Press(ui, "FangDa");
         }
         Assert.Equal(1.1f, mona.NaoDai.localScale.y, 5);
-        mona.SuoXiao();
-        mona.NaoDai_RightMove();
+        Press(ui, "SuoXiao");
+        Press(ui, "NaoDai_RightMove");
         Assert.Equal(1, fired);
         Assert.Equal(0.0015f, mona.NaoDai.localPosition.z, 6);
+        Press(ui, "page_3_MengNaLiSha_JiXu_But");
+        Assert.False(TitlePad());
         mona.gameObject.SetActive(false);
         mona.gameObject.SetActive(true);
         Assert.Equal(Vector3.zero, mona.NaoDai.localPosition);
@@ -60,12 +61,12 @@ public class GoldenCutMgrTests : EngineTest
         WeiNaSiMgr venus = Object.FindObjectOfType<WeiNaSiMgr>();
         for (int i = 0; i < 45; i++)
         {
-            venus.LaChang();
+            Press(ui, "LaChang");
         }
         Assert.Equal(0.02f, venus.ShanBanShen.localPosition.y, 6);
         for (int i = 0; i < 45; i++)
         {
-            venus.SuoDuan();
+            Press(ui, "SuoDuan");
         }
         Assert.Equal(0f, venus.ShanBanShen.localPosition.y, 6);
     }
