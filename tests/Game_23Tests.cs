@@ -16,7 +16,7 @@ public class Game_23Tests : EngineTest
         Game23Main game = Object.FindObjectOfType<Game23Main>();
         Assert.Equal(Vector3.one, game.FirstShow.localScale);
 
-        game.ShowTool(1);
+        Visitor.Press(game.ThredBG, "qicheBtn");
         EngineLoop.Run(7.5f);
         Assert.Equal("12Hours", game.Needtimes.text);
         Assert.Equal(0.5f, game.JinDu.fillAmount, 2);
@@ -25,7 +25,7 @@ public class Game_23Tests : EngineTest
         EngineLoop.Run(8f);
         Assert.Equal("25Hours", game.Needtimes.text);
 
-        game.ShowTool(2);
+        Visitor.Press(game.ThredBG, "huocheBtn");
         EngineLoop.Run(0.1f);
         Assert.Equal("120km/h", game.Speed.text);
         Assert.False(game.ToolGroup[0].gameObject.activeSelf);
@@ -34,7 +34,7 @@ public class Game_23Tests : EngineTest
         Assert.Equal("17Hours", game.Needtimes.text);
         Assert.False(game.NextBg.activeSelf);
 
-        game.ShowTool(3);
+        Visitor.Press(game.ThredBG, "gaotieBtn");
         EngineLoop.Run(0.1f);
         Assert.Equal("350km/h", game.Speed.text);
         Assert.Equal("gaotie", game.ToolGroup[2].GetComponent<UnityArmatureComponent>().animation.lastAnimationState.name);
@@ -42,11 +42,12 @@ public class Game_23Tests : EngineTest
         Assert.Equal("6Hours", game.Needtimes.text);
         Assert.True(game.NextBg.activeSelf);
 
-        game.ShowLookToolPanel();
+        Visitor.Press(game.ThredBG, "NextBg");
         EngineLoop.Run(1.1f);
         Assert.Equal(1, game.LookTool.GetComponent<CanvasGroup>().alpha);
         Assert.False(game.ThredBG.gameObject.activeSelf);
-        game.FinishBtnClick();
-        Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+        Visitor.Press(game.LookTool, "FinishBtn");
+        Assert.False(Visitor.TitlePad());
     }
+
 }

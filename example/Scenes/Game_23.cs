@@ -4,8 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game23 travel time: the first panel, the three transports (the trains are armatures), hours,
-/// bar and speed, the next-page button, the look-at-tools page, close and again.
+/// Game23 travel time: the first panel, the three transports (the trains are armatures) and their
+/// buttons, hours, bar and speed, the next-page button, the look-at-tools page with its finish
+/// button, close and again.
 /// </summary>
 public static class Game_23Scene
 {
@@ -18,12 +19,21 @@ public static class Game_23Scene
         game.ToolGroup.Add(Host.Ui<RectTransform>(game.ThredBG, "qiche"));
         game.ToolGroup.Add(Host.Ui<UnityArmatureComponent>(game.ThredBG, "huoche").transform);
         game.ToolGroup.Add(Host.Ui<UnityArmatureComponent>(game.ThredBG, "gaotie").transform);
+        string[] tools = { "qicheBtn", "huocheBtn", "gaotieBtn" };
+        for (int i = 0; i < tools.Length; i++)
+        {
+            int tool = i + 1;
+            SceneKit.Button(game.ThredBG, tools[i]).onClick.AddListener(() => game.ShowTool(tool));
+        }
         game.Needtimes = Host.Ui<TextMeshProUGUI>(game.ThredBG, "Needtimes");
         game.JinDu = Host.Ui<Image>(game.ThredBG, "JinDu");
         game.Speed = Host.Ui<TextMeshProUGUI>(game.ThredBG, "Speed");
-        game.NextBg = Host.Ui<Button>(game.ThredBG, "NextBg").gameObject;
+        Button next = Host.Ui<Button>(game.ThredBG, "NextBg");
+        next.onClick.AddListener(game.ShowLookToolPanel);
+        game.NextBg = next.gameObject;
         game.NextBg.SetActive(false);
         game.LookTool = Host.Ui<CanvasGroup>(canvas, "LookTool").transform;
+        SceneKit.Button(game.LookTool, "FinishBtn").onClick.AddListener(game.FinishBtnClick);
         game.LookTool.gameObject.SetActive(false);
         game.CloseBtn = Host.Ui<Button>(canvas, "CloseBtn");
         game.AganiBtn = Host.Ui<Button>(canvas, "AganiBtn");
