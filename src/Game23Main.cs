@@ -27,6 +27,7 @@ public class Game23Main : MonoBehaviour
     /// a fill.
     /// </summary>
     List<int> ClickTool = new List<int>();      //记录进行到哪一步了
+    Tweener NeedtimesTween;
     void Start()
     {
         ShowAni(FirstShow);
@@ -48,8 +49,9 @@ public class Game23Main : MonoBehaviour
         {
             item.gameObject.SetActive(false);
         }
-        // Resets the bar, but an earlier tool's tweens are not killed, so switching mid-run lets
-        // both update the text and the bar.
+        // Kills the earlier tool's text and bar tweens, then resets the bar.
+        NeedtimesTween?.Kill();
+        JinDu.DOKill();
         JinDu.fillAmount = 0;
 
         if (!ClickTool.Contains(toolnum))
@@ -63,7 +65,7 @@ public class Game23Main : MonoBehaviour
                 Needtimes.text = "0Hours";
                 // Shows 25 hours over 15 seconds; the (int) cast truncates, so "25Hours" appears
                 // only at the end.
-                DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 25, 15).SetEase(Ease.Linear);
+                NeedtimesTween = DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 25, 15).SetEase(Ease.Linear);
                 // The check runs when this fill completes, so the third distinct tool opens NextBg
                 // only after its own bar fills.
                 JinDu.DOFillAmount(1, 15).SetEase(Ease.Linear).OnComplete(() => { if (ClickTool.Count >= 3) { NextBg.SetActive(true); } });
@@ -72,7 +74,7 @@ public class Game23Main : MonoBehaviour
                 break;
             case 2:
                 Needtimes.text = "0Hours";
-                DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 17, 9).SetEase(Ease.Linear);
+                NeedtimesTween = DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 17, 9).SetEase(Ease.Linear);
                 JinDu.DOFillAmount(1, 9).SetEase(Ease.Linear).OnComplete(() => { if (ClickTool.Count >= 3) { NextBg.SetActive(true); } });
                 Speed.text = "120km/h";
                 ToolGroup[toolnum - 1].gameObject.SetActive(true);
@@ -80,7 +82,7 @@ public class Game23Main : MonoBehaviour
                 break;
             case 3:
                 Needtimes.text = "0Hours";
-                DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 6, 6).SetEase(Ease.Linear);
+                NeedtimesTween = DOTween.To(value => { Needtimes.text = $"{(int)value}Hours"; }, 0, 6, 6).SetEase(Ease.Linear);
                 JinDu.DOFillAmount(1, 6).SetEase(Ease.Linear).OnComplete(() => { if (ClickTool.Count >= 3) { NextBg.SetActive(true); } });
                 Speed.text = "350km/h";
                 ToolGroup[toolnum - 1].gameObject.SetActive(true);

@@ -50,4 +50,18 @@ public class Game_23Tests : EngineTest
         Assert.False(Visitor.TitlePad());
     }
 
+    [Fact]
+    public void ChoosingTheTrainMidwayThroughTheCarsRunStopsTheCarsCount()
+    {
+        App.OpenGame("Game_23");
+        Game23Main game = Object.FindObjectOfType<Game23Main>();
+
+        Visitor.Press(game.ThredBG, "qicheBtn");
+        EngineLoop.Run(3f);
+        Visitor.Press(game.ThredBG, "huocheBtn");
+        EngineLoop.Run(10f);
+        Assert.Equal("17Hours", game.Needtimes.text);
+        Assert.Equal(1, game.JinDu.fillAmount);
+        Assert.Equal("120km/h", game.Speed.text);
+    }
 }
