@@ -5,22 +5,25 @@ using Xunit;
 public class Game_27Tests : EngineTest
 {
     [Fact]
-    public void ShapesStepViewpointsSwitchAndTheThirdInteractionShowsFinish()
+    public void ShapesStepViewpointsSwitchAndTheThirdMoveShowsFinish()
     {
         App.OpenGame("Game_27");
         Game27Main game = Object.FindObjectOfType<Game27Main>();
+        Transform ui = game.transform.parent;
         Transform camera = Camera.main.transform;
         Assert.Equal(Vector3.one, game.FirstShow.localScale);
 
-        game.MovezuoBall();
+        Visitor.Press(ui, "NextBtn");
         EngineLoop.Run(0.6f);
         Assert.Equal(Vector3.zero, game.AllBall[1].localPosition);
         Assert.False(game.AllBall[0].gameObject.activeSelf);
         Assert.Equal("<color=#00000000>一二</color>" + game.Alljieshao[1], game.jieshao.text);
         Assert.Equal(game.titlename[1], game.title.sprite);
         Assert.Equal(game.Entitle[1], game.entitle.sprite);
-        game.MoveyouBall();
-        game.MoveyouBall();
+        Visitor.Press(ui, "LastBtn");
+        Assert.False(game.FinishBtn.activeSelf);
+        Visitor.Press(ui, "LastBtn");
+        Assert.True(game.FinishBtn.activeSelf);
         EngineLoop.Run(0.6f);
         Assert.True(game.AllBall[2].gameObject.activeSelf);
         Assert.False(game.AllBall[0].gameObject.activeSelf || game.AllBall[1].gameObject.activeSelf);
@@ -29,26 +32,21 @@ public class Game_27Tests : EngineTest
         Input.gyro.attitude = Quaternion.Euler(0, 0, 30);
         EngineLoop.Step(0.02f);
         Assert.NotEqual(Quaternion.identity, camera.rotation);
-        game.ChangeShijiao();
+        Visitor.Press(ui, "ShijiaoBtn");
         EngineLoop.Run(0.6f);
         Assert.Equal(game.MoveDingPos.position, camera.position);
         Assert.True(game.MoveDingPos.rotation == camera.rotation);
         Assert.False(camera.GetComponent<GyroController>().enabled);
-        game.ChangeShijiao();
+        Visitor.Press(ui, "ShijiaoBtn");
         EngineLoop.Run(0.6f);
         Assert.Equal(new Vector3(0, 1, -10), camera.position);
         Assert.True(Quaternion.identity == camera.rotation);
         Assert.True(camera.GetComponent<GyroController>().enabled);
-        game.StartHd();
+        Visitor.Press(game.FirstShow, "StartBtn");
         Assert.False(camera.GetComponent<GyroController>().enabled);
 
-        game.FinishAR();
-        game.FinishAR();
-        Assert.False(game.FinishBtn.activeSelf);
-        game.FinishAR();
-        Assert.True(game.FinishBtn.activeSelf);
-        game.FinishBtnClick();
-        Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+        Visitor.Press(ui, "FinishBtn");
+        Assert.False(Visitor.TitlePad());
     }
 
     [Fact]

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Game27 shapes: the main camera with its gyroscope, three shapes under a parent the finger turns,
-/// the top viewpoint, texts and sprites per shape, the panels and buttons.
+/// the top viewpoint, texts and sprites per shape, the panels and buttons: next and previous (each
+/// move counts toward the finish), the viewpoint, the first panel's start and the finish.
 /// </summary>
 public static class Game_27Scene
 {
@@ -29,11 +30,21 @@ public static class Game_27Scene
         game.titlename = Shapes.Select(name => SceneKit.Sprite(name + "问题")).ToList();
         game.entitle = Host.Ui<Image>(canvas, "entitle");
         game.Entitle = Shapes.Select(name => SceneKit.Sprite(name + "英文")).ToList();
-        game.FinishBtn = Host.Ui<Button>(canvas, "FinishBtn").gameObject;
+        Button next = SceneKit.Button(canvas, "NextBtn");
+        next.onClick.AddListener(game.MovezuoBall);
+        next.onClick.AddListener(game.FinishAR);
+        Button last = SceneKit.Button(canvas, "LastBtn");
+        last.onClick.AddListener(game.MoveyouBall);
+        last.onClick.AddListener(game.FinishAR);
+        SceneKit.Button(canvas, "ShijiaoBtn").onClick.AddListener(game.ChangeShijiao);
+        Button finish = Host.Ui<Button>(canvas, "FinishBtn");
+        finish.onClick.AddListener(game.FinishBtnClick);
+        game.FinishBtn = finish.gameObject;
         game.FinishBtn.SetActive(false);
         game.CloseBtn = Host.Ui<Button>(canvas, "CloseBtn");
         game.AganiBtn = Host.Ui<Button>(canvas, "AganiBtn");
         game.FirstShow = Host.Ui<RectTransform>(canvas, "FirstShow");
+        SceneKit.Button(game.FirstShow, "StartBtn").onClick.AddListener(game.StartHd);
         game.FourPanel = SceneKit.Child(canvas, "FourPanel");
     }
 }
