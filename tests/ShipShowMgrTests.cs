@@ -21,15 +21,15 @@ public class ShipShowMgrTests : EngineTest
         Assert.Equal(new[] { 0, 1, 2 }, Places());
         Assert.Equal(Vector3.zero, mgr.DisplayObj[0].DisplayTarget.localPosition);
 
-        mgr.ChangerDisPlay(1);
+        Visitor.Press(Visitor.Ui, "RightBut", 0);
         Assert.Equal(new[] { 1, 2, 0 }, Places());
         Assert.Equal(new Vector3(-10, 0, 0), mgr.DisplayObj[0].DisplayTarget.localPosition);
         EngineLoop.Run(0.55f);
         Assert.Equal(Vector3.zero, mgr.DisplayObj[0].DisplayTarget.localPosition);
-        mgr.ChangerDisPlay(1);
+        Visitor.Press(Visitor.Ui, "RightBut");
         Assert.Equal(new[] { 2, 0, 1 }, Places());
-        mgr.ChangerDisPlay(-1);
-        mgr.ChangerDisPlay(-1);
+        Visitor.Press(Visitor.Ui, "LeftBut");
+        Visitor.Press(Visitor.Ui, "LeftBut");
         Assert.Equal(new[] { 0, 1, 2 }, Places());
         Assert.Equal(new[] { "open 1", "shown 2", "open 2", "shown 0", "open 0", "shown 2", "open 2", "shown 1" }, events);
     }

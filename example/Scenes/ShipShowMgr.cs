@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Ship show: three display places (left, middle, right) and three ships stepped through them in
-/// a loop, the middle one first.
+/// a loop, the middle one first, by the canvas's two step buttons.
 /// </summary>
 public static class ShipShowMgrScene
 {
@@ -26,5 +26,8 @@ public static class ShipShowMgrScene
         mgr.InitEvnet = new UnityEvent();
         mgr.isLoop = true;
         mgr.defaultIndex = 1;
+        RectTransform canvas = Host.Canvas("Canvas");
+        SceneKit.Button(canvas, "LeftBut").onClick.AddListener(() => mgr.ChangerDisPlay(-1));
+        SceneKit.Button(canvas, "RightBut").onClick.AddListener(() => mgr.ChangerDisPlay(1));
     }
 }
