@@ -44,6 +44,7 @@ public class AroundTheWindmillMgrTests : EngineTest
         Press(_game, "FixTheWindmillPlane_Exit");
         Press(_game, "TiShi_4_Exit");
         Press(_game, "SucceedPlane_Exit");
+        Assert.False(Shown(_game, "SucceedPlane"));
         Assert.True(Shown(_game, "SmallMapMgr") && Shown(_game, "WindPowerBut") && Shown(_game, "WindPowerPlane"));
     }
 

@@ -43,7 +43,8 @@ public static class AroundTheWindmillMgrScene
         PageButton(root, "FixTheWindmillBut");
         Page(root, "FixTheWindmillPlane", "FixTheWindmillPlane_Exit");
         Page(root, "TiShi_4", "TiShi_4_Exit");
-        Page(root, "SucceedPlane", "SucceedPlane_Exit");
+        ShowHide succeed = Page(root, "SucceedPlane");
+        Host.Ui<Button>(succeed.transform, "SucceedPlane_Exit").onClick.AddListener(succeed.Hide);
         ShowHide map = Page(root, "SmallMapMgr");
         SmallMapMgr small = map.gameObject.AddComponent<SmallMapMgr>();
         small.Maps = new ShowHide[4];
