@@ -10,39 +10,28 @@ public class AR_6Tests : EngineTest
         return Camera.main.WorldToScreenPoint(world);
     }
 
-    /// The engine's mouse messages: OnMouseDown to the collider under the pointer, OnMouseDrag at
-    /// each move, OnMouseUp on release.
-    private static GameObject Press(Vector3 world)
+    /// The mouse pressed over a point of the world: the engine sends OnMouseDown to the collider
+    /// under the pointer.
+    private static void Press(Vector3 world)
     {
         Input.mousePosition = Screen(world);
-        Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit));
-        hit.collider.gameObject.SendMessage("OnMouseDown");
-        return hit.collider.gameObject;
-    }
-
-    private static void Drag(GameObject held, Vector3 world)
-    {
-        Input.mousePosition = Screen(world);
-        held.SendMessage("OnMouseDrag");
+        Input.SetMouseButton(0, true);
         EngineLoop.Step(0.02f);
     }
 
-    private static void Release(GameObject held)
+    /// The held mouse moved over a point of the world and held there a few frames: OnMouseDrag
+    /// each frame, trigger contacts each physics step.
+    private static void Drag(Vector3 world)
     {
-        held.SendMessage("OnMouseUp");
-        EngineLoop.Step(0.02f);
+        Input.mousePosition = Screen(world);
+        EngineLoop.Run(0.1f);
     }
 
-    /// What physics sends while the object overlaps others: OnTriggerStay with each.
-    private static void Stay(Transform mover)
+    /// The mouse let go: OnMouseUp to the object pressed.
+    private static void Release()
     {
-        foreach (Collider other in Physics.OverlapSphere(mover.position, 0.1f))
-        {
-            if (other.transform != mover)
-            {
-                mover.gameObject.SendMessage("OnTriggerStay", other);
-            }
-        }
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(0.02f);
     }
 
     [Fact]
@@ -66,10 +55,9 @@ public class AR_6Tests : EngineTest
         Assert.True(steps.tips.activeSelf);
         Assert.Equal(Vector3.one, hints[1].localScale);
 
-        GameObject held = Press(hose.position);
-        Drag(held, bottle.position);
-        Stay(hose);
-        Release(held);
+        Press(hose.position);
+        Drag(bottle.position);
+        Release();
         Assert.True(Visitor.Plays("绕软管"));
         EngineLoop.Run(1.5f);
         Assert.Equal(0f, hose.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
@@ -79,17 +67,16 @@ public class AR_6Tests : EngineTest
         EngineLoop.Step(0.02f);
         Transform gun = steps.jiaoQiang, tip = gun.GetChild(0);
         Vector3 rest = gun.position;
-        held = Press(gun.position);
-        Drag(held, rest + Vector3.up);
+        Press(gun.position);
+        Drag(rest + Vector3.up);
         Assert.True(Vector3.Distance(rest + Vector3.up, gun.position) < 1e-4f);
-        Release(held);
+        Release();
         Assert.Equal(rest, gun.position);
         foreach (Transform glue in bottle)
         {
-            held = Press(gun.position);
-            Drag(held, glue.position + gun.position - tip.position);
-            Stay(tip);
-            Release(held);
+            Press(gun.position);
+            Drag(glue.position + gun.position - tip.position);
+            Release();
             Assert.True(glue.GetComponent<MeshRenderer>().enabled);
             Assert.True(Visitor.Plays("胶枪"));
             EngineLoop.Run(0.4f);
@@ -103,8 +90,9 @@ public class AR_6Tests : EngineTest
         EngineLoop.Run(1f);
         Assert.True(steps.shuiGang.gameObject.activeSelf);
         Assert.Equal(Vector3.one, hints[4].localScale);
-        held = Press(RotateMouseDown.Instance.transform.position);
-        Assert.False(held.activeSelf);
+        Press(RotateMouseDown.Instance.transform.position);
+        Release();
+        Assert.False(RotateMouseDown.Instance.gameObject.activeSelf);
         Assert.True(steps.model.GetComponent<Animator>().enabled);
         EngineLoop.Run(3.1f);
         Assert.Equal(2f, steps.model.GetChild(1).GetChild(0).GetComponent<MeshRenderer>().material.GetFloat("_subtract"));
@@ -144,9 +132,9 @@ public class AR_6Tests : EngineTest
         Assert.False(steps.shuiGang.gameObject.activeSelf);
 
         Transform hose = steps.model.GetChild(0).GetChild(0);
-        GameObject held = Press(hose.position);
-        Drag(held, hose.position + Vector3.right);
-        Release(held);
+        Press(hose.position);
+        Drag(hose.position + Vector3.right);
+        Release();
         Assert.Equal(new Vector3(1.35f, 1, 0), hose.localPosition);
         Assert.Equal(100f, hose.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
         Assert.True(steps.buttons[2].interactable);

@@ -17,7 +17,7 @@ public static class AR_6Scene
         model.gameObject.AddComponent<Animator>().enabled = false;
         Transform parts = SceneKit.Node(model, "Parts", Vector3.zero);
         SkinnedMeshRenderer hose = SceneKit.Part<SkinnedMeshRenderer>(parts, "GuanZi", Vector3.zero);
-        hose.gameObject.AddComponent<BoxCollider>();
+        hose.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         hose.gameObject.AddComponent<AR_6_Drag>();
         SceneKit.Node(hose.transform, "Flow", Vector3.zero);
         BoxCollider bottle = SceneKit.Part<BoxCollider>(parts, "PingZi", Vector3.zero);
