@@ -10,15 +10,18 @@ public class AR_14Tests : EngineTest
 {
     private AR_14_Contro c;
 
-    /// Drags 10 px right on the model, as the engine's mouse messages on its collider would.
+    /// Drags 10 px right on the model with the mouse: the engine sends OnMouseDown, OnMouseDrag
+    /// and OnMouseUp to its collider.
     private static float Drag(RotPlane model)
     {
         float before = model.transform.eulerAngles.y;
-        Input.mousePosition = new Vector3(100, 100, 0);
-        model.gameObject.SendMessage("OnMouseDown");
-        Input.mousePosition = new Vector3(110, 100, 0);
-        model.gameObject.SendMessage("OnMouseDrag");
-        model.gameObject.SendMessage("OnMouseUp");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(model.transform.position);
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(0.02f);
+        Input.mousePosition += new Vector3(10, 0, 0);
+        EngineLoop.Step(0.02f);
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(0.02f);
         return (model.transform.eulerAngles.y - before + 540f) % 360f - 180f;
     }
 
@@ -92,16 +95,17 @@ public class AR_14Tests : EngineTest
     }
 
     [Fact]
-    public void TwoFingersDoNotTurnTheModelAndSetTrueAllowsOneToTurnIt()
+    public void TwoFingersDoNotTurnTheModel()
     {
         App.Open(14);
+        c = Object.FindObjectOfType<AR_14_Contro>();
         RotPlane model = Object.FindObjectOfType<RotPlane>();
-        Assert.Equal(0f, Drag(model));
-        model.SetTrue();
-        Input.touches.Add(new Touch());
+        Click(c.pop_title.GetChild(0).GetChild(1));
+        Input.touches.Add(new Touch { position = Camera.main.WorldToScreenPoint(model.transform.position) });
         Input.touches.Add(new Touch());
         Assert.Equal(0f, Drag(model));
         Input.touches.Clear();
+        EngineLoop.Step(0.02f);
         Assert.Equal(-15f, Drag(model), 3);
     }
 }

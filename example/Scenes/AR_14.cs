@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// AR_14 hurricane: the model (collider, RotPlane, Animator with "level") and its six wind
+/// AR_14 hurricane: the camera, the model (collider, RotPlane, Animator with "level") and its six wind
 /// effects, the title, the six level buttons, the three texts, next level, the card button and
 /// the four science cards (AR_14_Pop2).
 /// </summary>
@@ -12,6 +12,7 @@ public static class AR_14Scene
 {
     public static void Build()
     {
+        SceneKit.MainCamera(new Vector3(0, 0, -5));
         GameObject model = SceneKit.Node(null, "hurricane", typeof(BoxCollider), typeof(Animator), typeof(RotPlane));
         RectTransform canvas = Host.Canvas("Canvas");
         AR_14_Contro c = SceneKit.Contro<AR_14_Contro>(canvas);
