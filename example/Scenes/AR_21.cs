@@ -6,7 +6,7 @@ using UnityEngine.AI;
 /// AR_21 ski: the pages (the warm-up page fades, so its show begins with an event), the prepare
 /// and route animators, the score texts, the button sound, the gyroscope on the manager; the
 /// skier (NavMeshAgent, Animator) with its "Player" target and two lanes, the finish 40 units
-/// ahead, the camera, and three coins worth 10 with their sound.
+/// ahead, the camera, and three coins worth 10 with their sound, on the left, right and left lane.
 /// </summary>
 public static class AR_21Scene
 {
@@ -32,9 +32,9 @@ public static class AR_21Scene
         player.PlayerTarget = SceneKit.Node(player.transform, "PlayerTarget", typeof(BoxCollider)).transform;
         player.PlayerTarget.tag = "Player";
         player.Pos_1 = SceneKit.Node(player.transform, "Pos_1").transform;
-        player.Pos_1.localPosition = -Vector3.right;
+        player.Pos_1.localPosition = -2 * Vector3.right;
         player.Pos_2 = SceneKit.Node(player.transform, "Pos_2").transform;
-        player.Pos_2.localPosition = Vector3.right;
+        player.Pos_2.localPosition = 2 * Vector3.right;
         player.targetpos = SceneKit.Node(null, "Finish").transform;
         player.targetpos.position = new Vector3(0, 0, 40);
         player.cameraMove = SceneKit.MainCamera().gameObject.AddComponent<CameraMove>();
@@ -44,7 +44,7 @@ public static class AR_21Scene
         coins.audioPlayer = SceneKit.Player(coins.transform, "GoldCoinAudio", "GoldCoinAudio");
         for (int i = 1; i <= 3; i++)
         {
-            SceneKit.Node(coins.transform, "Coin_" + i, typeof(MeshRenderer)).transform.position = new Vector3(0, 0, 10 * i);
+            SceneKit.Node(coins.transform, "Coin_" + i, typeof(MeshRenderer)).transform.position = new Vector3(i % 2 == 1 ? -2 : 2, 0, 10 * i);
         }
     }
 }
