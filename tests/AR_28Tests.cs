@@ -6,14 +6,13 @@ using static Visitor;
 
 public class AR_28Tests : EngineTest
 {
-    /// The mouse pressed over an object of the earth: the engine sends OnMouseDown to the collider hit.
+    /// A click over an object of the earth: the engine sends OnMouseDown to the collider hit.
     private static void Tap(string path)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(GameObject.Find("Earth").transform.Find(path).position);
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(screen), out RaycastHit hit))
-        {
-            hit.collider.gameObject.SendMessage("OnMouseDown");
-        }
+        Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find("Earth").transform.Find(path).position);
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(0.02f);
+        Input.SetMouseButton(0, false);
         EngineLoop.Step(0.02f);
     }
 
