@@ -27,7 +27,8 @@ public class AR_11Tests : EngineTest
         Assert.True(c.red.gameObject.activeSelf && c.blue.gameObject.activeSelf && c.finger.gameObject.activeSelf);
     }
 
-    /// One colour: its scene and tap point, the ambulance with its sound, then its question.
+    /// One colour: its scene and tap point, the ambulance with its sound, then its question, whose
+    /// answer takes no press while the question bounces in.
     private void Demo(Button colour, Transform scene, string sound, int question, float wait)
     {
         Click(colour.transform);
@@ -37,9 +38,11 @@ public class AR_11Tests : EngineTest
         Transform asked = c.pop3.GetChild(question);
         EngineLoop.Run(wait - 0.1f);
         Assert.False(asked.gameObject.activeSelf && asked.localScale.x > 1f);
-        EngineLoop.Run(0.5f);
+        EngineLoop.Run(0.2f);
+        Press(asked.GetChild(0).GetComponent<Button>());
+        EngineLoop.Run(0.3f);
         Assert.True(asked.gameObject.activeSelf && asked.localScale.x > 1f);
-        Click(asked.GetChild(0));
+        Press(asked.GetChild(0).GetComponent<Button>());
         EngineLoop.Run(0.4f);
     }
 
