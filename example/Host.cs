@@ -213,6 +213,10 @@ public static class Host
         pad.Slider = Ui<Slider>(pad.transform, "Slider");
         pad.number = Ui<TextMeshProUGUI>(pad.Slider.transform, "Number");
         pad.go = Ui<Button>(pad.Slider.transform, "Go");
+        Ui<Button>(pad.TitlePad.transform, "BackToMain").onClick.AddListener(pad.BackToMain);
+        Toggle sound = Ui<Toggle>(pad.TitlePad.transform, "SoundToggle");
+        sound.isOn = true;
+        sound.onValueChanged.AddListener(pad.SoundToggle);
         pad.titles = Enumerable.Range(0, ExhibitIds.Max() + 1).Select(id => "AR_" + id).ToArray();
     }
 

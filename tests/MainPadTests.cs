@@ -3,6 +3,7 @@ using Supyrb;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -73,22 +74,23 @@ public class MainPadTests : EngineTest
     [Fact]
     public void DebugPickerOpensTheChosenExhibitAndTheToggleMutes()
     {
-        Host.Register();
-        MainPad pad = Pad(true);
+        Debug.isDebugBuild = true;
+        App.Start("AR_3");
+        MainPad pad = Object.FindObjectOfType<MainPad>();
         Assert.True(pad.last.gameObject.activeSelf && pad.next.gameObject.activeSelf && pad.Slider.gameObject.activeSelf);
         Assert.Equal(StartUp.Count() - 1, pad.Slider.maxValue);
 
         pad.Slider.value = StartUp.GetValueIndex(8);
         Assert.Equal(StartUp.GetValueIndex(8).ToString(), pad.number.text);
-        pad.go.onClick.Invoke();
+        Visitor.Press(pad.go);
         EngineLoop.Run(1f);
         Assert.Equal("AR_8", GameMain.PreSetARKey);
         Assert.Equal(8, GameMain.CurrentArID);
 
-        pad.SoundToggle(false);
+        pad.TitlePad.GetComponentInChildren<Toggle>().OnPointerClick(new PointerEventData());
         Assert.True(SimpleAudioMgr.Instance.IsMusicMute() && SimpleAudioMgr.Instance.IsSfxMute());
         Debug.isDebugBuild = false;
-        pad.BackToMain();
+        Visitor.Press(pad.TitlePad.transform, "BackToMain");
         Assert.Equal("Quit", AndroidJavaObject.calls.Last().args[0]);
     }
 
