@@ -84,8 +84,8 @@ public class AR_17Tests : EngineTest
         foreach (int place in new[] { 1, 0 })
         {
             piece.OnDrag(Pointer(SlotOf(ar.combineDnas[place])));
-            Assert.True(Physics.Raycast(ar.mainCamera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit));
-            ar.onHover(hit);
+            EngineLoop.Run(0.02f);
+            Assert.True(ar.highlighter_sub_pds[place].isHovered);
             Assert.Equal(place == 0 ? ar.hoverRight : ar.hoverWrong, ar.highlighter_sub_pds[place].hoverColor);
         }
         piece.OnDrag(Pointer(SlotOf(ar.combineDnas[1])));

@@ -225,8 +225,11 @@ public class AR_33Tests : EngineTest
         Assert.Equal("1", Text(_mgr, "Shotgun_Text"));
         Aside();
         Shoot();
-        Assert.Equal(6, Object.FindObjectsOfType<AR_33_Bullet>().Length);
-        EngineLoop.Run(5.1f);
+        AR_33_Bullet[] volley = Object.FindObjectsOfType<AR_33_Bullet>();
+        Assert.Equal(6, volley.Length);
+        Assert.Equal(6, volley.Select(b => b.transform.up.x).Distinct().Count());
+        // A spread bullet may meet a power-up in the lane within its 2 s and start the 5 s again.
+        EngineLoop.Run(7.1f);
         Shoot();
         Assert.Single(Object.FindObjectsOfType<AR_33_Bullet>());
 

@@ -15,6 +15,8 @@ public class Game_23Tests : EngineTest
         Assert.Equal("Game_23", SceneManager.GetActiveScene().name);
         Game23Main game = Object.FindObjectOfType<Game23Main>();
         Assert.Equal(Vector3.one, game.FirstShow.localScale);
+        Visitor.Press(game.FirstShow, "StartBtn");
+        Assert.False(game.FirstShow.gameObject.activeSelf);
 
         Visitor.Press(game.ThredBG, "qicheBtn");
         EngineLoop.Run(7.5f);

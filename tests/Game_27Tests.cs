@@ -44,6 +44,7 @@ public class Game_27Tests : EngineTest
         Assert.True(camera.GetComponent<GyroController>().enabled);
         Visitor.Press(game.FirstShow, "StartBtn");
         Assert.False(camera.GetComponent<GyroController>().enabled);
+        Assert.False(game.FirstShow.gameObject.activeSelf);
 
         Visitor.Press(ui, "FinishBtn");
         Assert.False(Visitor.TitlePad());

@@ -16,7 +16,8 @@ public static class AR_17Scene
     {
         RectTransform canvas = Host.Canvas("AR_17Canvas");
         Logic_AR_17 ar = new GameObject("Logic_AR_17").AddComponent<Logic_AR_17>();
-        ar.mainCamera = Camera("MainCamera");
+        ar.mainCamera = MainCamera();
+        ar.gameObject.AddComponent<PointerRaycaster>().onHit.AddListener(ar.onHover);
         ar.blackCamera = new GameObject("BlackCamera");
         ar.background = Child(canvas, "Background");
         ar.pop = Child(canvas, "Pop");

@@ -54,7 +54,15 @@ public static class AR_33Scene
         plane.tag = "Player";
         plane.gameObject.AddComponent<PolygonCollider2D>();
         plane.gameObject.AddComponent<Animator>();
-        plane.FireBullets = Enumerable.Range(0, 6).Select(i => (Transform)Host.Ui<RectTransform>(plane.transform, "FireBullet" + i)).ToArray();
+        // The muzzles fan out: the first fires straight ahead, the others by turns right and left.
+        plane.FireBullets = new Transform[6];
+        for (int i = 0; i < 6; i++)
+        {
+            float side = (i % 2 == 0 ? -1 : 1) * ((i + 1) / 2);
+            plane.FireBullets[i] = Host.Ui<RectTransform>(plane.transform, "FireBullet" + i);
+            plane.FireBullets[i].localPosition = new Vector3(side * 10f, 0f, 0f);
+            plane.FireBullets[i].localEulerAngles = new Vector3(0f, 0f, -side * 10f);
+        }
         GameObject fire = Host.Ui<Image>(game, "SheJi_But").gameObject;
         SceneKit.On(fire, EventTriggerType.PointerDown, () => plane.SetContinueToShoot(true));
         SceneKit.On(fire, EventTriggerType.PointerUp, () => plane.SetContinueToShoot(false));

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game23 travel time: the first panel, the three transports (the trains are armatures) and their
+/// Game23 travel time: the first panel with its start button, the three transports (the trains are armatures) and their
 /// buttons, hours, bar and speed, the next-page button, the look-at-tools page with its finish
 /// button, close and again.
 /// </summary>
@@ -15,6 +15,7 @@ public static class Game_23Scene
         RectTransform canvas = Host.Canvas("Game23Canvas");
         Game23Main game = Host.Ui<Game23Main>(canvas, "Game23Main");
         game.FirstShow = Host.Ui<RectTransform>(canvas, "FirstShow");
+        SceneKit.Button(game.FirstShow, "StartBtn").onClick.AddListener(() => game.FirstShow.gameObject.SetActive(false));
         game.ThredBG = Host.Ui<RectTransform>(canvas, "ThredBG");
         game.ToolGroup.Add(Host.Ui<RectTransform>(game.ThredBG, "qiche"));
         game.ToolGroup.Add(Host.Ui<UnityArmatureComponent>(game.ThredBG, "huoche").transform);

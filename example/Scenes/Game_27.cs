@@ -44,7 +44,9 @@ public static class Game_27Scene
         game.CloseBtn = Host.Ui<Button>(canvas, "CloseBtn");
         game.AganiBtn = Host.Ui<Button>(canvas, "AganiBtn");
         game.FirstShow = Host.Ui<RectTransform>(canvas, "FirstShow");
-        SceneKit.Button(game.FirstShow, "StartBtn").onClick.AddListener(game.StartHd);
+        Button start = SceneKit.Button(game.FirstShow, "StartBtn");
+        start.onClick.AddListener(game.StartHd);
+        start.onClick.AddListener(() => game.FirstShow.gameObject.SetActive(false));
         game.FourPanel = SceneKit.Child(canvas, "FourPanel");
     }
 }
