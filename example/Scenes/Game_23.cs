@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game23 travel time: the first panel with its start button, the three transports (the trains are armatures) and their
-/// buttons, hours, bar and speed, the next-page button, the look-at-tools page with its finish
-/// button, close and again.
+/// Game23 travel time: the first panel with its start button, the three transports (the trains
+/// are armatures) and their buttons, hours, bar and speed, the next-page button, the look-at-tools
+/// page with its finish button, close and again.
 /// </summary>
 public static class Game_23Scene
 {
