@@ -358,8 +358,9 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
         controller.TargetFound += () =>
         {
             string k = controller.ImageFileSource.Name;
-            // Only controllers in an active group fire content events.
-            if (controller.isActiveAndEnabled && _recogNodes.ContainsKey(k))
+            // Only controllers in an active group fire content events, and only once their
+            // prefab has loaded.
+            if (controller.isActiveAndEnabled && _recogNodes.ContainsKey(k) && _recogNodes[k] != null)
             {
                 _recogNodes[k].TargetFound.Invoke();
             }
@@ -371,7 +372,7 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
         controller.TargetLost += () =>
         {
             string k = controller.ImageFileSource.Name;
-            if (controller.isActiveAndEnabled && _recogNodes.ContainsKey(k))
+            if (controller.isActiveAndEnabled && _recogNodes.ContainsKey(k) && _recogNodes[k] != null)
             {
                 _recogNodes[k].TargetLost.Invoke();
             }
@@ -427,6 +428,8 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
 
         imageTargetControllers.Clear();
         _groups.Clear();
+        // Cleared so WaitSetting creates the groups again.
+        CreateDone = false;
         CreateTargets();
     }
 
@@ -456,9 +459,13 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
     public void OnChooseGroup(int group)
     {
         Debug.Log("group " + group);
-        // group is an index into _setting.groups here but a group id below, so the two must
-        // coincide.
-        CreateGroupTargets(group);
+        // CreateGroupTargets takes the group's position in _setting.groups; an unknown id creates
+        // nothing.
+        int index = Array.FindIndex(_setting.groups, g => g.id == group);
+        if (index >= 0)
+        {
+            CreateGroupTargets(index);
+        }
         if (_groups == null)
         {
             return;
@@ -476,7 +483,7 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
             {
                 for (int i = 0; i < _setting.groups.Length; i++)
                 {
-                    GameObject go = _groups[i];
+                    GameObject go = _groups[_setting.groups[i].id];
                     if (go != null)
                     {
                         go.SetActive(false);
@@ -512,10 +519,10 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
             return;
         }
 
-        // _groups is indexed by array position, so ids must equal positions.
+        // _groups is keyed by group id.
         for (int i = 0; i < _setting.groups.Length; i++)
         {
-            GameObject go = _groups[i];
+            GameObject go = _groups[_setting.groups[i].id];
             if (go != null)
             {
                 go.SetActive(true);

@@ -45,6 +45,38 @@ public class GameMainTests : EngineTest
         Assert.Contains("该展项还未开放", _log);
     }
 
+    [Fact]
+    public void GroupsAreChosenByTheirIdsWhenTheConfigListsOnlyTheOpenExhibits()
+    {
+        string Group(int id) => "{\"id\":" + id + ",\"images\":[{\"pathType\":1,\"fullPath\":[\"RecognitionImage/" + id + "/target.etd\"],\"name\":\"AR_" + id + "\",\"prefab\":\"ArContent-" + id + "\",\"scale\":0.1}]}";
+        Addressables.Register("ArConfig", new TextAsset("{\"groups\":[" + Group(3) + "," + Group(17) + "]}"));
+        App.Start("AR_17");
+        Assert.True(App.Group(17).gameObject.activeSelf);
+        Assert.False(App.Group(3).gameObject.activeSelf);
+
+        Host.Send("OpenAr", "all");
+        EngineLoop.Run(1f);
+        Assert.True(App.Group(3).gameObject.activeSelf && App.Group(17).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APictureWhoseContentFailedToLoadOpensNothingAndRebuiltGroupsAreMadeAgain()
+    {
+        Addressables.SetUnreachable("ArContent-3");
+        App.Start("AR_3");
+        Host.ShowPicture(3);
+        EngineLoop.Run(3f);
+        Assert.Equal("Empty", SceneManager.GetActiveScene().name);
+        Assert.Contains(_log, line => line.StartsWith("Found target"));
+
+        ImageTrackingMultiTargetControl control = GameMain.Instance.imageTrackingMultiTargetControl;
+        control.ReBuild();
+        EngineLoop.Run(0.5f);
+        Assert.True(control.CreateDone);
+        Assert.Equal(34, control.transform.Cast<Transform>().Count(t => t.name.StartsWith("group_")));
+        Assert.NotNull(App.Group(33).GetComponentInChildren<ImageTargetController>(true));
+    }
+
     /// The guide on top of the main pad, then its AR button pressed.
     private static StartScreen PressGuide(MainPad pad)
     {

@@ -40,6 +40,7 @@ namespace UnityEngine.AddressableAssets
 
         private static readonly Dictionary<string, List<Object>> s_Assets = new Dictionary<string, List<Object>>();
         private static readonly Dictionary<string, long> s_DownloadSizes = new Dictionary<string, long>();
+        private static readonly HashSet<string> s_Unreachable = new HashSet<string>();
 
         /// The shipped files: Addressables/&lt;key&gt;[.ext] beside the program.
         private static string Folder => Path.Combine(AppContext.BaseDirectory, "Addressables");
@@ -60,10 +61,17 @@ namespace UnityEngine.AddressableAssets
             s_DownloadSizes[key] = bytes;
         }
 
+        /// Host side: loads of the key fail, as a remote asset's do while the network is down.
+        public static void SetUnreachable(string key)
+        {
+            s_Unreachable.Add(key);
+        }
+
         internal static void Reset()
         {
             s_Assets.Clear();
             s_DownloadSizes.Clear();
+            s_Unreachable.Clear();
         }
 
         /// Does the work on the next frame and completes with its result or error; an
@@ -108,6 +116,10 @@ namespace UnityEngine.AddressableAssets
             string name = key?.ToString();
             return Start<TObject>(() =>
             {
+                if (s_Unreachable.Contains(name))
+                {
+                    return (null, new Exception("Unable to load " + name + ": the network is unavailable"));
+                }
                 Object asset = Find(name, typeof(TObject)).FirstOrDefault();
                 return asset != null ? (asset, null) : (null, new InvalidKeyException(key, typeof(TObject)));
             }, ShippedSize(name));
