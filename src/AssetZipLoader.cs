@@ -155,7 +155,9 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
     
     void GoDownLoad(AsyncOperationHandle<TextAsset> markHandle)
     {
-        _remoteVer = markHandle.Result.text;
+        // A version text that fails to load, e.g. offline, reads as the saved one, so the images
+        // already unpacked are kept.
+        _remoteVer = markHandle.Status == AsyncOperationStatus.Succeeded ? markHandle.Result.text : _localVer;
         // The comparison is on the exact text, so any difference, including whitespace, triggers a
         // download.
         if (_localVer != _remoteVer)
@@ -216,12 +218,21 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
 
                 RecogImageFinished();
             }
+            else
+            {
+                // A failed load keeps the saved images and version, so the next launch downloads
+                // again, and the start goes on.
+                download = false;
+                Addressables.Release(op);
+                RecogImageFinished();
+            }
         }
     }
 
     /// <summary>
-    /// Reached only after a successful unpack or when versions match. A failed load never gets
-    /// here, so the version file is not updated and the next launch downloads again.
+    /// Reached after a successful unpack, when versions match, or after a failed load. A failed
+    /// load clears download first, so the version file is not updated and the next launch
+    /// downloads again.
     /// </summary>
     void RecogImageFinished()
     {

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -10,10 +11,14 @@ public class BootTests : EngineTest
 {
     private string Image => Path.Combine(dataPath, "RecognitionImage", "3-FlowerClock", "test1.etd");
 
-    private AssetZipLoader Boot()
+    private AssetZipLoader Boot(params string[] unreachable)
     {
         EngineLoop.Reset();
         Application.persistentDataPath = dataPath;
+        foreach (string key in unreachable)
+        {
+            Addressables.SetUnreachable(key);
+        }
         Host.Register();
         SceneManager.LoadScene("Boot");
         EngineLoop.Step(0.02f);
@@ -42,6 +47,19 @@ public class BootTests : EngineTest
 
         File.WriteAllText(Path.Combine(dataPath, "RecognitionImageVersion.txt"), "0");
         Boot();
+        Assert.True(File.Exists(Image));
+    }
+
+    [Fact]
+    public void TheStartGoesOnWhenTheImagesOrTheirVersionCannotBeLoaded()
+    {
+        Boot("RecognitionImage");
+        Assert.Equal("Empty", SceneManager.GetActiveScene().name);
+        Assert.False(File.Exists(Path.Combine(dataPath, "RecognitionImageVersion.txt")));
+
+        Boot();
+        Boot("RecognitionImageVersion", "RecognitionImage");
+        Assert.Equal("Empty", SceneManager.GetActiveScene().name);
         Assert.True(File.Exists(Image));
     }
 }
