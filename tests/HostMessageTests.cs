@@ -32,6 +32,24 @@ public class HostMessageTests : EngineTest
     }
 
     [Fact]
+    public void AHandlerThatUnregistersItselfLeavesTheNextOneRunning()
+    {
+        PlatformMsgCom.Init();
+        var heard = new List<string>();
+        MsgComCallback once = null;
+        once = p =>
+        {
+            heard.Add("once " + p);
+            PlatformMsgCom.UnRegisterMsg("OpenAr", once);
+        };
+        PlatformMsgCom.RegisterMsg("OpenAr", once);
+        PlatformMsgCom.RegisterMsg("OpenAr", p => heard.Add("next " + p));
+        Host.Receiver().Invoke("AndroidCallUnityMsg", new object[] { "OpenAr", "AR_3" });
+        Host.Receiver().Invoke("AndroidCallUnityMsg", new object[] { "OpenAr", "AR_5" });
+        Assert.Equal(new[] { "once AR_3", "next AR_3", "next AR_5" }, heard);
+    }
+
+    [Fact]
     public void UnityMessagesReachTheLauncherWithTheirParameter()
     {
         PlatformMsgCom.InitFinish();

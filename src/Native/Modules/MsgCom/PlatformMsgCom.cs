@@ -91,9 +91,10 @@ namespace Native.Modules.MsgCom
             // registration order.
             if (_msgComCallbacks.ContainsKey(msg))
             {
-                var callbacks = _msgComCallbacks[msg];
-                // Count is re-read on each pass, so handlers added during dispatch also run.
-                for (var i = 0; i < callbacks.Count; i++)
+                // A copy is walked, so a handler that unregisters itself during dispatch skips no
+                // other; handlers added during dispatch run from the next message.
+                var callbacks = _msgComCallbacks[msg].ToArray();
+                for (var i = 0; i < callbacks.Length; i++)
                 {
                     callbacks[i](param);
                 }
