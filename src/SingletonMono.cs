@@ -52,7 +52,14 @@ public class SingletonMono<T> : MonoBehaviour, ISingleton
                     {
                         // Create new instance if one doesn't already exist.
                         GameObject gameObject = new GameObject(typeof(T).FullName);
-                        _instance = gameObject.AddComponent<T>();
+                        T created = gameObject.AddComponent<T>();
+                        // AddComponent runs Awake, whose read of Instance has already found and
+                        // initialised the new object.
+                        if (_instance != null)
+                        {
+                            return _instance;
+                        }
+                        _instance = created;
                     }
 
                     // Runs only when the instance is first found or created, so every path to

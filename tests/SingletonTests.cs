@@ -20,6 +20,17 @@ public class SingletonTests : EngineTest
         }
     }
 
+    /// Used by one test alone: the stand-in's reset leaves its static instance as it was.
+    private class MadeOnDemand : SingletonMono<MadeOnDemand>
+    {
+        public int inits;
+
+        public override void OnSingletonInit()
+        {
+            inits++;
+        }
+    }
+
     private class LastAwoken : ZENRARO.SingletonBehaviourBase<LastAwoken>
     {
     }
@@ -37,6 +48,12 @@ public class SingletonTests : EngineTest
         Assert.Equal("Next", SceneManager.GetActiveScene().name);
         Assert.True(root);
         Assert.Same(root, UIRoot.Instance);
+    }
+
+    [Fact]
+    public void AnInstanceMadeOnDemandIsInitialisedOnce()
+    {
+        Assert.Equal(1, MadeOnDemand.Instance.inits);
     }
 
     [Fact]
