@@ -136,16 +136,17 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
 
     private void OnEnable()
     {
-        if (inGroup)
+        // Tracks loaded after this get the group's mutes in LoadInit.
+        if (inGroup && _audioTracksDictionary != null)
         {
             TrackMuteState state;
             StaticAudioStates.TryGetValue(groupId, out state);
 
             // Each bit is tested separately; a missing group reads as None and unmutes all three
-            // tracks.
-            MuteMusic((state & TrackMuteState.MuteMusic) == TrackMuteState.MuteMusic);
-            MuteSfx((state & TrackMuteState.MuteSfx) == TrackMuteState.MuteSfx);
-            MuteSound((state & TrackMuteState.MuteSound) == TrackMuteState.MuteSound);
+            // tracks. The tracks take the group's state, which stays as it is.
+            MusicTracks.Mute((state & TrackMuteState.MuteMusic) == TrackMuteState.MuteMusic);
+            SfxTracks.Mute((state & TrackMuteState.MuteSfx) == TrackMuteState.MuteSfx);
+            SoundTracks.Mute((state & TrackMuteState.MuteSound) == TrackMuteState.MuteSound);
         }
     }
 
@@ -207,6 +208,10 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
         }
 
         _resLoaded = true;
+        if (isActiveAndEnabled)
+        {
+            OnEnable();
+        }
     }
 
     /// <summary>

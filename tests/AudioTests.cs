@@ -74,6 +74,22 @@ public class AudioTests : EngineTest
     }
 
     [Fact]
+    public void AGroupedManagerEnabledBeforeItsTracksLoadTakesTheGroupsMutes()
+    {
+        SimpleAudioMgr.StaticAudioStates[7] = TrackMuteState.MuteMusic;
+        EngineLoop.Build(() =>
+        {
+            _audio = new GameObject("Audio").AddComponent<SimpleAudioMgr>();
+            _audio.inGroup = true;
+            _audio.groupId = 7;
+        });
+        EngineLoop.Step(0.02f);
+        Assert.True(_audio.IsMusicMute());
+        Assert.False(_audio.IsSfxMute());
+        Assert.Equal(TrackMuteState.MuteMusic, SimpleAudioMgr.StaticAudioStates[7]);
+    }
+
+    [Fact]
     public void PlayerRequestsReachItsChannelOnTheNextUpdate()
     {
         Start();
