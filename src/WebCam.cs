@@ -69,6 +69,9 @@ public class WebCam : SingletonMono<WebCam>
                 }
             }
             Debug.Log("w " + width + " h " + height);
+            // A camera opened before is stopped, so it does not keep playing and holding the
+            // device.
+            StopCam();
             cameraTexture = new WebCamTexture(name, width / 2, height / 2, 30);
             cameraTexture.filterMode = FilterMode.Bilinear;
             cameraTexture.Play();

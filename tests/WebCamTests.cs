@@ -31,4 +31,23 @@ public class WebCamTests : EngineTest
         WebCam.Instance.StopCam();
         Assert.False(((WebCamTexture)answered).isPlaying);
     }
+
+    [Fact]
+    public void ASecondCameraImageStopsTheFirstCameraAndBothShowTheNewOne()
+    {
+        RawImage first = null, second = null;
+        EngineLoop.Build(() =>
+        {
+            first = Host.Ui<RawImage>(Host.Canvas("Canvas"), "First");
+            second = Host.Ui<RawImage>(first.transform.parent, "Second");
+        });
+        first.gameObject.AddComponent<OpenCamTexture>();
+        EngineLoop.Run(0.1f);
+        var old = (WebCamTexture)first.texture;
+        second.gameObject.AddComponent<OpenCamTexture>();
+        EngineLoop.Run(0.1f);
+        Assert.False(old.isPlaying);
+        Assert.True(((WebCamTexture)second.texture).isPlaying);
+        Assert.Same(second.texture, first.texture);
+    }
 }
