@@ -10,9 +10,9 @@ public class ZipHelper
     /// <summary>
     /// 压缩文件
     /// </summary>
-    public static async void ZipFiles(string topDirectoryName, string zipedFileName, int compresssionLevel, string password, string comment, IProgress<float> OnProgress = null, CancellationToken cancellationToken = default)
+    public static async Task ZipFiles(string topDirectoryName, string zipedFileName, int compresssionLevel, string password, string comment, IProgress<float> OnProgress = null, CancellationToken cancellationToken = default)
     {
-        using (ZipOutputStream zos = new ZipOutputStream(File.Open(zipedFileName, FileMode.OpenOrCreate)))
+        using (ZipOutputStream zos = new ZipOutputStream(File.Open(zipedFileName, FileMode.Create)))
         {
             // A level of 0 leaves the library's default level.
             if (compresssionLevel != 0)
@@ -165,6 +165,8 @@ public class ZipHelper
         {
             using (var zipStream = new ZipOutputStream(compressedStream))
             {
+                // The bytes go into one entry.
+                zipStream.PutNextEntry(new ZipEntry("data"));
                 zipStream.Write(bytes, offset, length);
 
                 // Patches four bytes at absolute offset 4 once at least 8 bytes exist, then
@@ -217,6 +219,8 @@ public class ZipHelper
 
             using (var zipStream = new ZipInputStream(memoryStream))
             {
+                // Only the first entry is read.
+                zipStream.GetNextEntry();
                 var realLength = 0;
                 while ((realLength = zipStream.Read(m_BytesCache, 0, m_BytesCache.Length)) > 0)
                 {

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
 public class ZipHelperTests : EngineTest
@@ -34,8 +37,7 @@ public class ZipHelperTests : EngineTest
         string zip = Path.Combine(dataPath, "out.zip");
 
         var zipped = new Recorder();
-        ZipHelper.ZipFiles(source, zip, 5, password, "images", zipped);
-        WaitUntilClosed(zip);
+        await ZipHelper.ZipFiles(source, zip, 5, password, "images", zipped);
         var unzipped = new Recorder();
         await ZipHelper.UnZipFiles(zip, Path.Combine(dataPath, "unzipped") + "/", password, unzipped);
 
@@ -45,23 +47,33 @@ public class ZipHelperTests : EngineTest
         Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(dataPath, "unzipped", "sub", "b.bin")));
     }
 
-    /// ZipFiles returns at its first await; the archive is done once its file is closed.
-    private static void WaitUntilClosed(string zip)
+    [Fact]
+    public async Task ZippingOverALargerArchiveWritesAWholeZipAndFailuresReachTheCaller()
     {
-        for (int i = 0; i < 500; i++)
+        string source = Path.Combine(dataPath, "source");
+        Directory.CreateDirectory(source);
+        File.WriteAllText(Path.Combine(source, "a.txt"), "flower clock");
+        string zip = Path.Combine(dataPath, "out.zip");
+        File.WriteAllBytes(zip, new byte[100000]);
+
+        await ZipHelper.ZipFiles(source, zip, 0, null, null);
+        using (var archive = new ZipFile(zip))
         {
-            try
-            {
-                using (File.Open(zip, FileMode.Open, FileAccess.Read, FileShare.None))
-                {
-                    return;
-                }
-            }
-            catch (IOException)
-            {
-                Thread.Sleep(10);
-            }
+            Assert.True(archive.TestArchive(true));
         }
-        throw new TimeoutException(zip);
+        byte[] bytes = File.ReadAllBytes(zip);
+        var unzipped = new MemoryStream();
+        Assert.True(new ZipHelper().Decompress(bytes, 0, bytes.Length, unzipped));
+        Assert.Equal("flower clock", Encoding.UTF8.GetString(unzipped.ToArray()));
+        await Assert.ThrowsAsync<DirectoryNotFoundException>(() => ZipHelper.ZipFiles(Path.Combine(dataPath, "missing"), zip, 0, null, null));
+    }
+
+    [Fact]
+    public void CompressedBytesMakeAZipWithItsHeaderPatched()
+    {
+        var zipped = new MemoryStream();
+        Assert.True(new ZipHelper().Compress(Encoding.UTF8.GetBytes("flower clock"), 0, 12, zipped));
+        byte[] zip = zipped.ToArray();
+        Assert.Equal(new byte[] { 0x50, 0x4b, 3, 4, 0x19, 0x86, 2, 0x20 }, zip.Take(8));
     }
 }
