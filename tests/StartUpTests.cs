@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class StartUpTests : EngineTest
@@ -17,6 +18,15 @@ public class StartUpTests : EngineTest
         Assert.Equal(33, StartUp.GetValue(index));
         Assert.Equal("", StartUp.GetKey(StartUp.Count()));
         Assert.Equal(0, StartUp.GetValue(-1));
+    }
+
+    [Fact]
+    public void TheTableReadAgainKeepsEachKeyOnce()
+    {
+        StartUpMap map = StartUp.Map;
+        JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("map").text, map);
+        Assert.Equal(20, map.Count);
+        Assert.Equal(17, map["AR_17"]);
     }
 
     [Fact]

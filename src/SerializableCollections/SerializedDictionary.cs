@@ -33,6 +33,9 @@ namespace SerializableCollections
 
         public void OnAfterDeserialize()
         {
+            // Entries from an earlier deserialization are dropped, so the lists are the whole
+            // content.
+            base.Clear();
             for (int i = 0; i < m_Keys.Count; i++)
             {
                 // Add throws on a duplicate key, and both lists must have equal length.
