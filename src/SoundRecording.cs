@@ -21,8 +21,9 @@ public class SoundRecording : MonoBehaviour
         // 13,230,000 samples.
         _audio.clip = Microphone.Start(null, false, 300, 44100);
         // Spins until the default microphone has written its first sample, so recording has begun
-        // before returning.
-        while (Microphone.GetPosition(null) <= 0) { }
+        // before returning; a recording that did not start (no microphone, or not permitted)
+        // ends the wait.
+        while (Microphone.IsRecording(null) && Microphone.GetPosition(null) <= 0) { }
     }
     /// <summary>
     /// 停止录音

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.EventSystems;
@@ -70,5 +71,23 @@ public class PipeMusicMgrTests : EngineTest
         }
         Assert.False(TitlePad());
         Assert.True(Shown(ui, "page_5_Finish"));
+    }
+
+    [Fact]
+    public void WithoutAMicrophoneHoldingTheRecordButtonLeavesTheGameRunning()
+    {
+        Microphone.devices = new string[0];
+        App.OpenGame("PipeMusicMgr");
+        ui = Object.FindObjectOfType<PipeMusicMgr>().transform;
+        Click(ui, "page_1_InteractExit");
+        ui.RenvaDexToggleFindChild("DaLiShiTog").OnPointerClick(new PointerEventData());
+        Click(ui, "page_2_SelectAffirmBut");
+
+        EventTrigger button = ui.RenvaDexFindChild<EventTrigger>("RecordPlaneBut");
+        Assert.True(Task.Run(() => button.OnPointerDown(new PointerEventData())).Wait(5000));
+        EngineLoop.Run(1.1f);
+        button.OnPointerUp(new PointerEventData());
+        EngineLoop.Run(5.1f);
+        Assert.True(Shown(ui, "page_4_Play"));
     }
 }
