@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Android;
 
@@ -22,8 +23,19 @@ public class MicroPhoneSpectrum : AudioSpectrum
     {
         if (playOnEnable)
         {
-            StartRecordAudio();
+            StartCoroutine(StartRecordWhenPermitted());
         }
+    }
+
+    // Recording starts once the microphone permission is granted, which a first launch asks for.
+    IEnumerator StartRecordWhenPermitted()
+    {
+        if (!Permission.HasUserAuthorizedPermission(Permission.Microphone))
+        {
+            Permission.RequestUserPermission(Permission.Microphone);
+            yield return new WaitUntil(() => Permission.HasUserAuthorizedPermission(Permission.Microphone));
+        }
+        StartRecordAudio();
     }
 
     // Get the available microphone

@@ -98,6 +98,8 @@ public class AudioVisualiserTests : EngineTest
             visualizer.spectrum = mic;
             visualizer.barPrefab = EngineLoop.Prefab("Bar", bar => { });
         });
+        // The recording starts once the visitor has granted the microphone, a frame later.
+        EngineLoop.Step(0.02f);
         // The visitor whistles at 5 kHz: bin 232 of 1024, so the second of eight bands.
         mic.GetClip().SetData(Enumerable.Range(0, 88200).Select(i => (float)Math.Sin(2 * Math.PI * 5000 * i / 44100)).ToArray(), 0);
         EngineLoop.Run(0.5f);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Microphone: devices the host lists; a recording fills its clip's position as time runs, silent unless the host writes samples into the clip.
+// Stand-in for UnityEngine.Microphone on Android: devices the host lists, recording only once the permission is granted; a recording fills its clip's position as time runs, silent unless the host writes samples into the clip.
 using System;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
@@ -46,6 +46,11 @@ namespace UnityEngine
             if (device == null)
             {
                 Debug.LogError("Starting Microphone failed. Unknown device: " + (deviceName ?? "(default)"));
+                return null;
+            }
+            if (!Android.Permission.HasUserAuthorizedPermission(Android.Permission.Microphone))
+            {
+                Debug.LogError("Starting Microphone failed: " + Android.Permission.Microphone + " is not granted");
                 return null;
             }
             if (lengthSec <= 0 || frequency <= 0)
