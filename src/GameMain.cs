@@ -185,6 +185,8 @@ public class GameMain : SingletonMono<GameMain>
                     Signals.Get<ShowGuideSignal>().Dispatch(false);
                     break;
             }
+            // The load only tells whether the guide exists.
+            Addressables.Release(Handheld);
         };
     }
 

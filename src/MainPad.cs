@@ -51,6 +51,7 @@ public class MainPad : MonoBehaviour
     /// 启动页
     /// </summary>
     private GameObject StartUpScreen;
+    private AsyncOperationHandle<GameObject> _startUpHandle;
 
     private void Awake()
     {
@@ -165,6 +166,12 @@ public class MainPad : MonoBehaviour
                             {
                                 Destroy(StartUpScreen);
                             }
+                            // The load of the screen replaced is released with it.
+                            if (_startUpHandle.IsValid())
+                            {
+                                Addressables.Release(_startUpHandle);
+                            }
+                            _startUpHandle = Handheld;
                             StartUpScreen = Instantiate(prefab, transform);
                             // Placed last so it draws above the other panels.
                             StartUpScreen.transform.SetAsLastSibling();
