@@ -105,8 +105,8 @@ public class JoystickController : MonoBehaviour, IBeginDragHandler, IDragHandler
         else
         {
             // Outside the circle the knob is pinned to the rim along the offset's direction,
-            // measured from the local origin.
-            Joystick.localPosition = difference.normalized * radius;
+            // measured from the rest position.
+            Joystick.localPosition = OldJoystickPos + ((Vector3)difference - OldJoystickPos).normalized * radius;
            
         }
         //根据鼠标位置实时调配摇杆位置
@@ -119,6 +119,7 @@ public class JoystickController : MonoBehaviour, IBeginDragHandler, IDragHandler
         //拖动结束摇杆回原点
         Joystick.localPosition = OldJoystickPos;
         AuxiliaryObject.localPosition = OldJoystickPos;
+        OldMousePosition = OldJoystickPos;
     }
 
     void JudgeDirection(Vector3 pos1,Vector3 pos2)

@@ -30,7 +30,7 @@ public class LinePopView : MonoBehaviour
     /// </summary>
     public void RecordLength()
     {
-        // Only widths are summed, even when the reveal grows along height.
+        // Widths are summed, or heights when the reveal grows along height.
         totalLength = 0;
         lineLengthArray = new Vector2[lines.Length];
         for (int i = 0; i < lines.Length; i++)
@@ -38,7 +38,7 @@ public class LinePopView : MonoBehaviour
             // Must run before Show, Reset or CheckShowState, which index this array by the lines
             // array.
             lineLengthArray[i] = lines[i].rectTransform.sizeDelta;
-            totalLength += lineLengthArray[i].x;
+            totalLength += useX ? lineLengthArray[i].x : lineLengthArray[i].y;
         }
     }
     /// <summary>
@@ -104,17 +104,15 @@ public class LinePopView : MonoBehaviour
     /// </summary>
     public void CheckShowState()
     {
-        // Shows popView right away with no tween; the lines are set to their collapsed size, the
-        // same as Reset.
+        // Shows popView right away with no tween; the lines are set to their full size, the end
+        // of Show.
         popView.gameObject.SetActive(true);
         for (int i = 0; i < lines.Length; i++)
         {
             var line = lines[i];
             var len = lineLengthArray[i];
-            var fromX = useX ? 0 : len.x;
-            var fromY = useX ? len.y : 0;
-            line.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, fromX);
-            line.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, fromY);
+            line.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, len.x);
+            line.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, len.y);
         }
     }
     private void OnEnable()

@@ -106,8 +106,7 @@ public class Magnifier : MonoBehaviour
         }
         else if (parentCanvas.renderMode == RenderMode.ScreenSpaceOverlay)
         {
-            screenPos.x -= Screen.width / 2f;
-            screenPos.y -= Screen.height / 2f;
+            // World positions under an overlay canvas are screen pixels already.
             screenPos = rectTransform.InverseTransformPoint(screenPos);
             return screenPos;
         }
@@ -135,11 +134,11 @@ public class Magnifier : MonoBehaviour
             RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), worldPosition, camera, out besOut);
             localPosition = besOut;
         }
-        // Canvas-local coordinates have the centre at 0 and y up; dividing by screen size and
-        // adding 0.5 gives 0..1 with y down. Example: on 1920x1080, local (480, 270) becomes
-        // (0.75, 0.25).
-        localPosition.x = localPosition.x / Screen.width;
-        localPosition.y = localPosition.y / -Screen.height;
+        // Canvas-local coordinates have the centre at 0 and y up; times the scale factor they are
+        // pixels, and dividing by screen size and adding 0.5 gives 0..1 with y down. Example: on
+        // 1920x1080 with scale factor 1, local (480, 270) becomes (0.75, 0.25).
+        localPosition.x = localPosition.x * canvas.scaleFactor / Screen.width;
+        localPosition.y = localPosition.y * canvas.scaleFactor / -Screen.height;
         localPosition.x += 0.5f;
         localPosition.y += 0.5f;
         _material.SetVector(_screenPosId, localPosition);

@@ -158,9 +158,9 @@ public class MoveToRect : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDra
         var bounds = RectTransformUtility.CalculateRelativeRectTransformBounds(_rootCanvas.transform, _moveRect);
         var boundsT = RectTransformUtility.CalculateRelativeRectTransformBounds(_rootCanvas.transform, TargetRect.GetRectTransform());
 
-        // IsRight is evaluated first and marks the id as received even when the bounds do not
-        // overlap.
-        if (TargetRect.IsRight(uniqueId) && bounds.Intersects(boundsT))
+        // The overlap is tested first, so IsRight marks the id as received only on a drop onto
+        // this receiver.
+        if (bounds.Intersects(boundsT) && TargetRect.IsRight(uniqueId))
         {
             // CheckFull runs after IsRight has marked this id, so the receiver's onComplete can
             // fire on the drop that fills its last slot.

@@ -143,11 +143,14 @@ public class ObjectMarker : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears every group, not only the markers of the unloaded scene.
+    /// Drops the markers destroyed with the unloaded scene; live markers stay registered.
     /// </summary>
     void SceneUnloaded(UnityEngine.SceneManagement.Scene scene)
     {
-        _marks.Clear();
+        foreach (var list in _marks.Values)
+        {
+            list.RemoveAll(mark => mark == null);
+        }
         UnityEngine.SceneManagement.SceneManager.sceneUnloaded -= SceneUnloaded;
     }
 

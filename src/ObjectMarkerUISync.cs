@@ -119,8 +119,9 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
         _rotationDamping = false;
         _autoRotating = false;
         _rotationRecovery = true;
-        // Recovery starts from whatever _recoveryBeginRotation last held and continues from the
-        // current _localTime, neither of which is reset here.
+        // Recovery turns back from the current rotation over recoverDuration.
+        _localTime = 0;
+        _recoveryBeginRotation = _marker.transform.rotation;
         _targetRotation = orignalLocalRotation;
     }
 
@@ -225,7 +226,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
                 var cur = _marker.transform.rotation;
                 if (rotateSpace == Space.Self)
                 {
-                    _marker.transform.localRotation = cur * rot;
+                    _marker.transform.rotation = cur * rot;
                 }
                 else if (rotateSpace == Space.World) 
                 {
@@ -303,7 +304,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
             }
         }
         
-        onDragBegin?.Invoke(_beginPos);
+        onDragBegin?.Invoke(position);
     }
 
     public void DoOnDrag(Vector2 position)

@@ -159,9 +159,8 @@ public class RenvaDexDragMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     /// </summary>
     private bool DetermineTheEnd()
     {
-        // Returns on the first target matched; ExitDragArae fires once for every target tested
-        // before that, so with three targets and a match on the third it fires twice. With an
-        // empty DragTarget it returns false without firing anything.
+        // Returns on the first target matched; ExitDragArae fires once, after the last target
+        // missed. With an empty DragTarget it returns false without firing anything.
         for (int i = 0; i < DragTarget.Length; i++)
         {
             switch (dragType)
@@ -184,7 +183,7 @@ public class RenvaDexDragMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                         }
                         return true;
                     }
-                    ExitDragArae?.Invoke();
+                    if (i == DragTarget.Length - 1) ExitDragArae?.Invoke();
                     break;
                 // UIToSceneDrag falls through and uses the world-distance test.
                 case DragType.UIToSceneDrag:
@@ -208,7 +207,7 @@ public class RenvaDexDragMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                         }
                         return true;
                     }
-                    ExitDragArae?.Invoke();
+                    if (i == DragTarget.Length - 1) ExitDragArae?.Invoke();
 
                     
                     break;

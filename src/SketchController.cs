@@ -72,6 +72,7 @@ public class SketchController : MonoBehaviour
     private void OnDestroy()
     {
         SketchControllerMgr.UnReg(this);
+        RenderTexture.ReleaseTemporary(_texture);
     }
 
     public GameObject SketchObject(string key)

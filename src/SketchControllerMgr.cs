@@ -98,9 +98,8 @@ public class SketchControllerMgr : SingletonMono<SketchControllerMgr>
 
     public void UnRegister(SketchController sketchController)
     {
-        // Removes by name alone, so a different controller with the same group name would be
-        // removed too.
-        if (Map.ContainsKey(sketchController.groupName))
+        // Removes the entry only if it is this controller, not another one of the same group name.
+        if (Map.ContainsKey(sketchController.groupName) && Map[sketchController.groupName] == sketchController)
         {
             Map.Remove(sketchController.groupName);
         }

@@ -108,6 +108,8 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
         _rotationDamping = false;
         _autoRotating = false;
         _rotationRecovery = true;
+        _localTime = 0;
+        _beginLocalRotation = _marker.transform.rotation;
         _targetRotation = orignalLocalRotation;
     }
     public Vector3 GetSumRotate()
@@ -222,7 +224,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
                 if (rotateSpace == Space.Self)
                 {
                     // Multiplying on the right applies the turn about the model's own axes.
-                    _marker.transform.localRotation = currentRotation * targetRotation;
+                    _marker.transform.rotation = currentRotation * targetRotation;
                 }
                 else if (rotateSpace == Space.World)
                 {
@@ -308,7 +310,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
                 _marker.transform.rotation = orignalLocalRotation;
         }
         if(onDragBegin!=null)
-        onDragBegin.Invoke(_beginPos);
+        onDragBegin.Invoke(position);
     }
 
     public void DoOnDrag(Vector2 position)
@@ -460,10 +462,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
         }
         else if (parentCanvas.renderMode == RenderMode.ScreenSpaceOverlay)
         {
-            // This is the inverse of the overlay shift: screen (960,540) on 1920x1080 becomes
-            // (0,0).
-            screenPoint_.x -= Screen.width / 2f;
-            screenPoint_.y -= Screen.height / 2f;
+            // World positions under an overlay canvas are screen pixels already.
             return rectTransform.InverseTransformPoint(screenPoint_);
         }
         else

@@ -194,12 +194,15 @@ public class TouchClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     {
         if (!IsSupport(TouchActionType.SwapDown) && !IsSupport(TouchActionType.SwapLeft) && !IsSupport(TouchActionType.SwapRight) && !IsSupport(TouchActionType.SwapUp))
         {
+            // With no swipe to track, the drag still ends any pending click or long press.
+            _state = 0;
+            onBeginDrag.Invoke(eventData);
             return;
         }
 
         Vector2 value = Vector2.zero;
-        // Reads the first touch, so this path needs an active touch rather than mouse input.
-        value = Input.GetTouch(0).deltaPosition;
+        // Reads the first touch, or the pointer's own move when the mouse drags.
+        value = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition : eventData.delta;
         if (_parentScrollRect != null)
         {
             // In a horizontal ScrollRect, mostly vertical motion stays with this item and
@@ -265,7 +268,6 @@ public class TouchClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
         if (_isDragItem)
         {
             onEndDrag.Invoke(eventData);
-            _state = 0;
         }
         else
         {
@@ -274,6 +276,7 @@ public class TouchClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
                 _parentScrollRect.OnEndDrag(eventData);
             }
         }
+        _state = 0;
     }
     #endregion
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -75,6 +76,60 @@ public class AR_4Tests : EngineTest
         Assert.True(logic.gameEnd.activeSelf);
         Assert.False(logic.bookPage.activeSelf);
         Assert.False(Object.FindObjectOfType<MainPad>().TitlePad.activeSelf);
+
+        RenderTexture used = sketch.Texture;
+        logic.retry.onClick.Invoke();
+        EngineLoop.Run(3f);
+        Assert.Same(used, Object.FindObjectOfType<SketchController>().Texture);
+    }
+
+    [Fact]
+    public void SketchImageTurnsItsModelAboutItsOwnAxesAndEasesBackFromWhereItIs()
+    {
+        Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+        SketchController group = null;
+        SketchImage image = null;
+        EngineLoop.Build(() =>
+        {
+            group = new GameObject("Group").AddComponent<SketchController>();
+            group.groupName = "g";
+            group.sketchCamera = new GameObject("Camera").AddComponent<Camera>();
+            group.sketches = new[] { new GameObject("m") };
+            group.sketches[0].transform.SetParent(group.transform, false);
+            group.transform.rotation = Quaternion.Euler(0, 0, 90);
+            image = new GameObject("Image", typeof(RectTransform), typeof(RawImage)).AddComponent<SketchImage>();
+            image.transform.SetParent(canvas, false);
+            image.transform.position = new Vector3(300, 200, 0);
+            image.sketchGroup = "g";
+            image.sketchKey = "m";
+            image.supportRotate = image.AutoRotate = true;
+            image.rotateSpace = Space.Self;
+        });
+        EngineLoop.Step(0.02f);
+        Transform model = group.sketches[0].transform;
+        var begun = new List<Vector2>();
+        image.onDragBegin.AddListener(begun.Add);
+
+        image.OnBeginDrag(new PointerEventData { position = new Vector2(500, 500) });
+        image.OnDrag(new PointerEventData { position = new Vector2(560, 500) });
+        EngineLoop.Run(0.1f);
+        image.OnEndDrag(new PointerEventData { position = new Vector2(560, 500) });
+        Assert.True(Quaternion.Angle(Quaternion.identity, model.localRotation) > 5f);
+        Visitor.Near(Vector3.up, model.localRotation * Vector3.up);
+
+        EngineLoop.Run(1.5f);
+        Quaternion from = model.rotation;
+        image.LerpReset();
+        EngineLoop.Step(0.02f);
+        Assert.InRange(Quaternion.Angle(from, model.rotation), 0.5f, 0.15f * Quaternion.Angle(from, group.transform.rotation));
+        EngineLoop.Run(0.3f);
+        Assert.Equal(0f, Quaternion.Angle(group.transform.rotation, model.rotation), 2);
+
+        image.supportRotate = false;
+        image.OnBeginDrag(new PointerEventData { position = new Vector2(700, 300) });
+        Assert.Equal(new[] { new Vector2(500, 500), new Vector2(700, 300) }, begun);
+        Vector3 onImage = group.sketchCamera.ScreenToWorldPoint(new Vector3(300, 200, 10));
+        Visitor.Near(Vector3.zero, image.WorldPositionToLocalPointInRectangle(null, (RectTransform)image.transform, onImage, group.sketchCamera));
     }
 
     [Fact]

@@ -6,9 +6,9 @@ using Xunit;
 public class AR_5Tests : EngineTest
 {
     /// Rubs the clay: a press, then strokes each this far from the press point.
-    private static void Rub(ObjectMarkerUISync area, int strokes)
+    private static void Rub(ObjectMarkerUISync area, int strokes, Vector2 press = default)
     {
-        area.OnBeginDrag(new PointerEventData { position = Vector2.zero });
+        area.OnBeginDrag(new PointerEventData { position = press });
         for (int i = 0; i < strokes; i++)
         {
             area.OnDrag(new PointerEventData { position = new Vector2(600, 800) });
@@ -28,6 +28,8 @@ public class AR_5Tests : EngineTest
         Assert.True(logic.opTip.activeSelf && logic.modelCuoni.activeSelf);
         Assert.Equal("造炉", logic.iconTipName.text);
 
+        Rub(logic.model0, 5, new Vector2(600, 790));
+        Assert.True(logic.OpAnimations[0].gameObject.activeSelf);
         Rub(logic.model0, 5);
         Assert.Contains("搓泥条", Visitor.Playing());
         Assert.True(logic.modelCuoni.transform.localScale.x > 4.5f);

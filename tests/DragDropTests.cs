@@ -63,14 +63,14 @@ public class DragDropTests : EngineTest
         Near(new Vector2(200, 200), a.transform.position);
         Assert.False(a.isComplete);
 
+        Drag(b, new Vector2(200, 800), new Vector2(960, 470));
+        Assert.True(b.isComplete);
         Drag(a, new Vector2(200, 200), new Vector2(1030, 520));
         EngineLoop.Run(1.5f);
         Near(new Vector2(1000, 500), a.transform.position);
         Assert.True(a.isComplete);
-        Drag(b, new Vector2(200, 800), new Vector2(960, 470));
-        Assert.True(b.isComplete);
-        Assert.Equal(new[] { "A selected", "A wrong", "A released", "A back", "A selected", "A complete", "A released",
-            "B selected", "slot full", "B complete", "B released" }, log);
+        Assert.Equal(new[] { "A selected", "A wrong", "A released", "A back", "B selected", "B complete", "B released",
+            "A selected", "slot full", "A complete", "A released" }, log);
     }
 
     private RenvaDexDragMgr DragMgr(Transform piece, params Transform[] targets)
@@ -99,7 +99,7 @@ public class DragDropTests : EngineTest
         Near(new Vector2(1000, 800), drag.transform.position);
         Drag(drag, new Vector2(1000, 800), new Vector2(500, 500));
         Near(new Vector2(1000, 800), drag.transform.position);
-        Assert.Equal(new[] { "open", "shut", "miss", "miss", "open", "shut", "miss", "end", "shut" }, log);
+        Assert.Equal(new[] { "open", "shut", "miss", "open", "shut", "end", "shut" }, log);
 
         drag.gameObject.SetActive(false);
         drag.gameObject.SetActive(true);

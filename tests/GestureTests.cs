@@ -87,6 +87,29 @@ public class GestureTests : EngineTest
     }
 
     [Fact]
+    public void TouchClickTakesMouseDragsAndADragEndsAPendingPress()
+    {
+        TouchClick touch = BuildTouchClick(null);
+        touch.OnPointerDown(At(100, 100));
+        touch.OnBeginDrag(new PointerEventData { position = new Vector2(100, 100), delta = new Vector2(6, 1) });
+        touch.OnDrag(At(150, 105));
+        touch.OnPointerUp(At(230, 110));
+        touch.OnEndDrag(At(230, 110));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { "begin", "drag", "swap 1.0", "right", "end" }, heard);
+
+        heard.Clear();
+        touch.supportActionType = TouchClick.TouchActionType.LongPress;
+        touch.OnPointerDown(At(100, 100));
+        touch.OnBeginDrag(At(100, 100));
+        touch.OnDrag(At(120, 100));
+        EngineLoop.Run(1f);
+        touch.OnPointerUp(At(120, 100));
+        touch.OnEndDrag(At(120, 100));
+        Assert.Equal(new[] { "begin", "drag", "end" }, heard);
+    }
+
+    [Fact]
     public void TouchClickHandsCrossDragsToItsScrollRect()
     {
         RectTransform content = null;
@@ -109,6 +132,11 @@ public class GestureTests : EngineTest
         touch.OnEndDrag(At(-50, 0));
         Assert.Empty(heard);
         Assert.Equal(-50f, content.localPosition.x, 3);
+        touch.OnPointerDown(At(0, 0));
+        touch.OnPointerUp(At(0, 0));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { "click" }, heard);
+        heard.Clear();
 
         Input.touches[0] = new Touch { deltaPosition = new Vector2(1, -6) };
         touch.OnBeginDrag(At(0, 0));
@@ -179,6 +207,9 @@ public class GestureTests : EngineTest
 
         Assert.Equal(Vector3.zero, stick.Joystick.localPosition);
         Assert.Equal(new[] { "right 0.82462114", "right 0.82462114", "right 1" }, heard);
+        Input.SetAxis("Horizontal", 1f);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(new Vector3(5, 0, 0), stick.Joystick.localPosition);
     }
 
     [Fact]

@@ -58,6 +58,8 @@ public class MarkerSyncTests : EngineTest
             other = Marker(2, 0, Vector3.zero);
         });
         SceneManager.LoadSceneAsync("Lab", LoadSceneMode.Additive);
+        ObjectMarker kept = null;
+        EngineLoop.Build(() => kept = Marker(3, 0, Vector3.zero));
         ObjectMarkerUISync sync = Sync(2, 1);
         EngineLoop.Run(0.1f);
         Assert.Same(other, ObjectMarker.GetMark(2, 0));
@@ -78,7 +80,8 @@ public class MarkerSyncTests : EngineTest
         Assert.Same(marker, ObjectMarker.GetMark(2, 1));
         SceneManager.UnloadSceneAsync("Lab");
         EngineLoop.Step(0.02f);
-        Assert.Null(ObjectMarker.GetMarks(2));
+        Assert.Empty(ObjectMarker.GetMarks(2));
+        Assert.Same(kept, ObjectMarker.GetMark(3, 0));
     }
 
     [Fact]
@@ -115,10 +118,36 @@ public class MarkerSyncTests : EngineTest
         EngineLoop.Run(0.15f);
         Assert.InRange(marker.transform.eulerAngles.y, 1f, 10f);
 
+        float spun = Quaternion.Angle(Quaternion.identity, marker.transform.rotation);
         sync.LerpReset();
+        EngineLoop.Step(0.02f);
+        Assert.InRange(Quaternion.Angle(Quaternion.identity, marker.transform.rotation), spun * 0.8f, spun);
         EngineLoop.Run(0.3f);
         Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, marker.transform.rotation), 2);
         sync.ResetRotate();
         Assert.Equal(Vector3.zero, sync.GetSumRotate());
+    }
+
+    [Fact]
+    public void InSelfSpaceAChildObjectTurnsAboutItsOwnAxes()
+    {
+        ObjectMarker marker = null;
+        ObjectMarkerUISync sync = null;
+        EngineLoop.Build(() =>
+        {
+            marker = Marker(0, 0, Vector3.zero);
+            marker.transform.SetParent(new GameObject("Parent").transform, false);
+            marker.transform.parent.rotation = Quaternion.Euler(0, 0, 90);
+            sync = Sync(0, 0);
+            sync.supportRotate = true;
+            sync.rotateSpace = Space.Self;
+        });
+        EngineLoop.Step(0.02f);
+
+        sync.OnBeginDrag(new PointerEventData { position = new Vector2(100, 100) });
+        sync.OnDrag(new PointerEventData { position = new Vector2(120, 100) });
+        EngineLoop.Run(0.1f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, marker.transform.localRotation) > 5f);
+        Visitor.Near(Vector3.up, marker.transform.localRotation * Vector3.up);
     }
 }

@@ -191,6 +191,40 @@ public class ShowHideTests : EngineTest
     }
 
     [Fact]
+    public void RendererFadeFollowsTheDirectionAndAnImmediateShowStaysShown()
+    {
+        ShowHide fade = null, panel = null;
+        EngineLoop.Build(() =>
+        {
+            fade = new GameObject("Fade").AddComponent<ShowHide>();
+            fade.gameObject.AddComponent<CanvasRenderer>().SetColor(Color.clear);
+            fade.showHideType = ShowHide.ShowHideType.CanvasRendererFade;
+            fade.playOnAwake = false;
+            GameObject pop = new GameObject("Pop");
+            pop.AddComponent<CanvasGroup>();
+            panel = pop.AddComponent<ShowHide>();
+            panel.showHideType = ShowHide.ShowHideType.ActiveCanvasFade;
+            pop.SetActive(false);
+        });
+        CanvasRenderer renderer = fade.GetComponent<CanvasRenderer>();
+
+        fade.Show();
+        EngineLoop.Run(0.35f);
+        Assert.Equal(1f, renderer.GetColor().a);
+        fade.ShowImmediately();
+        EngineLoop.Step(0.02f);
+        Assert.Equal(1f, renderer.GetColor().a);
+        fade.Hide();
+        EngineLoop.Run(0.35f);
+        Assert.Equal(0f, renderer.GetColor().a);
+
+        panel.ShowImmediately();
+        EngineLoop.Run(0.1f);
+        Assert.True(panel.gameObject.activeSelf && panel.currentState);
+        Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
     public void GroupKeepsOneMemberShown()
     {
         var members = new List<ShowHide>();

@@ -117,14 +117,17 @@ public class SmallEffectsTests : EngineTest
     {
         Shader.Register("JShader/Magnifier");
         Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+        Canvas scaled = new GameObject("Scaled", typeof(Canvas)).GetComponent<Canvas>();
+        scaled.scaleFactor = 2;
         UVRoll roll = null;
-        Magnifier lens = null;
+        Magnifier lens = null, big = null;
         ObliqueProjection oblique = null;
         EngineLoop.Build(() =>
         {
             roll = Ui<UVRoll>("Roll", canvas, Vector2.zero);
             roll.speed = new Vector2(0.5f, 0.2f);
             lens = Ui<Magnifier>("Lens", canvas, new Vector2(1440, 270));
+            big = Ui<Magnifier>("Big", scaled.transform, new Vector2(1440, 270));
             lens.radius = 0.2f;
             lens.magnification = 2;
             oblique = new GameObject("Camera").AddComponent<ObliqueProjection>();
@@ -141,6 +144,12 @@ public class SmallEffectsTests : EngineTest
         Visitor.Near(new Vector3(0.75f, 0.75f), new Vector3(at.x, at.y), 0.001f);
         Assert.Equal(0.2f, material.GetFloat("_CircleRadius"));
         Assert.Equal(2f, material.GetFloat("_Magnification"));
+        at = big.GetComponent<RawImage>().material.GetVector("_ScreenPosition");
+        Visitor.Near(new Vector3(0.75f, 0.75f), new Vector3(at.x, at.y), 0.001f);
+
+        Camera eye = new GameObject("Eye", typeof(Camera)).GetComponent<Camera>();
+        Vector3 onLens = eye.ScreenToWorldPoint(new Vector3(1440, 270, 10));
+        Visitor.Near(Vector3.zero, lens.WorldPositionToLocalPointInRectangle(null, (RectTransform)lens.transform, onLens, eye), 0.01f);
 
         Camera camera = oblique.GetComponent<Camera>();
         Assert.True(camera.orthographic);
@@ -217,5 +226,8 @@ public class SmallEffectsTests : EngineTest
         Assert.Equal(new[] { 0f, 0f }, Widths());
         Assert.Equal(10f, view.lines[1].rectTransform.sizeDelta.y);
         Assert.False(view.popView.gameObject.activeSelf);
+        view.CheckShowState();
+        Assert.Equal(new[] { 100f, 300f }, Widths());
+        Assert.True(view.popView.gameObject.activeSelf);
     }
 }

@@ -164,6 +164,7 @@ namespace UnityEngine
             AddressableAssets.Addressables.Reset();
             UI.Graphic.Reset();
             Shader.Reset();
+            RenderTexture.Reset();
             LayerMask.Reset();
             E7.NotchSolution.NotchSolutionUtility.Reset();
             Supyrb.Signals.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's textures: sizes and sampling settings kept, Texture2D pixels held in memory, RenderTexture plain.
+// Stand-in for Unity's textures: sizes and sampling settings kept, Texture2D pixels held in memory, RenderTexture plain with a pool of temporaries.
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -131,15 +131,39 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
+        // Released temporaries, handed out again to a request of the same size.
+        private static readonly System.Collections.Generic.List<RenderTexture> s_Released = new System.Collections.Generic.List<RenderTexture>();
+        private int m_Depth;
+
         public RenderTexture(int width, int height, int depth)
         {
             m_Width = width;
             m_Height = height;
+            m_Depth = depth;
         }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
         {
+            RenderTexture texture = s_Released.Find(t => t.m_Width == width && t.m_Height == height && t.m_Depth == depthBuffer);
+            if (texture != null)
+            {
+                s_Released.Remove(texture);
+                return texture;
+            }
             return new RenderTexture(width, height, depthBuffer) { name = "TempBuffer" };
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            if (temp != null && !s_Released.Contains(temp))
+            {
+                s_Released.Add(temp);
+            }
+        }
+
+        internal static void Reset()
+        {
+            s_Released.Clear();
         }
     }
 }

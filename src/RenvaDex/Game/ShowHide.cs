@@ -512,7 +512,8 @@ namespace RenvaDex.Game
                 return;
             }
 
-            // Immediate changes finish within this call, so only timed ones count as running.
+            // Immediate changes set their values within this call, so only timed ones count as
+            // running.
             isShow = !isImmediately;
 
             // A new call replaces the running tween; the old one is killed so it cannot overwrite
@@ -591,8 +592,8 @@ namespace RenvaDex.Game
                     if (inverse)
                     {
                         Color endValueColor = _canvasRenderer.GetColor();
-                        // This type ignores the fade values and flips alpha to 1 minus its value;
-                        // with inverse also set, a flip here and one in the callback cancel out.
+                        // With inverse, alpha first flips to 1 minus its value; the callback then
+                        // sets the end value of the show or hide.
                         endValueColor.a = 1-endValueColor.a;
                         _canvasRenderer.SetColor(endValueColor);
                     }
@@ -600,7 +601,7 @@ namespace RenvaDex.Game
                     _sequence.AppendCallback(() =>
                     {
                         Color endValueColor = _canvasRenderer.GetColor();
-                        endValueColor.a = 1-endValueColor.a;
+                        endValueColor.a = endValue;
                         _canvasRenderer.SetColor(endValueColor);
                     });
                     break;
@@ -932,6 +933,9 @@ namespace RenvaDex.Game
                     //判断是否存在物体下线隐藏,如果存在则激活
                     if (needActive)
                     {
+                        // Marked as running, so the OnEnable this activation calls leaves an
+                        // immediate show alone.
+                        isShow = true;
                         target.SetActive(true);
                     }
 

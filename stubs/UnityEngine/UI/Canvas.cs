@@ -12,8 +12,8 @@ namespace UnityEngine
     }
 
     // A root canvas drives its RectTransform as Unity does: in Screen Space - Overlay it covers the
-    // screen with one unit a pixel (world x, y are screen pixels); in Screen Space - Camera it fills
-    // its camera's view at a distance of 100 units; in World Space it is left where it is.
+    // screen with scaleFactor pixels a unit (world x, y are screen pixels); in Screen Space - Camera
+    // it fills its camera's view at a distance of 100 units; in World Space it is left where it is.
     [RequireComponent(typeof(RectTransform))]
     [DisallowMultipleComponent]
     public sealed class Canvas : Behaviour
@@ -22,6 +22,7 @@ namespace UnityEngine
 
         private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         private Camera m_WorldCamera;
+        private float m_ScaleFactor = 1f;
 
         public RenderMode renderMode
         {
@@ -33,6 +34,12 @@ namespace UnityEngine
         {
             get { return m_WorldCamera; }
             set { m_WorldCamera = value; Place(); }
+        }
+
+        public float scaleFactor
+        {
+            get { return m_ScaleFactor; }
+            set { m_ScaleFactor = value; Place(); }
         }
 
         public Canvas rootCanvas
@@ -69,13 +76,13 @@ namespace UnityEngine
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.zero;
             rect.pivot = new Vector2(0.5f, 0.5f);
-            rect.sizeDelta = new Vector2(width, height);
+            rect.sizeDelta = new Vector2(width, height) / m_ScaleFactor;
             Camera camera = m_WorldCamera;
             if (m_RenderMode == RenderMode.ScreenSpaceOverlay || camera == null)
             {
                 rect.rotation = Quaternion.identity;
                 rect.position = new Vector3(width * 0.5f, height * 0.5f, 0f);
-                SetLossyScale(rect, 1f);
+                SetLossyScale(rect, m_ScaleFactor);
                 return;
             }
             Transform eye = camera.transform;
@@ -84,7 +91,7 @@ namespace UnityEngine
                 : 2f * PlaneDistance * (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
             rect.rotation = eye.rotation;
             rect.position = eye.position + eye.forward * PlaneDistance;
-            SetLossyScale(rect, height == 0f ? 1f : viewHeight / height);
+            SetLossyScale(rect, height == 0f ? 1f : viewHeight / height * m_ScaleFactor);
         }
 
         private static void SetLossyScale(Transform t, float scale)
