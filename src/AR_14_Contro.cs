@@ -122,6 +122,12 @@ public class AR_14_Contro : ControParent
             }
             buttons.GetChild(i).GetComponent<Image>().color = Color.gray;
         }
+        animator.SetInteger("level", saveIndex);
+        SetWind(saveIndex);
+        if (saveIndex == 5)
+        {
+            StartCoroutine("WaitHide");
+        }
     }
 
     /// <summary>

@@ -65,8 +65,8 @@ public class AR_14Tests : EngineTest
         Click(c.buttons.GetChild(2));
         Assert.Equal(new[] { "风速在111-135mph", "约合178-217km/h", "出现几率中等偏低，10.7%" }, Texts());
         Assert.Equal(Color.white, c.buttons.GetChild(2).GetComponent<Image>().color);
-        Assert.Equal(5, c.animator.GetInteger("level"));
-        Assert.Equal(new[] { 5 }, Shown(c.wind));
+        Assert.Equal(2, c.animator.GetInteger("level"));
+        Assert.Equal(new[] { 2 }, Shown(c.wind));
 
         Click(c.btn);
         EngineLoop.Run(0.7f);
@@ -92,6 +92,20 @@ public class AR_14Tests : EngineTest
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.one, Game_End.Instance.transform.localScale);
         Assert.Contains("游戏胜利", Visitor.Playing());
+    }
+
+    [Fact]
+    public void TheLastLevelButtonRaisesTheHurricaneToItAndBringsTheCardButton()
+    {
+        App.Open(14);
+        c = Object.FindObjectOfType<AR_14_Contro>();
+        Click(c.pop_title.GetChild(0).GetChild(1));
+        Click(c.buttons.GetChild(5));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(5, c.animator.GetInteger("level"));
+        Assert.Equal(new[] { 5 }, Shown(c.wind));
+        Assert.False(c.next_level.gameObject.activeSelf);
+        Assert.True(c.btn.gameObject.activeSelf);
     }
 
     [Fact]
