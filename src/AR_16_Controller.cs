@@ -122,6 +122,11 @@ public class AR_16_Controller : SingletonBehaviourBase<AR_16_Controller>
         {
             SwitchPose(Pose.TurnRight);
         }
+        // A centred stick levels the model again, unless Up or Down is held.
+        else if (!isPressed)
+        {
+            SwitchPose(Pose.Standby);
+        }
         // Beyond the 5 degree dead zone the forward move is applied a second time, doubling speed
         // while turning.
         if (axis < -5 || axis > 5)
@@ -156,6 +161,8 @@ public class AR_16_Controller : SingletonBehaviourBase<AR_16_Controller>
         {
             return;
         }
+        // The previous pose's tween stops here, so it cannot keep setting the rotation.
+        airModel.DOKill();
         Vector3 euler = airModel.localEulerAngles;
         switch (tmp)
         {

@@ -1,3 +1,4 @@
+using Luminosity.IO.Examples;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -106,5 +107,35 @@ public class AR_16Tests : EngineTest
         Click("Controller/End");
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.one, Object.FindObjectOfType<Game_End>().transform.localScale);
+    }
+
+    [Fact]
+    public void TheAircraftLevelsWhenTheStickIsCentredOrUpIsLetGoSoItBanksAgain()
+    {
+        App.Open(16);
+        Click("Pop/Panel/Pop0/Close");
+        EngineLoop.Run(0.8f);
+        Click("Buttons/Look");
+        EngineLoop.Run(0.5f);
+        Click("Buttons/Fly");
+        Transform air = GameObject.Find("Air").transform;
+        var stick = Get<VirtualJoystick>("Controller/Joystick");
+        var up = Get<EventTrigger>("Controller/Up");
+        for (int time = 0; time < 2; time++)
+        {
+            stick.OnPointerDown(At(stick.transform, 50, 0));
+            EngineLoop.Run(0.3f);
+            Assert.InRange(air.localEulerAngles.x, 340f, 350f);
+            stick.OnPointerUp(At(stick.transform, 0, 0));
+            EngineLoop.Run(1.5f);
+        }
+        for (int time = 0; time < 2; time++)
+        {
+            up.OnPointerDown(new PointerEventData());
+            EngineLoop.Run(0.3f);
+            Assert.InRange(air.localEulerAngles.z, 5f, 15f);
+            up.OnPointerUp(new PointerEventData());
+            EngineLoop.Run(1.5f);
+        }
     }
 }
