@@ -164,6 +164,8 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
 
     public void State2()
     {
+        // Stops a pending WaitChangeThis, so it cannot swap the earths after this.
+        StopAllCoroutines();
         earth1.SetActive(true);
         earth2.SetActive(false);
         AR_7_Pop2.Instance.ShowPop(2,true);
@@ -266,6 +268,8 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
         {
             for (int j = 0; j < ciGanXian[i].childCount; j++)
             {
+                // A fade-out still running stops without its callback, so no earth swap follows.
+                ciGanXian[i].GetChild(j).GetComponent<MeshRenderer>().materials[0].DOKill();
                 ciGanXian[i].GetChild(j).GetComponent<MeshRenderer>().materials[0].DOFloat(1, "_Opacity", 1).SetEase(Ease.Linear);
             }
         }

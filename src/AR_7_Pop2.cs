@@ -31,6 +31,7 @@ public class AR_7_Pop2 : SingletonBehaviourBase<AR_7_Pop2>
                     break;
                 case 2:
                     SingletonBehaviourBase<AR_7_Controller>.Instance.State2();
+                    continueBtn.gameObject.SetActive(false);
                     break;
                 case 3:
                     SingletonBehaviourBase<AR_7_Controller>.Instance.WaitToState2();

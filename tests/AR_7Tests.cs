@@ -56,6 +56,12 @@ public class AR_7Tests : EngineTest
         Assert.Equal(0f, Opacity(field));
         Assert.True(field.earth2.activeSelf && !field.earth1.activeSelf && pop2.texts[1].activeSelf);
         pop2.continueBtn.onClick.Invoke();
+        // A quick second tap reaches the button only while it is still shown.
+        EngineLoop.Step(0.02f);
+        if (pop2.continueBtn.gameObject.activeInHierarchy)
+        {
+            pop2.continueBtn.onClick.Invoke();
+        }
         EngineLoop.Run(1.1f);
         Assert.True(field.earth1.activeSelf && pop2.texts[2].activeSelf);
         Assert.Equal(1f, Opacity(field));

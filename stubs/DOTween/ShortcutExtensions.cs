@@ -12,6 +12,11 @@ namespace DG.Tweening
             return DOTween.Kill(t => ReferenceEquals(t.m_Target, target), complete);
         }
 
+        public static int DOKill(this Material target, bool complete = false)
+        {
+            return DOTween.Kill(t => ReferenceEquals(t.m_Target, target), complete);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Add(target, () => target.position, v => target.position = v, duration, Towards(endValue));
