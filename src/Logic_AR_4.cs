@@ -232,9 +232,9 @@ public class Logic_AR_4 : MonoBehaviour
             return;
         }
         wangzi.transform.forward = vector.normalized;
-        // Translate defaults to local space, so passing the world forward vector is read as a
-        // local direction.
-        wangzi.transform.Translate(wangzi.transform.forward * speed);
+        // The world forward vector is passed with Space.World; Translate would read it in local
+        // space otherwise.
+        wangzi.transform.Translate(wangzi.transform.forward * speed, Space.World);
     }
 
     private void GameBegin()

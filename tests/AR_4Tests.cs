@@ -96,4 +96,23 @@ public class AR_4Tests : EngineTest
         Assert.Same(GameObject.Find("Animals").transform, fly.transform.parent);
         Assert.Equal("蜜蜂", logic.knowledgeName.text);
     }
+
+    [Fact]
+    public void TheNetFliesStraightAtTheTappedInsect()
+    {
+        App.Open(4);
+        var logic = Object.FindObjectOfType<Logic_AR_4>();
+        logic.gameDescExitBtn.onClick.Invoke();
+        GameObject insect = GameObject.Find("Animals/zhonghuahuang");
+        Input.mousePosition = logic.mainCamera.WorldToScreenPoint(insect.transform.position);
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+        Vector3 start = logic.wangzi.transform.position;
+        EngineLoop.Run(0.5f);
+        Vector3 now = logic.wangzi.transform.position;
+        Visitor.Near((insect.transform.position - start).normalized, (now - start).normalized, 0.001f);
+        EngineLoop.Run(0.75f);
+        Assert.Same(logic.wangzi.transform, insect.transform.parent);
+    }
 }
