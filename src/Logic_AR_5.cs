@@ -411,11 +411,13 @@ public class Logic_AR_5 : MonoBehaviour
     }
 
     /// <summary>
-    /// Shared by both drag steps. The loop sound id is kept so that Step1 and Step2 can stop it.
+    /// Shared by both drag steps. The loop sound id is kept so that the next drag, Step1 and Step2
+    /// can stop it.
     /// </summary>
     private void Op0DragBegin(Vector2 pos)
     {
         op0dragBegin = pos;
+        SingletonMono<SimpleAudioMgr>.Instance.StopSfx(_soundId);
         if(_step==0){
             _soundId = SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("搓泥条",0,1,true);
         }

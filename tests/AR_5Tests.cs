@@ -38,6 +38,7 @@ public class AR_5Tests : EngineTest
         Assert.False(logic.ronglu.activeSelf);
         Rub(logic.model1, 30);
         Assert.True(logic.ronglu.activeSelf && logic.Ops[2].activeSelf);
+        Assert.False(Visitor.Plays("搓泥条"));
         Assert.False(logic.luoxuan.activeSelf || logic.modelCuoni.activeSelf);
 
         Visitor.Drop(logic.moveItems[1]);
