@@ -174,8 +174,8 @@ public class AR_24_Contro : ControParent
         buttons[4].gameObject.SetActive(true);
         // 转换为png图片
         byte[] bytes = mTexture2D.EncodeToPNG();
-        // The relative name is resolved against the process working directory.
-        System.IO.File.WriteAllBytes(mFileName, bytes);
+        // Saved as a .png in the app's writable data folder.
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, mFileName + ".png"), bytes);
     }
 
     /// <summary>

@@ -21,7 +21,6 @@ public class AR_24Tests : EngineTest
     [Fact]
     public void PartsDroppedOnTheRobotBringTheDancerWhosePhotoIsFramedAndSavedBeforeTheEnd()
     {
-        File.Delete("photo");
         App.Open(24);
         Transform robot = GameObject.Find("Robot").transform, part1 = Ui.Find("Contro/Elements/Part1");
         Vector3 home = part1.position;
@@ -63,8 +62,7 @@ public class AR_24Tests : EngineTest
         RawImage photo = Get<RawImage>("Contro/PhotoArea");
         Assert.Equal(Screen.width, photo.texture.width);
         Assert.Equal(1f, photo.color.a);
-        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes("photo").Take(4));
-        File.Delete("photo");
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(dataPath, "photo.png")).Take(4));
 
         Click("Contro/Complete");
         EngineLoop.Run(0.5f);
