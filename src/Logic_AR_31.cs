@@ -365,6 +365,9 @@ public class Logic_AR_31 : MonoBehaviour
         {
             var lineItem = _lineItems[i];
 
+            // Stops the flashes of the previous round, so their callbacks cannot hide items of
+            // this one.
+            lineItem.frame.DOKill();
             // Clears any wrong or selected highlight left over from a previous round.
             lineItem.wrongTbg.enabled = false;
             lineItem.selectTbg.enabled = false;
@@ -373,8 +376,10 @@ public class Logic_AR_31 : MonoBehaviour
             lineItem.descOutlineLabel.color = normalColor;
             lineItem.frame.color = normalColor;
             lineItem.obj.SetActive(true);
+            lineItem.obj.GetComponent<Button>().interactable = true;
         }
 
+        _selectedItem = -1;
         leftTime = totalTime;
         // One pair for every two items, e.g. 12 items give 6 pairs.
         _leftPair = _lineItems.Length / 2;
@@ -434,6 +439,9 @@ public class Logic_AR_31 : MonoBehaviour
             item.SetState(1);
             last.SetColor(selectColor);
             last.SetState(1);
+            // A matched pair takes no more taps while it flashes.
+            item.obj.GetComponent<Button>().interactable = false;
+            last.obj.GetComponent<Button>().interactable = false;
 
             // Five 0.3 s yoyo loops flash the frame for 1.5 s. An odd loop count ends on
             // normalColor before the item is hidden.

@@ -77,6 +77,7 @@ public class AR_31Tests : EngineTest
         Item(2).onClick.Invoke();
         Assert.True(Plays("错误"));
         Assert.True(Item(0).transform.Find("bgwrong").GetComponent<Image>().enabled);
+        Item(4).onClick.Invoke();
         EngineLoop.Run(61f);
         Assert.True(ar.lineFail.activeSelf);
 
@@ -84,8 +85,30 @@ public class AR_31Tests : EngineTest
         EngineLoop.Run(0.5f);
         Assert.False(ar.lineFail.activeSelf);
         Assert.Equal("0 : 59", ar.stage2MiddleTime.text);
+        Item(2).onClick.Invoke();
+        Assert.True(Item(2).transform.Find("bgchoose").GetComponent<Image>().enabled);
         ar.lineFailBackBtn.onClick.Invoke();
         Assert.True(ar.chooseGamePad.activeSelf);
+    }
+
+    [Fact]
+    public void AMatchedPairCountsOnceAndARetryDuringTheLastFlashKeepsEveryItem()
+    {
+        PlayBubbles();
+        StartPairs();
+        for (int i = 0; i < 12; i += 2)
+        {
+            Press(Item(i));
+            Press(Item(i + 1));
+            Press(Item(i));
+            Press(Item(i + 1));
+            Assert.Equal(i == 10, ar.lineSuccess.activeSelf);
+        }
+        Press(ar.successRetryBtn);
+        EngineLoop.Run(2f);
+        Assert.True(Item(10).gameObject.activeSelf && Item(11).gameObject.activeSelf);
+        Press(Item(10));
+        Assert.True(Item(10).transform.Find("bgchoose").GetComponent<Image>().enabled);
     }
 
     [Fact]
