@@ -107,10 +107,12 @@ public class AR_16_Pop : SingletonBehaviourBase<AR_16_Pop>
         PlayClick();
         GetComponent<Image>().raycastTarget = false;
         image.color = Color.clear;
+        // The closing pop is kept here, since another may open before the shrink finishes.
+        int index = _index;
         transChild.DOScale(Vector3.zero, 0.35f).SetEase(Ease.Linear).OnComplete(() =>
         {
-            pops[_index].SetActive(false);
-            switch (_index) 
+            pops[index].SetActive(false);
+            switch (index) 
             {
                 // Closing the intro pop 0 opens the first Pop1 panel.
                 case 0:

@@ -36,6 +36,7 @@ public class AR_28_Radius : SingletonBehaviourBase<AR_28_Radius>
     public void Close()
     {
         _12.gameObject.SetActive(false);
+        title.gameObject.SetActive(false);
         gameObject.SetActive(false);
     }
     public void OpenPge(int index)

@@ -238,13 +238,12 @@ public class Logic_AR_25 : MonoBehaviour
         step2PopDesc.SetActive(false);
         step2Figue.gameObject.SetActive(true);
         int count = 0;
-        // Counts only leading visited hotspots in order, so a gap stops the count even if later
-        // ones were visited.
+        // Counts every visited hotspot, in any order.
         for (int i = 0; i < step2Clicks.Length; i++)
         {
             if (step2Clicks[i] == false)
             {
-                break;
+                continue;
             }
 
             count++;

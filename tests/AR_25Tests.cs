@@ -79,7 +79,7 @@ public class AR_25Tests : EngineTest
             Visit(spot);
         }
         Assert.True(ar.step2tip1.activeSelf);
-        Assert.Equal(0.4f, ar.step2Figue.alpha, 3);
+        Assert.Equal(0.88f, ar.step2Figue.alpha, 3);
         Assert.False(ar.step2FiguePress.enabled);
 
         Visit(spots[0]);
