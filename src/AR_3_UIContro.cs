@@ -74,13 +74,15 @@ public class AR_3_UIContro : SingletonBehaviourBase<AR_3_UIContro>
     }
 
     public void TransTextPos() {
+        RectTransform canvas = transform.parent.GetComponent<RectTransform>();
         for (int i = 0; i < AR_buds.childCount; i++)
         {
             Vector3 worldPos = AR_buds.GetChild(i).position;
-            Vector2 uiPos = WorldToUGUIPosition(transform.parent.GetComponent<RectTransform>(),currentCam, worldPos);
+            Vector2 uiPos = WorldToUGUIPosition(canvas,currentCam, worldPos);
             // Assumes textArray has at least as many children as AR_buds, matched by index; the
-            // 50-unit offset shifts each label left of its bud.
-            textArray.GetChild(i).position = new Vector3(uiPos.x-50,uiPos.y,0);
+            // 50-unit offset shifts each label left of its bud. The canvas point, counted from its
+            // bottom-left corner, is turned into a world position through the canvas.
+            textArray.GetChild(i).position = canvas.TransformPoint(new Vector3(uiPos.x-50+canvas.rect.x,uiPos.y+canvas.rect.y,0));
         }
     }
     public static Vector2 WorldToUGUIPosition(RectTransform canvasRectTransform, Camera camera, Vector3 worldPosition)

@@ -89,6 +89,18 @@ public class AR_3Tests : EngineTest
     }
 
     [Fact]
+    public void OnAScreenUnlikeTheCanvasReferenceTheLabelsStillStandBesideTheirBuds()
+    {
+        Screen.width = 2560;
+        Screen.height = 1600;
+        OpenAndFind();
+        float scale = ui.transform.parent.lossyScale.x;
+        Assert.NotEqual(1f, scale, 2);
+        Vector3 bud = ui.currentCam.WorldToScreenPoint(ui.AR_buds.GetChild(5).position);
+        Visitor.Near(new Vector3(bud.x - 50 * scale, bud.y, 0), ui.textArray.GetChild(5).position);
+    }
+
+    [Fact]
     public void LosingTheClockMidBloomPutsTheBudBackAndNoCardFollows()
     {
         OpenAndFind();

@@ -42,6 +42,10 @@ public static class AR_3Scene
         tracker.aR_3_Target = clock;
 
         RectTransform canvas = Host.Canvas("Canvas");
+        CanvasScaler scaler = canvas.gameObject.AddComponent<CanvasScaler>();
+        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        scaler.referenceResolution = new Vector2(1920, 1080);
+        scaler.matchWidthOrHeight = 0.5f;
         AR_3_UIContro ui = Host.Ui<AR_3_UIContro>(canvas, "UIContro");
         ui.ap1 = ui.gameObject.AddComponent<AudioPlayer>();
         ui.ap2 = ui.gameObject.AddComponent<AudioPlayer>();

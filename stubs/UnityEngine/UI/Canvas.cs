@@ -13,7 +13,8 @@ namespace UnityEngine
 
     // A root canvas drives its RectTransform as Unity does: in Screen Space - Overlay it covers the
     // screen with one unit a pixel (world x, y are screen pixels); in Screen Space - Camera it fills
-    // its camera's view at a distance of 100 units; in World Space it is left where it is.
+    // its camera's view at a distance of 100 units; in World Space it is left where it is. A
+    // CanvasScaler on it makes each unit that many pixels (the canvas that many times smaller).
     [RequireComponent(typeof(RectTransform))]
     [DisallowMultipleComponent]
     public sealed class Canvas : Behaviour
@@ -66,16 +67,18 @@ namespace UnityEngine
             }
             float width = Screen.width;
             float height = Screen.height;
+            UI.CanvasScaler scaler = GetComponent<UI.CanvasScaler>();
+            float scale = scaler != null ? scaler.Factor() : 1f;
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.zero;
             rect.pivot = new Vector2(0.5f, 0.5f);
-            rect.sizeDelta = new Vector2(width, height);
+            rect.sizeDelta = new Vector2(width / scale, height / scale);
             Camera camera = m_WorldCamera;
             if (m_RenderMode == RenderMode.ScreenSpaceOverlay || camera == null)
             {
                 rect.rotation = Quaternion.identity;
                 rect.position = new Vector3(width * 0.5f, height * 0.5f, 0f);
-                SetLossyScale(rect, 1f);
+                SetLossyScale(rect, scale);
                 return;
             }
             Transform eye = camera.transform;
@@ -84,7 +87,7 @@ namespace UnityEngine
                 : 2f * PlaneDistance * (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
             rect.rotation = eye.rotation;
             rect.position = eye.position + eye.forward * PlaneDistance;
-            SetLossyScale(rect, height == 0f ? 1f : viewHeight / height);
+            SetLossyScale(rect, (height == 0f ? 1f : viewHeight / height) * scale);
         }
 
         private static void SetLossyScale(Transform t, float scale)
