@@ -14,6 +14,7 @@ namespace UnityEngine
     // A root canvas drives its RectTransform as Unity does: in Screen Space - Overlay it covers the
     // screen with scaleFactor pixels a unit (world x, y are screen pixels); in Screen Space - Camera
     // it fills its camera's view at a distance of 100 units; in World Space it is left where it is.
+    // A CanvasScaler on it sets scaleFactor from the screen.
     [RequireComponent(typeof(RectTransform))]
     [DisallowMultipleComponent]
     public sealed class Canvas : Behaviour
@@ -73,6 +74,11 @@ namespace UnityEngine
             }
             float width = Screen.width;
             float height = Screen.height;
+            UI.CanvasScaler scaler = GetComponent<UI.CanvasScaler>();
+            if (scaler != null)
+            {
+                m_ScaleFactor = scaler.Factor();
+            }
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.zero;
             rect.pivot = new Vector2(0.5f, 0.5f);
