@@ -696,7 +696,8 @@ public class AR_33_Enemyitem : MonoBehaviour
                         BaoZha.gameObject.SetActive(true);
                     }
                     // Enemy planes stay for 1 s so the explosion can show, while power-ups
-                    // disappear at once.
+                    // disappear at once. The collider goes off, so later shots score no more.
+                    GetComponent<Collider2D>().enabled = false;
                     StartCoroutine(_Destroy());
                     break;
                 case EnemyType.Invincible:
@@ -827,7 +828,7 @@ public class AR_33_PlanePlayerMgr : MonoBehaviour
             #region 秒
             if (m_Second > 59)
             {
-                m_Second = (int)(m_Timer - m_Minute * 60);
+                m_Second = (int)m_Timer % 60;
             }
 
             #endregion
@@ -835,12 +836,12 @@ public class AR_33_PlanePlayerMgr : MonoBehaviour
             m_Minute = (int)(m_Timer / 60);
             if (m_Minute > 59)
             {
-                m_Minute -= m_Hour * 60;
+                m_Minute %= 60;
             }
 
             #endregion
             #region 时
-            m_Hour = m_Minute / 60;
+            m_Hour = (int)(m_Timer / 3600);
             if (m_Hour >= 24)
             {
                 m_Timer = 0;

@@ -193,6 +193,32 @@ public class AR_33Tests : EngineTest
     }
 
     [Fact]
+    public void AnEnemyPlaneScoresOnceThoughLaterShotsReachItWhileItExplodes()
+    {
+        AR_33_PlanePlayerMgr plane = StartPlaneGame();
+        Fly(new Vector2(60, -60), 0.4f);
+        Fly(new Vector2(0, -60), 0.6f);
+        AR_33_Enemyitem target = Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+        EventTrigger fire = Find(_mgr, "SheJi_But").GetComponent<EventTrigger>();
+        fire.OnPointerDown(new PointerEventData());
+        var exploded = new System.Collections.Generic.HashSet<AR_33_Enemyitem>();
+        for (int frame = 0; frame < 60 * 3; frame++)
+        {
+            if (frame == 40)
+            {
+                fire.OnPointerUp(new PointerEventData());
+                Aside();
+            }
+            EngineLoop.Step(1f / 60f);
+            exploded.UnionWith(Object.FindObjectsOfType<AR_33_Enemyitem>().Where(e => e.BaoZha != null && e.BaoZha.activeSelf));
+        }
+        // Three shots: each enemy a shot meets scores once, a power-up as it is granted.
+        Assert.Contains(target, exploded);
+        int powerUps = int.Parse(Text(_mgr, "Invincible_Text")) + int.Parse(Text(_mgr, "Shotgun_Text"));
+        Assert.Equal((10 * (exploded.Count + powerUps)).ToString(), Text(_mgr, "Grade"));
+    }
+
+    [Fact]
     public void ShotEnemiesScoreAndPowerUpsShieldOrSpreadTheShotsForFiveSeconds()
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
