@@ -49,8 +49,8 @@ public class RubbishItem : MonoBehaviour
         }
         isPointerClick = true;
 
-        // The local position of Target is used as a world destination for DOMove.
-        transform.DOMove(Target.localPosition, 1f);
+        // Flies to Target's world position, wherever its parent lies.
+        transform.DOMove(Target.position, 1f);
         transform.DOScale(Amplification, 1f).OnComplete(() => {
   
             // Selection happens only after the enlarge animation, so the bins unlock only once the

@@ -26,6 +26,7 @@ public class GarbageSortingMgrTests : EngineTest
     {
         Tap(item);
         EngineLoop.Run(1.1f);
+        Near(item.Target.position, item.transform.position);
         Assert.Equal(item.RubbishItemName, Text(_ui, "RubbishNameText"));
         Tap(bin);
         EngineLoop.Run(0.2f);

@@ -3,7 +3,8 @@ using static SceneKit;
 using Type = GarbageSortingMgr.TrashCanType;
 
 /// <summary>
-/// Garbage sorting: twelve items and six bins in the world, the pages and score on a canvas.
+/// Garbage sorting: twelve items and six bins in the world, 10 units ahead, the pages and score
+/// on a canvas.
 /// </summary>
 public static class GarbageSortingMgrScene
 {
@@ -21,6 +22,7 @@ public static class GarbageSortingMgrScene
     {
         GarbageSortingMgr mgr = new GameObject("GarbageSorting").AddComponent<GarbageSortingMgr>();
         Transform world = mgr.transform;
+        world.position = new Vector3(0, 0, 10);
         Player(world, "ClickAudio", "点击");
         Player(world, "AwardedMarks", "垃圾分类加分");
         Player(world, "Deduction", "垃圾分类扣分");
