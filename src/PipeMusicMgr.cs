@@ -183,6 +183,9 @@ public class PipeMusicMgr : MonoBehaviour
                 TransformHelper.RenvaDexShowHideFindChild(transform, "RecordButton").Show();
                 TransformHelper.RenvaDexShowHideFindChild(transform, "RecordAnim").HideImmediately();
                 SoundWave.Stop();
+                // The recording and timer started on the press stop too.
+                SoundRecording.instance.StopRecorde();
+                ShutTimer();
             }
         });
 

@@ -52,7 +52,7 @@ public class PipeMusicMgrTests : EngineTest
             {
                 Hold(0.9f);
                 Assert.True(Shown(ui, "RecordButton"));
-                Assert.False(Shown(ui, "RecordAnim"));
+                Assert.False(Shown(ui, "RecordAnim") || Microphone.IsRecording(null));
             }
             Hold(1.1f);
             Assert.False(Microphone.IsRecording(null));
