@@ -43,18 +43,22 @@ public class TianGongHaoMgr : MonoBehaviour
         yield return new WaitForSeconds(30);
         isOpen = false;
     }
-     public void FixedUpdate()
-     {
-        // Nothing moves, falls or reads input before OpenTianGongHao or after the timer or Shut.
-        if (!isOpen)
-        {
-            return;
-        }
-         // GetKeyDown in FixedUpdate can miss a press that lands on a frame with no physics step.
+    public void Update()
+    {
+         // Key-down is read every rendered frame, so no press is lost on a frame with no physics
+         // step; UpLoading_Fun ignores it while the craft is not open.
          if(Input.GetKeyDown(KeyCode.Space))
          {
              UpLoading_Fun();
          }
+    }
+     public void FixedUpdate()
+     {
+        // Nothing moves or falls before OpenTianGongHao or after the timer or Shut.
+        if (!isOpen)
+        {
+            return;
+        }
          // Falling pauses while a boost tween runs, so the tween and the per-step fall never write
          // the position at the same time.
          if (!isUpLoadingSpeed)
@@ -67,7 +71,7 @@ public class TianGongHaoMgr : MonoBehaviour
              Satellite.localEulerAngles = new Vector3(Satellite.localEulerAngles.x, Satellite.localEulerAngles.y, SatelliteEuler);
          }
 
-        // UpLoadingSpeed is reset every step, so it only holds 0.48 for the step that boosts.
+        // UpLoadingSpeed is reset every step, so it holds 0.48 only until the step after a boost.
         UpLoadingSpeed = 0;
 
  

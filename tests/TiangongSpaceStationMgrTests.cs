@@ -84,4 +84,27 @@ public class TiangongSpaceStationMgrTests : EngineTest
         Assert.False(Shown(ui, "page_Theory"));
         Assert.True(Shown(ui, "GameVictory"));
     }
+
+    [Fact]
+    public void EachTapOfSpaceBoostsAlsoOnFramesWithoutAPhysicsStep()
+    {
+        App.OpenGame("TiangongSpaceStationMgr");
+        Transform ui = TiangongSpaceStationMgr.instance.transform;
+        Transform craft = TianGongHaoMgr.Instance.transform;
+        Click(ui, "page_1_InteractExit");
+        Click(ui, "page_2_OpenGame");
+        // At 120 frames a second, physics steps at 50 a second fall on fewer than half the frames.
+        for (int tap = 0; tap < 4; tap++)
+        {
+            Input.SetKey(KeyCode.Space, true);
+            EngineLoop.Step(1f / 120f);
+            Input.SetKey(KeyCode.Space, false);
+            Assert.True(Shown(craft, "TianGongHao_Penhuo"), "tap " + tap);
+            for (int frame = 0; frame < 65; frame++)
+            {
+                EngineLoop.Step(1f / 120f);
+            }
+            Assert.False(Shown(craft, "TianGongHao_Penhuo"));
+        }
+    }
 }
