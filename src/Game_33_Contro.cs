@@ -356,6 +356,17 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         this.levelInt = levelInt;
         gameFeild.gameObject.SetActive(false);
         gamePause = false;
+        // Each level adds its train and light listeners, so a replayed level first drops those of
+        // its earlier run.
+        foreach (Game_33_TweenTrain train in levelScenes[levelInt].GetComponentsInChildren<Game_33_TweenTrain>(true))
+        {
+            train.TweenEnd.RemoveAllListeners();
+            train.AnimEnd.RemoveAllListeners();
+        }
+        foreach (Game_33_LightBtn light in new[] { level_2_Light, level_3_Light, level_4_Light, level_5_Light })
+        {
+            light.lightEvent.RemoveAllListeners();
+        }
         switch (level)
         {
             case Level.level_1:
@@ -1081,8 +1092,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
     }
 
     /// <summary>
-    /// Level 2 uses red, green, red1 and red2; the red route is split across three segments. Unlike
-    /// other levels, the green train and signal callbacks here do not check gamePause.
+    /// Level 2 uses red, green, red1 and red2; the red route is split across three segments.
     /// </summary>
     private void Level_2()
     {
@@ -1108,6 +1118,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         level_2_Light.lightEvent.AddListener((LG lg) =>
         {
             PlayTips();
+            if (gamePause) return;
             Debug.Log($"lg:{lg}");
             switch (lg)
             {
@@ -1142,6 +1153,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         // straight, and stop 3 wins the level.
         green.TweenEnd.AddListener((int step) =>
         {
+            if (gamePause) return;
             switch (step)
             {
                 case 1:
@@ -1303,6 +1315,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         // flags.
         orange.TweenEnd.AddListener((int step) =>
         {
+            if (gamePause) return;
             switch (step)
             {
                 case 1:
@@ -1346,6 +1359,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         // check of its own.
         orange1.AnimEnd.AddListener((int step) =>
         {
+            if (gamePause) return;
             if (step == 1)
             {
                 Game_33_LevelTipCtr.Instance.Show();
@@ -1354,6 +1368,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
 
         green.TweenEnd.AddListener((int step) =>
         {
+            if (gamePause) return;
             switch (step)
             {
                 case 1:
@@ -1381,6 +1396,7 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
 
         green.AnimEnd.AddListener((int step) =>
         {
+            if (gamePause) return;
             if (step == 1)
             {
                 green.PlayTween(true);

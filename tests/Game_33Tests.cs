@@ -97,6 +97,29 @@ public class Game_33Tests : EngineTest
     }
 
     [Fact]
+    public void AfterALossInLevel2TheOtherTrainStopsCountingAndResetJoinsTheLightOnce()
+    {
+        ToLevel1();
+        Tap(game.level_1_SquareTip);
+        EngineLoop.Run(10.5f);
+        Tap(game.level_1_SquareTip);
+        EngineLoop.Run(7.5f);
+        Pass(1);
+
+        // Red meets its first switch straight and fails; green then reaches the green light.
+        EngineLoop.Run(4.6f);
+        Assert.True(game.gameFeild.gameObject.activeSelf);
+        EngineLoop.Run(1.1f);
+        Assert.Equal(Vector3.one, game.gameFeild.GetChild(0).localScale);
+
+        var log = new System.Collections.Generic.List<string>();
+        Application.logMessageReceived += (message, stack, type) => log.Add(message);
+        Tap(game.gameFeild.GetChild(0).GetChild(1));
+        Tap(game.level_2_Light);
+        Assert.Equal(new[] { "lg:Red" }, log.Where(m => m.StartsWith("lg:")));
+    }
+
+    [Fact]
     public void AWrongRouteFailsThenResetReplaysTheLevelAndRetryReloadsTheGame()
     {
         ToLevel1();
