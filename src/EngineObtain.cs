@@ -19,7 +19,7 @@ public class EngineObtain : MonoBehaviour
 
     public void Start()
     {
-        // Button listeners are added once here. Each entry method only swaps the stored callback,
+        // Button listeners are added once here. Each entry method swaps the stored callback,
         // so repeated runs do not stack listeners.
         SucceedInit();
         PerformanceInit();
@@ -131,6 +131,15 @@ public class EngineObtain : MonoBehaviour
     public void Question(UnityAction Finish)
     {
         QuestionUnityAction = Finish;
+        // Each run starts with no answer chosen and no mistake marks from an earlier run.
+        transform.RenvaDexTextMeshProFindChild("answer").text = null;
+        foreach (string option in new[] { "A", "B", "C", "D" })
+        {
+            if (transform.RenvaDexButtonFindChild(option))
+            {
+                transform.RenvaDexButtonFindChild(option).transform.RenvaDexShowHideFindChild("mistake").Hide();
+            }
+        }
         transform.RenvaDexShowHideFindChild("Question").Show();
     }
 
