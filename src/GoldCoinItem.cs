@@ -40,6 +40,8 @@ public class GoldCoinItem : MonoBehaviour
             boxCollider = gameObject.AddComponent<BoxCollider>();
         }
         boxCollider.isTrigger = true;
+        // A coin collected earlier turned its collider off; a reused coin can be collected again.
+        boxCollider.enabled = true;
     }
 
     public void OnTriggerEnter(Collider other)
