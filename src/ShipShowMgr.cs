@@ -127,6 +127,8 @@ public class ShipShowMgr : MonoBehaviour
             }
             else
             {
+                // Without the loop the index stops at either end.
+                index = Mathf.Clamp(index, 0, DisplayObj.Length - 1);
                 //显示左中右
                 if (0 <= index - 1 && index - 1 < DisplayObj.Length)
                 {
