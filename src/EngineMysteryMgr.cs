@@ -211,6 +211,8 @@ public class EngineMysteryMgr : MonoBehaviour
         {
             MoveMapTween.Kill();
         }
+        // Lane input stops until TryAgain's countdown starts the stage again.
+        isMove = false;
         GameOpen(GameOpenduration, GameOpendelay, GameOpenunityAction);
         transform.RenvaDexShowHideFindChild("GameFailed").Show();
     }

@@ -57,7 +57,7 @@ public class MobiusStripMgr : MonoBehaviour
             if (MouseMap)
             {
                 MouseMap.playbackTime = 0;
-                MouseMap.Play("PaoDao");
+                MouseMap.Play("PaoDao", 0, 0);
             }
             // pathAnimator is set only in ToRunCool, so this button works only after a level has
             // been started from the picker; on completion step 5 shows the StageClear screen.
