@@ -192,13 +192,20 @@ public class AR_33Tests : EngineTest
         Assert.True(Shown(_mgr, "page_Select") && !Shown(_mgr, "GameVictory"));
     }
 
-    [Fact]
-    public void AnEnemyPlaneScoresOnceThoughLaterShotsReachItWhileItExplodes()
+    /// The plane game, the plane down beside the lane the enemies come down, then into it under an
+    /// enemy plane to shoot it; returns that enemy.
+    private AR_33_Enemyitem UnderAnEnemyPlane()
     {
         AR_33_PlanePlayerMgr plane = StartPlaneGame();
         Fly(new Vector2(60, -60), 0.4f);
         Fly(new Vector2(0, -60), 0.6f);
-        AR_33_Enemyitem target = Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+        return Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+    }
+
+    [Fact]
+    public void AnEnemyPlaneScoresOnceThoughLaterShotsReachItWhileItExplodes()
+    {
+        AR_33_Enemyitem target = UnderAnEnemyPlane();
         EventTrigger fire = Find(_mgr, "SheJi_But").GetComponent<EventTrigger>();
         fire.OnPointerDown(new PointerEventData());
         var exploded = new System.Collections.Generic.HashSet<AR_33_Enemyitem>();
@@ -221,11 +228,8 @@ public class AR_33Tests : EngineTest
     [Fact]
     public void ShotEnemiesScoreAndPowerUpsShieldOrSpreadTheShotsForFiveSeconds()
     {
-        AR_33_PlanePlayerMgr plane = StartPlaneGame();
-        // Down beside the lane the enemies come down; into it under an enemy plane to shoot it.
-        Fly(new Vector2(60, -60), 0.4f);
-        Fly(new Vector2(0, -60), 0.6f);
-        AR_33_Enemyitem target = Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+        AR_33_Enemyitem target = UnderAnEnemyPlane();
+        AR_33_PlanePlayerMgr plane = AR_33_PlanePlayerMgr.Instance;
         Shoot();
         AR_33_Bullet bullet = Object.FindObjectOfType<AR_33_Bullet>();
         Aside();
