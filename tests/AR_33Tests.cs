@@ -192,14 +192,44 @@ public class AR_33Tests : EngineTest
         Assert.True(Shown(_mgr, "page_Select") && !Shown(_mgr, "GameVictory"));
     }
 
+    /// The plane game, the plane down beside the lane the enemies come down, then into it under an
+    /// enemy plane to shoot it; returns that enemy.
+    private AR_33_Enemyitem UnderAnEnemyPlane()
+    {
+        AR_33_PlanePlayerMgr plane = StartPlaneGame();
+        Fly(new Vector2(60, -60), 0.4f);
+        Fly(new Vector2(0, -60), 0.6f);
+        return Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+    }
+
+    [Fact]
+    public void AnEnemyPlaneScoresOnceThoughLaterShotsReachItWhileItExplodes()
+    {
+        AR_33_Enemyitem target = UnderAnEnemyPlane();
+        EventTrigger fire = Find(_mgr, "SheJi_But").GetComponent<EventTrigger>();
+        fire.OnPointerDown(new PointerEventData());
+        var exploded = new System.Collections.Generic.HashSet<AR_33_Enemyitem>();
+        for (int frame = 0; frame < 60 * 3; frame++)
+        {
+            if (frame == 40)
+            {
+                fire.OnPointerUp(new PointerEventData());
+                Aside();
+            }
+            EngineLoop.Step(1f / 60f);
+            exploded.UnionWith(Object.FindObjectsOfType<AR_33_Enemyitem>().Where(e => e.BaoZha != null && e.BaoZha.activeSelf));
+        }
+        // Three shots: each enemy a shot meets scores once, a power-up as it is granted.
+        Assert.Contains(target, exploded);
+        int powerUps = int.Parse(Text(_mgr, "Invincible_Text")) + int.Parse(Text(_mgr, "Shotgun_Text"));
+        Assert.Equal((10 * (exploded.Count + powerUps)).ToString(), Text(_mgr, "Grade"));
+    }
+
     [Fact]
     public void ShotEnemiesScoreAndPowerUpsShieldOrSpreadTheShotsForFiveSeconds()
     {
-        AR_33_PlanePlayerMgr plane = StartPlaneGame();
-        // Down beside the lane the enemies come down; into it under an enemy plane to shoot it.
-        Fly(new Vector2(60, -60), 0.4f);
-        Fly(new Vector2(0, -60), 0.6f);
-        AR_33_Enemyitem target = Into(plane, 350, AR_33_Enemyitem.EnemyType.EnemyPlane)[0];
+        AR_33_Enemyitem target = UnderAnEnemyPlane();
+        AR_33_PlanePlayerMgr plane = AR_33_PlanePlayerMgr.Instance;
         Shoot();
         AR_33_Bullet bullet = Object.FindObjectOfType<AR_33_Bullet>();
         Aside();
