@@ -165,7 +165,7 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
     public void State2()
     {
         // Stops a pending WaitChangeThis, so it cannot swap the earths after this.
-        StopAllCoroutines();
+        StopCoroutine("WaitChangeThis");
         earth1.SetActive(true);
         earth2.SetActive(false);
         AR_7_Pop2.Instance.ShowPop(2,true);
@@ -176,7 +176,7 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
     {
         // Stops any pending WaitChange or WaitChangeThis so it cannot reshow lines or swap earths
         // after this reset.
-        StopAllCoroutines();
+        StopCoroutine("WaitChangeThis");
         earth1.SetActive(true);
         earth2.SetActive(false);
         Tips1.gameObject.SetActive(true);
