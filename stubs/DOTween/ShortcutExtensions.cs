@@ -7,12 +7,7 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            return DOTween.Kill(t => ReferenceEquals(t.m_Target, target), complete);
-        }
-
-        public static int DOKill(this Material target, bool complete = false)
+        public static int DOKill(this UnityEngine.Object target, bool complete = false)
         {
             return DOTween.Kill(t => ReferenceEquals(t.m_Target, target), complete);
         }
