@@ -171,12 +171,12 @@ public class GameMain : SingletonMono<GameMain>
         CurrentArID = id;
         // The guide is shown only if a "StartScreen-<id>" asset exists; a failed load hides it.
         var loadData = Addressables.LoadAssetAsync<GameObject>("StartScreen-" + CurrentArID);
-        loadData.Completed += delegate (AsyncOperationHandle<GameObject> Handheld)
+        loadData.Completed += delegate (AsyncOperationHandle<GameObject> handle)
         {
-            switch (Handheld.Status)
+            switch (handle.Status)
             {
                 case AsyncOperationStatus.Succeeded:
-                    if (Handheld.Result)
+                    if (handle.Result)
                     {
                         Signals.Get<ShowGuideSignal>().Dispatch(true);
                     }
@@ -186,7 +186,7 @@ public class GameMain : SingletonMono<GameMain>
                     break;
             }
             // The load only tells whether the guide exists.
-            Addressables.Release(Handheld);
+            Addressables.Release(handle);
         };
     }
 
@@ -197,9 +197,9 @@ public class GameMain : SingletonMono<GameMain>
         SceneMgr.Instance.LoadAddressableScene(scene, LoadSceneMode.Single);
     }
 
-    void OnChooseAr(int index)
+    void OnChooseAr(int id)
     {
-        CurrentArID = index;
+        CurrentArID = id;
         LoadAR();
     }
 
@@ -295,20 +295,20 @@ public class GameMain : SingletonMono<GameMain>
         LoadAR();
     }
 
-    void OnSceneUnLoaded(Scene arg0)
+    void OnSceneUnLoaded(Scene scene)
     {
-        Debug.Log("OnSceneUnLoaded " + arg0.name);
+        Debug.Log("OnSceneUnLoaded " + scene.name);
         // Audio keeps playing through the "Loading" scene and stops when any other scene unloads.
-        if (arg0.name != "Loading")
+        if (scene.name != "Loading")
         {
             SimpleAudioMgr.Instance.StopAll();
         }
     }
 
-    void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        Debug.Log("OnSceneLoaded " + arg0.name);
-        if (arg0.name == "Empty")
+        Debug.Log("OnSceneLoaded " + scene.name);
+        if (scene.name == "Empty")
         {
             // show ar page
             if (loadAll)
@@ -324,19 +324,19 @@ public class GameMain : SingletonMono<GameMain>
             WebCam.Instance.StopCam();
             ReLoad();
         }
-        if (arg0.name == "Loading")
+        if (scene.name == "Loading")
         {
             Signals.Get<ARScanSignal>().Dispatch(false);
         }
-        if (arg0.name == "Init")
+        if (scene.name == "Init")
         {
             OpenAr();
         }
     }
 
-    void OnActiveSceneChanged(Scene arg0, Scene arg1)
+    void OnActiveSceneChanged(Scene previous, Scene next)
     {
-        Debug.Log("OnActiveSceneChanged " + arg0.name + " " + arg1.name);
+        Debug.Log("OnActiveSceneChanged " + previous.name + " " + next.name);
     }
 
     public void ReTry()
