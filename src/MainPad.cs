@@ -153,11 +153,11 @@ public class MainPad : MonoBehaviour
                 // The key depends on the id, so a prefab named StartScreen followed by a dash and
                 // the id must exist for each item.
                 Addressables.LoadAssetAsync<GameObject>($"StartScreen-{GameMain.CurrentArID}")
-                    .Completed += Handheld =>
+                    .Completed += handle =>
                 {
-                    if (Handheld.Status == AsyncOperationStatus.Succeeded)
+                    if (handle.Status == AsyncOperationStatus.Succeeded)
                     {
-                        var prefab = Handheld.Result;
+                        var prefab = handle.Result;
                         if (prefab != null)
                         {
                             // Destroy the earlier screen so repeated show signals never stack
@@ -171,7 +171,7 @@ public class MainPad : MonoBehaviour
                             {
                                 Addressables.Release(_startUpHandle);
                             }
-                            _startUpHandle = Handheld;
+                            _startUpHandle = handle;
                             StartUpScreen = Instantiate(prefab, transform);
                             // Placed last so it draws above the other panels.
                             StartUpScreen.transform.SetAsLastSibling();
@@ -182,7 +182,7 @@ public class MainPad : MonoBehaviour
                     {
                         // The throw happens inside the completion callback, not in OnShowGuide's
                         // caller.
-                        throw Handheld.OperationException;
+                        throw handle.OperationException;
                     }
                 };
             }

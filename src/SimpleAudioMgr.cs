@@ -103,11 +103,11 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
             // With no database assigned it is loaded asynchronously, so tracks do not exist until
             // the callback runs and GetTrack returns null before then.
             AsyncOperationHandle<AudioDateBase> op = Addressables.LoadAssetAsync<AudioDateBase>("AudioDB");
-            op.Completed += (Handheld) =>
+            op.Completed += (handle) =>
             {
-                if (Handheld.Status == AsyncOperationStatus.Succeeded)
+                if (handle.Status == AsyncOperationStatus.Succeeded)
                 {
-                    audioDB = Handheld.Result;
+                    audioDB = handle.Result;
                     LoadInit();
                 }
                 else
