@@ -38,13 +38,13 @@ public class LoadingScene : MonoBehaviour
         loading = true;
         yield return null;
     }
-    private void Completed(AsyncOperationHandle<SceneInstance> obj)
+    private void Completed(AsyncOperationHandle<SceneInstance> handle)
     {
         slider.value = 1;
         percent.text = $"{slider.value * 100:N2}%";
         // activateOnLoad was true, so the scene is already active here; the call only makes sure
         // of it.
-        obj.Result.ActivateAsync();
+        handle.Result.ActivateAsync();
         // Lighting and new objects go to the loaded scene only after it becomes the active scene.
         SceneManager.SetActiveScene(SceneManager.GetSceneByName(SingletonMono<SceneMgr>.Instance.nextScene));
         SceneManager.UnloadSceneAsync(SceneMgr.LoadingScene);

@@ -44,24 +44,24 @@ public class SceneMgr : SingletonMono<SceneMgr>
     /// <summary>
     /// Only a successful load is kept in the handle field; on failure the previous handle stays.
     /// </summary>
-    private void SceneLoadCompleted(AsyncOperationHandle<SceneInstance> obj)
+    private void SceneLoadCompleted(AsyncOperationHandle<SceneInstance> op)
     {
-        if (obj.Status == AsyncOperationStatus.Succeeded)
+        if (op.Status == AsyncOperationStatus.Succeeded)
         {
-            handle = obj;
+            handle = op;
         }
     }
 
-    private void OnActiveSceneChanged(Scene arg0, Scene arg1)
+    private void OnActiveSceneChanged(Scene previous, Scene next)
     {
     }
 
-    private void OnSceneUnLoaded(Scene arg0)
+    private void OnSceneUnLoaded(Scene scene)
     {
         
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         
     }
