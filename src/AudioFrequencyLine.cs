@@ -24,12 +24,12 @@ public class AudioFrequencyLine : MonoBehaviour
         float sampleBarX = space = length / (audioData.FrequencyBands - 1);
         for (int i = 0; i < audioData.FrequencyBands; i++)
         {
-            Vector3 vec = new Vector3(i * sampleBarX - length / 2, 0, 0);
-            GameObject gameObject = Instantiate(barPrefab, Vector3.zero, Quaternion.identity, transform);
-            gameObject.name = "bar_" + i;
-            gameObject.transform.localPosition = vec;
-            sampleBars[i] = gameObject;
-            gameObject.SetActive(true);
+            Vector3 position = new Vector3(i * sampleBarX - length / 2, 0, 0);
+            GameObject bar = Instantiate(barPrefab, Vector3.zero, Quaternion.identity, transform);
+            bar.name = "bar_" + i;
+            bar.transform.localPosition = position;
+            sampleBars[i] = bar;
+            bar.SetActive(true);
         }
     }
 

@@ -88,13 +88,13 @@ public class Visualizer : MonoBehaviour
             }
             else
             {
-                var trans = Instantiate(barPrefab, transform)
+                var bar = Instantiate(barPrefab, transform)
                    ;
-                spectrumBar = trans.GetComponent<SpectrumBar>();
+                spectrumBar = bar.GetComponent<SpectrumBar>();
                 if (spectrumBar == null)
                 {
                     // A SpectrumBar is added when the prefab lacks one.
-                    spectrumBar = trans.AddComponent<SpectrumBar>();
+                    spectrumBar = bar.AddComponent<SpectrumBar>();
                 }
 
                 _spectrumBars.Add(spectrumBar);

@@ -55,7 +55,7 @@ public class WebCam : SingletonMono<WebCam>
         {
             var device = devices[0];
 
-            var name = device.name;
+            var deviceName = device.name;
             int width = Screen.width;
             int height = Screen.height;
             {
@@ -72,7 +72,7 @@ public class WebCam : SingletonMono<WebCam>
             // A camera opened before is stopped, so it does not keep playing and holding the
             // device.
             StopCam();
-            cameraTexture = new WebCamTexture(name, width / 2, height / 2, 30);
+            cameraTexture = new WebCamTexture(deviceName, width / 2, height / 2, 30);
             cameraTexture.filterMode = FilterMode.Bilinear;
             cameraTexture.Play();
             Signals.Get<WebCamSignal>().Dispatch(cameraTexture);
