@@ -17,7 +17,7 @@ public class ImageFileGroup
 public class ImageFile
 {
     /// <summary>
-    /// JsonUtility stores this as an int. CreateGroupTargets compares it with 0.
+    /// JsonUtility stores this as an int. CreateGroupTargets compares it with StreamingAssets (0).
     /// </summary>
     public enum PathType {
         StreamingAssets = 0,

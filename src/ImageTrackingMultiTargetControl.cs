@@ -238,11 +238,11 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
 
             for (int i = 0; i < group.images.Length; i++)
             {
-                ImageFile f = group.images[i];
-                for (int j = 0; j < f.fullPath.Length; j++)
+                ImageFile image = group.images[i];
+                for (int j = 0; j < image.fullPath.Length; j++)
                 {
-                    string p = f.fullPath[j];
-                    var controller = CreateTargetNode("ImageTarget-" + f.name,
+                    string path = image.fullPath[j];
+                    var controller = CreateTargetNode("ImageTarget-" + image.name,
                                                       groupGO.transform);
                     controller.Tracker = imageTracker;
                     controller.SourceType =
@@ -251,32 +251,32 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
                         PathType.Absolute;
 
                     // 0 selects streaming assets; any other value selects persistent data.
-                    string basePath = (int)f.pathType == 0
+                    string basePath = image.pathType == ImageFile.PathType.StreamingAssets
                                           ? Application.streamingAssetsPath
                                           : Application.persistentDataPath;
                     // Backslashes from Path.Combine are converted to forward slashes.
                     controller.TargetDataFileSource.Path =
-                        Path.Combine(basePath, p)
+                        Path.Combine(basePath, path)
                             .Replace("\\", "/");
 
                     controller.ImageFileSource.Path = Path
-                       .Combine(basePath, p)
+                       .Combine(basePath, path)
                        .Replace("\\", "/");
 
                     // Name holds the prefab key that the found and lost handlers use to look up
                     // the ARRecogNode.
-                    controller.ImageFileSource.Name = f.prefab;
-                    controller.ImageFileSource.Scale = f.scale;
+                    controller.ImageFileSource.Name = image.prefab;
+                    controller.ImageFileSource.Scale = image.scale;
 
-                    if (!string.IsNullOrEmpty(f.prefab))
+                    if (!string.IsNullOrEmpty(image.prefab))
                     {
-                        var nodKey = f.prefab;
+                        var nodKey = image.prefab;
                         if (!_recogNodes.ContainsKey(nodKey))
                         {
                             // The null placeholder reserves the key, so other images sharing this
                             // prefab start no second load.
                             _recogNodes.Add(nodKey, null);
-                            AsyncOperationHandle<GameObject> op = Addressables.LoadAssetAsync<GameObject>(f.prefab);
+                            AsyncOperationHandle<GameObject> op = Addressables.LoadAssetAsync<GameObject>(image.prefab);
                             op.Completed +=
                                 (AsyncOperationHandle<GameObject> handle) =>
                                 {
@@ -290,11 +290,11 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
                                             this.transform);
                                         if (go != null)
                                         {
-                                            ARRecogNode an =
+                                            ARRecogNode recogNode =
                                                 go.GetComponent<ARRecogNode>();
-                                            if (an == null)
+                                            if (recogNode == null)
                                             {
-                                                an = go.AddComponent<ARRecogNode>();
+                                                recogNode = go.AddComponent<ARRecogNode>();
                                             }
 
                                             // The first instance fills the key. Any later
@@ -303,7 +303,7 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
                                             if (!_recogNodes.ContainsKey(
                                                 nodKey))
                                             {
-                                                _recogNodes.Add(nodKey, an);
+                                                _recogNodes.Add(nodKey, recogNode);
                                                 go.SetActive(false);
                                             }
                                             else
@@ -311,7 +311,7 @@ public class ImageTrackingMultiTargetControl : MonoBehaviour
                                                 if (_recogNodes[nodKey] ==
                                                     null)
                                                 {
-                                                    _recogNodes[nodKey] = an;
+                                                    _recogNodes[nodKey] = recogNode;
                                                     go.SetActive(false);
                                                 }
                                                 else
