@@ -100,18 +100,18 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
     /// Recursive delete. Any exception is logged and swallowed, so a failure part way leaves the
     /// remaining entries on disk.
     /// </summary>
-    public static void DeleteDirectory(string file)
+    public static void DeleteDirectory(string path)
     {
         try
         {
-            var dir = new DirectoryInfo(file);
+            var dir = new DirectoryInfo(path);
             dir.Attributes = FileAttributes.Normal & FileAttributes.Directory;
 
 
-            File.SetAttributes(file, FileAttributes.Normal);
-            if (Directory.Exists(file))
+            File.SetAttributes(path, FileAttributes.Normal);
+            if (Directory.Exists(path))
             {
-                foreach (string f in Directory.GetFileSystemEntries(file))
+                foreach (string f in Directory.GetFileSystemEntries(path))
                 {
                     if (File.Exists(f))
                     {
@@ -122,13 +122,13 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
                         DeleteDirectory(f);
                     }
                 }
-                Directory.Delete(file);
+                Directory.Delete(path);
             }
 
         }
         catch (Exception ex) // 异常处理
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     async void Start0()
@@ -279,14 +279,14 @@ public class AssetZipLoader : MonoBehaviour, IProgress<float>
             "StartScreen",
             "Common"
         };
-        var loadWithMultipleKeys = Addressables.LoadAssetsAsync<object>(keys, obj =>
+        var loadWithMultipleKeys = Addressables.LoadAssetsAsync<object>(keys, asset =>
         {
             // Gets called for every loaded asset
             loaded++;
             // Progress is the loaded count over a fixed total of 43. The bar is forced to 1 after
             // the load whatever the count reached.
             slider.value = loaded / 43f;
-            Debug.Log(obj + "" + slider.value);
+            Debug.Log(asset + "" + slider.value);
             percent.text= string.Format("{0:N2}%", slider.value * 100f);
         }, Addressables.MergeMode.Union); // How to combine Locations found for multiple keys.
         yield return loadWithMultipleKeys;
