@@ -231,10 +231,10 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
     {
         // Stops every channel of every track type; types missing from the database are skipped by
         // the null check in Stop.
-        Array list = Enum.GetValues(typeof(TrackType));
-        for (int i = 0; i < list.Length; i++)
+        Array trackTypes = Enum.GetValues(typeof(TrackType));
+        for (int i = 0; i < trackTypes.Length; i++)
         {
-            Stop((TrackType) list.GetValue(i));
+            Stop((TrackType) trackTypes.GetValue(i));
         }
     }
 

@@ -108,7 +108,7 @@ public class StartUp
     /// Returns the position of the first entry holding this value, so values [3,7] give 1 for 7. A
     /// missing value also gives 0, which cannot be told apart from the first entry.
     /// </summary>
-    public static int GetValueIndex(int index)
+    public static int GetValueIndex(int value)
     {
         if (_values == null)
         {
@@ -116,7 +116,7 @@ public class StartUp
         }
         for (int i = 0; i < _values.Length; i++)
         {
-            if (_values[i] == index)
+            if (_values[i] == value)
             {
                 return i; 
             }

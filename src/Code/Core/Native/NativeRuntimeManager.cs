@@ -64,13 +64,13 @@ namespace Code.Core.Native
 
             // Reuses a component already on the object, for example one added through
             // Register(Type), instead of adding a second.
-            T callBack = _managerObj.GetComponent<T>();
-            if (callBack == null)
+            T module = _managerObj.GetComponent<T>();
+            if (module == null)
             {
-                callBack = _managerObj.AddComponent<T>();
+                module = _managerObj.AddComponent<T>();
             }
-            _modules.Add(typeof(T), callBack);
-            return callBack;
+            _modules.Add(typeof(T), module);
+            return module;
         }
 
         /// <summary>
