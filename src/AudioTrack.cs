@@ -91,8 +91,7 @@ public class AudioTrack
     {
         // Indices wrap modulo the channel count, e.g. index 10 with 8 channels -> channel 2;
         // negative indices still throw.
-        int tempIndex = index % channelNum;
-        return _channels[tempIndex];
+        return _channels[index % channelNum];
     }
 
     public AudioSource GetNextTrack()

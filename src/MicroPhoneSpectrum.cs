@@ -47,14 +47,14 @@ public class MicroPhoneSpectrum : AudioSpectrum
         {
             Permission.RequestUserPermission(Permission.Microphone);
         }
-        string[] enumerator = Microphone.devices;
-        if (enumerator.Length == 0)
+        string[] devices = Microphone.devices;
+        if (devices.Length == 0)
         {
             Debug.LogError("Can not find microphone");
             return;
         }
 
-        device = enumerator[0]; // Get the first available microphone.
+        device = devices[0]; // Get the first available microphone.
 
         Debug.Log(device);
     }
@@ -178,7 +178,7 @@ public class MicroPhoneSpectrum : AudioSpectrum
         texture.SetPixels(blank, 0);
 
         float xScale = (float)width / packagedSamples.Length;
-        int halfHeight = (int)(height / 2);
+        int halfHeight = height / 2;
         float yScale = 1f;
         // Sums can far exceed 1, so the tallest column is scaled to fit half the height. Quieter
         // clips are not scaled up.

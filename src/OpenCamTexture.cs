@@ -19,8 +19,8 @@ public class OpenCamTexture : MonoBehaviour
         rawImage.color = imageColor;
         rectTransform.anchorMin = Vector2.zero;
         rectTransform.anchorMax = Vector2.one;
-        var y=(float)Screen.height / (float)Screen.width;
-        transform.GetComponent<RectTransform>().localScale = new Vector3(y,0.7f,-1);
+        var aspect=(float)Screen.height / (float)Screen.width;
+        transform.GetComponent<RectTransform>().localScale = new Vector3(aspect,0.7f,-1);
 
         _webCamSignal = Signals.Get<WebCamSignal>();
     }

@@ -9,12 +9,12 @@ public class ScaleOnAmplitude: MonoBehaviour {
         // Amplitude is scaled by maxScale and offset by startScale, so zero amplitude leaves the
         // object at startScale.
         float scaleValue = audioData.Amplitude * maxScale + startScale;
-        float scaleValue1 = audioData.AmplitudeBuffer * maxScale + startScale;
+        float bufferScaleValue = audioData.AmplitudeBuffer * maxScale + startScale;
 
         if (!useBuffer) {
             transform.localScale = new Vector3(1, 1, 1) * scaleValue;
         } else {
-            transform.localScale = new Vector3(1, 1, 1) * scaleValue1;
+            transform.localScale = new Vector3(1, 1, 1) * bufferScaleValue;
         }
     }
 }
