@@ -66,9 +66,9 @@ public class BoidBehaviour : MonoBehaviour
         var cohesion = controller.transform.position;
  
         // 検出した近傍物体群を取得
-        var detector = Physics.OverlapSphere(pos, controller.neighborDist,controller.searchLayer);
+        var neighbors = Physics.OverlapSphere(pos, controller.neighborDist,controller.searchLayer);
 
-        foreach (var neighbor in detector)
+        foreach (var neighbor in neighbors)
         {
             if (neighbor.gameObject == gameObject)
             {
@@ -87,7 +87,7 @@ public class BoidBehaviour : MonoBehaviour
             cohesion += t.position;
         }
 	    
-        var avg = 1.0f / detector.Length;
+        var avg = 1.0f / neighbors.Length;
 
         alignment *= avg;
         cohesion *= avg;

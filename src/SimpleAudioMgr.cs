@@ -72,17 +72,17 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
         // the first time it is seen.
         if (inGroup)
         {
-            List<SimpleAudioMgr> list;
-            StaticAudioMgrs.TryGetValue(groupId, out list);
-            if (list == null)
+            List<SimpleAudioMgr> groupMgrs;
+            StaticAudioMgrs.TryGetValue(groupId, out groupMgrs);
+            if (groupMgrs == null)
             {
-                list = new List<SimpleAudioMgr>();
-                StaticAudioMgrs.Add(groupId, list);
+                groupMgrs = new List<SimpleAudioMgr>();
+                StaticAudioMgrs.Add(groupId, groupMgrs);
             }
 
-            if (!list.Contains(this))
+            if (!groupMgrs.Contains(this))
             {
-                list.Add(this);
+                groupMgrs.Add(this);
             }
 
             if (!StaticAudioStates.ContainsKey(groupId))

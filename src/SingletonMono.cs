@@ -51,8 +51,8 @@ public class SingletonMono<T> : MonoBehaviour, ISingleton
                     else
                     {
                         // Create new instance if one doesn't already exist.
-                        GameObject gameObject = new GameObject(typeof(T).FullName);
-                        T created = gameObject.AddComponent<T>();
+                        GameObject go = new GameObject(typeof(T).FullName);
+                        T created = go.AddComponent<T>();
                         // AddComponent runs Awake, whose read of Instance has already found and
                         // initialised the new object.
                         if (_instance != null)

@@ -108,7 +108,7 @@ internal sealed class WaveformRenderer : MonoBehaviour
     {
         // Leaving the memory uninitialized is acceptable because the two loops below write every
         // element.
-        var array = new NativeArray<float3>(VertexCount, Allocator.Temp, NativeArrayOptions.UninitializedMemory);
+        var vertices = new NativeArray<float3>(VertexCount, Allocator.Temp, NativeArrayOptions.UninitializedMemory);
 
         // Length of source that can be rendered.
         var validLength = math.min(source.Length, VertexCount);
@@ -118,14 +118,14 @@ internal sealed class WaveformRenderer : MonoBehaviour
         {
             // x spans 0..1 over the valid samples. Five samples give x = 0, 0.25, 0.5, 0.75, 1.
             var x = (float)i / (validLength - 1);
-            array[i] = math.float3(x, source[i], 0);
+            vertices[i] = math.float3(x, source[i], 0);
         }
 
         // Fill the rest with the last sample.
-        var last = validLength == 0 ? float3.zero : array[validLength - 1];
-        for (var i = validLength; i < VertexCount; i++) array[i] = last;
+        var last = validLength == 0 ? float3.zero : vertices[validLength - 1];
+        for (var i = validLength; i < VertexCount; i++) vertices[i] = last;
 
-        return array;
+        return vertices;
     }
 
     #endregion
