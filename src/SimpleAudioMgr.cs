@@ -72,17 +72,17 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
         // the first time it is seen.
         if (inGroup)
         {
-            List<SimpleAudioMgr> list;
-            StaticAudioMgrs.TryGetValue(groupId, out list);
-            if (list == null)
+            List<SimpleAudioMgr> groupMgrs;
+            StaticAudioMgrs.TryGetValue(groupId, out groupMgrs);
+            if (groupMgrs == null)
             {
-                list = new List<SimpleAudioMgr>();
-                StaticAudioMgrs.Add(groupId, list);
+                groupMgrs = new List<SimpleAudioMgr>();
+                StaticAudioMgrs.Add(groupId, groupMgrs);
             }
 
-            if (!list.Contains(this))
+            if (!groupMgrs.Contains(this))
             {
-                list.Add(this);
+                groupMgrs.Add(this);
             }
 
             if (!StaticAudioStates.ContainsKey(groupId))
@@ -103,11 +103,11 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
             // With no database assigned it is loaded asynchronously, so tracks do not exist until
             // the callback runs and GetTrack returns null before then.
             AsyncOperationHandle<AudioDateBase> op = Addressables.LoadAssetAsync<AudioDateBase>("AudioDB");
-            op.Completed += (Handheld) =>
+            op.Completed += (handle) =>
             {
-                if (Handheld.Status == AsyncOperationStatus.Succeeded)
+                if (handle.Status == AsyncOperationStatus.Succeeded)
                 {
-                    audioDB = Handheld.Result;
+                    audioDB = handle.Result;
                     LoadInit();
                 }
                 else
@@ -231,10 +231,10 @@ public class SimpleAudioMgr : SingletonMono<SimpleAudioMgr>
     {
         // Stops every channel of every track type; types missing from the database are skipped by
         // the null check in Stop.
-        Array list = Enum.GetValues(typeof(TrackType));
-        for (int i = 0; i < list.Length; i++)
+        Array trackTypes = Enum.GetValues(typeof(TrackType));
+        for (int i = 0; i < trackTypes.Length; i++)
         {
-            Stop((TrackType) list.GetValue(i));
+            Stop((TrackType) trackTypes.GetValue(i));
         }
     }
 
