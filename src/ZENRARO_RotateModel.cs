@@ -76,12 +76,12 @@ public class ZENRARO_RotateModel : SingletonBehaviourBase<ZENRARO_RotateModel>
 
         if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
         {
-            Vector2 oldPos01 = Input.GetTouch(0).position;
-            Vector2 oldPos02 = Input.GetTouch(1).position;
+            Vector2 newPos01 = Input.GetTouch(0).position;
+            Vector2 newPos02 = Input.GetTouch(1).position;
             // The arguments are the new touch positions; the comparison is made against olddis
             // from the previous moved frame, so the first pinch frame compares with zero and
             // counts as enlarging.
-            if (IsEnlarge(this.oldPos01, this.oldPos02, oldPos01, oldPos02))
+            if (IsEnlarge(this.oldPos01, this.oldPos02, newPos01, newPos02))
             {
                 // Field of view is held between 23.5 and 60; each moved frame steps it by 0.2
                 // degrees, narrower when the fingers spread apart, wider when they close.
@@ -97,7 +97,7 @@ public class ZENRARO_RotateModel : SingletonBehaviourBase<ZENRARO_RotateModel>
                 else
                     _Camera.fieldOfView = Mathf.Lerp(_Camera.fieldOfView, _Camera.fieldOfView += 0.2f, Time.deltaTime * 100);
             }
-            olddis = (oldPos01 - oldPos02).magnitude;
+            olddis = (newPos01 - newPos02).magnitude;
         }
     }
 
