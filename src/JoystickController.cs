@@ -95,10 +95,10 @@ public class JoystickController : MonoBehaviour, IBeginDragHandler, IDragHandler
         _OnDrag(eventData.position);
     }
 
-    public void _OnDrag(Vector2 eventData)
+    public void _OnDrag(Vector2 pointerPosition)
     {
         // 位移向量
-        Vector2 difference = AuxiliaryObject.localPosition + (Vector3)(eventData - OldMousePosition);
+        Vector2 difference = AuxiliaryObject.localPosition + (Vector3)(pointerPosition - OldMousePosition);
         // 限定圆形范围
         if (Vector3.Distance(difference, OldJoystickPos) < radius)
             Joystick.localPosition = difference;
@@ -111,7 +111,7 @@ public class JoystickController : MonoBehaviour, IBeginDragHandler, IDragHandler
         }
         //根据鼠标位置实时调配摇杆位置
         AuxiliaryObject.localPosition = difference;
-        OldMousePosition = eventData;
+        OldMousePosition = pointerPosition;
     }
 
     public void OnEndDrag(PointerEventData eventData)
