@@ -129,10 +129,10 @@ public class Magnifier : MonoBehaviour
         else if (canvas.renderMode == RenderMode.ScreenSpaceCamera || canvas.renderMode == RenderMode.WorldSpace)
         {
             var camera = canvas.worldCamera;
-            var worldPosition = camera.WorldToScreenPoint(_rectTransform.position);
-            Vector2 besOut;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), worldPosition, camera, out besOut);
-            localPosition = besOut;
+            var screenPosition = camera.WorldToScreenPoint(_rectTransform.position);
+            Vector2 localPoint;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), screenPosition, camera, out localPoint);
+            localPosition = localPoint;
         }
         // Canvas-local coordinates have the centre at 0 and y up; times the scale factor they are
         // pixels, and dividing by screen size and adding 0.5 gives 0..1 with y down. Example: on
