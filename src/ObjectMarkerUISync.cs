@@ -43,7 +43,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
     // 原地旋转
     private Vector2 _beginPos;
     private Quaternion _recoveryBeginRotation = Quaternion.identity;
-    private Quaternion orignalLocalRotation = Quaternion.identity;
+    private Quaternion _originalRotation = Quaternion.identity;
     private Quaternion _targetRotation = Quaternion.identity;
 
     public Space rotateSpace = Space.World;
@@ -107,9 +107,8 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
         _deltaRotation = Vector3.zero;
         if (_marker == null)
             return;
-        // This is the world rotation captured when the marker was first found, despite the field
-        // name.
-        _marker.transform.rotation = orignalLocalRotation;
+        // This is the world rotation captured when the marker was first found.
+        _marker.transform.rotation = _originalRotation;
     }
     
     public void LerpReset()
@@ -122,7 +121,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
         // Recovery turns back from the current rotation over recoverDuration.
         _localTime = 0;
         _recoveryBeginRotation = _marker.transform.rotation;
-        _targetRotation = orignalLocalRotation;
+        _targetRotation = _originalRotation;
     }
 
     public Vector3 GetSumRotate()
@@ -151,7 +150,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
             if (_marker != null)
             {
                 // 记录一下物体最原始的朝向
-                orignalLocalRotation = _marker.transform.rotation;
+                _originalRotation = _marker.transform.rotation;
                 _forceSync = true;
             }
         }
@@ -207,7 +206,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
                 // Clamped to 0 to 1 so the unclamped slerp never overshoots; with recoverDuration
                 // 0.2 the turn back takes 0.2 s.
                 var t2 = Mathf.Clamp(_localTime / recoverDuration, 0, 1);
-                _marker.transform.rotation = Quaternion.SlerpUnclamped(_recoveryBeginRotation, orignalLocalRotation, t2);
+                _marker.transform.rotation = Quaternion.SlerpUnclamped(_recoveryBeginRotation, _originalRotation, t2);
                 if (t2 >= 1.0f)
                 {
                     _rotationRecovery = false;
@@ -300,7 +299,7 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
             _rotationDamping = true;
             if (forceRotateRecovery)
             {
-                _marker.transform.rotation = orignalLocalRotation;
+                _marker.transform.rotation = _originalRotation;
             }
         }
         
@@ -441,9 +440,9 @@ public class ObjectMarkerUISync : MonoBehaviour, IBeginDragHandler, IDragHandler
         }
         else 
         {
-            Vector2 worldPosition;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPos, eventCamera, out worldPosition);
-            localPos = worldPosition;
+            Vector2 localPoint;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPos, eventCamera, out localPoint);
+            localPos = localPoint;
         }
         
         return localPos;

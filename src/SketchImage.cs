@@ -44,10 +44,10 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
     //Rotate target----
     public Space rotateSpace = Space.World;
 
-    //_beginLocalRotation When drag begin seave local rotation And use to recover at rotate end
-    Quaternion _beginLocalRotation = Quaternion.identity;
-    //_orignalLocalRotation  Mareker's org rotation
-    Quaternion orignalLocalRotation = Quaternion.identity;
+    //_beginRotation When drag begin seave rotation And use to recover at rotate end
+    Quaternion _beginRotation = Quaternion.identity;
+    //_originalRotation  Mareker's org rotation
+    Quaternion _originalRotation = Quaternion.identity;
     //_targetRotation target rotation
     Quaternion _targetRotation = Quaternion.identity;
     //Vectors to rotate 
@@ -99,7 +99,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
         _deltaRotation = Vector3.zero;
         if (_marker == null)
             return;
-        _marker.transform.rotation = orignalLocalRotation;
+        _marker.transform.rotation = _originalRotation;
     }
     public void LerpReset()
     {
@@ -109,8 +109,8 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
         _autoRotating = false;
         _rotationRecovery = true;
         _localTime = 0;
-        _beginLocalRotation = _marker.transform.rotation;
-        _targetRotation = orignalLocalRotation;
+        _beginRotation = _marker.transform.rotation;
+        _targetRotation = _originalRotation;
     }
     public Vector3 GetSumRotate()
     {
@@ -185,7 +185,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
             _marker = SketchControllerMgr.GetSketchObject(sketchGroup, sketchKey);
             if (_marker != null)
             {
-                orignalLocalRotation = _marker.transform.rotation;
+                _originalRotation = _marker.transform.rotation;
                 _forceSync = true;
                 SketchControllerMgr.SetGroupTargetImage(sketchGroup, _rawImage);
                 SketchControllerMgr.ShowSketch(sketchGroup, sketchKey);
@@ -206,7 +206,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
                 // Runs from 0 to 1 over recoverDuration seconds. At 0.2 s and 60 fps, the return
                 // to the starting pose takes about 12 frames.
                 float value = Mathf.Clamp(_localTime / recoverDuration, 0, 1);
-                _marker.transform.rotation = Quaternion.SlerpUnclamped(_beginLocalRotation, orignalLocalRotation, value);
+                _marker.transform.rotation = Quaternion.SlerpUnclamped(_beginRotation, _originalRotation, value);
 
                 if (value >= 1)
                     _rotationRecovery = false;
@@ -307,7 +307,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
             _beginPos = position;
             _rotationDamping = true;
             if (forceRotateRecovery)
-                _marker.transform.rotation = orignalLocalRotation;
+                _marker.transform.rotation = _originalRotation;
         }
         if(onDragBegin!=null)
         onDragBegin.Invoke(position);
@@ -359,7 +359,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
                 _rotationRecovery = true;
             // These set the start time and the start pose for the recovery slerp in Sync.
             _localTime = 0;
-            _beginLocalRotation = _marker.transform.rotation;
+            _beginRotation = _marker.transform.rotation;
         }
         
         if (onDragEnd != null)
@@ -393,7 +393,7 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
             worldCamera = Camera.main;
 
        
-        Vector3 localPos_ = rectTransform.TransformPoint(localPos);
+        Vector3 worldPos = rectTransform.TransformPoint(localPos);
        
         Vector3 screenPoint_ = Vector3.zero;
 
@@ -401,18 +401,18 @@ public class SketchImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
         {
             if (this.uiCamera == null)
                 this.uiCamera = parentCanvas.worldCamera;
-            screenPoint_ = this.uiCamera.WorldToScreenPoint(localPos_);            
+            screenPoint_ = this.uiCamera.WorldToScreenPoint(worldPos);            
         }
         else if (parentCanvas.renderMode == RenderMode.WorldSpace)
         {
             if (this.uiCamera == null)
                 this.uiCamera = parentCanvas.worldCamera;
-            screenPoint_ = this.uiCamera.WorldToScreenPoint(localPos_);
+            screenPoint_ = this.uiCamera.WorldToScreenPoint(worldPos);
         }
         else if (parentCanvas.renderMode == RenderMode.ScreenSpaceOverlay)
         {
             //这个是屏幕空间-覆盖的模式下使用的模式。
-            screenPoint_ = parentCanvas.rootCanvas.GetComponent<RectTransform>().InverseTransformPoint(localPos_);
+            screenPoint_ = parentCanvas.rootCanvas.GetComponent<RectTransform>().InverseTransformPoint(worldPos);
             // The local origin of an overlay canvas is the screen centre. On a 1920x1080 screen,
             // local (0,0) maps to screen (960,540).
             screenPoint_.x += Screen.width / 2f;
