@@ -168,9 +168,9 @@ public class RenvaDexDragMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                 case DragType.UIDrag:
                     // Both rects are measured in the canvas's space, so the overlap test ignores
                     // differences in their parent hierarchies.
-                    Bounds bounds_1 = RectTransformUtility.CalculateRelativeRectTransformBounds(_canvas.transform, DragTarget[i]);
-                    Bounds bounds_2 = RectTransformUtility.CalculateRelativeRectTransformBounds(_canvas.transform, DetermineTheEnd_DragObject);
-                    if (bounds_1.Intersects(bounds_2))
+                    Bounds targetBounds = RectTransformUtility.CalculateRelativeRectTransformBounds(_canvas.transform, DragTarget[i]);
+                    Bounds dragBounds = RectTransformUtility.CalculateRelativeRectTransformBounds(_canvas.transform, DetermineTheEnd_DragObject);
+                    if (targetBounds.Intersects(dragBounds))
                     {
                         if (isAdsorb)
                         {

@@ -200,20 +200,20 @@ public class TouchClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
             return;
         }
 
-        Vector2 value = Vector2.zero;
+        Vector2 delta = Vector2.zero;
         // Reads the first touch, or the pointer's own move when the mouse drags.
-        value = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition : eventData.delta;
+        delta = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition : eventData.delta;
         if (_parentScrollRect != null)
         {
             // In a horizontal ScrollRect, mostly vertical motion stays with this item and
             // horizontal motion scrolls the parent; the reverse holds for other scroll rects.
             if (_parentScrollRect.horizontal)
             {
-                _isDragItem = Mathf.Abs(value.x) < Mathf.Abs(value.y);
+                _isDragItem = Mathf.Abs(delta.x) < Mathf.Abs(delta.y);
             }
             else
             {
-                _isDragItem = Mathf.Abs(value.x) > Mathf.Abs(value.y);
+                _isDragItem = Mathf.Abs(delta.x) > Mathf.Abs(delta.y);
             }
         }
         _swapPoisition = eventData.position;
