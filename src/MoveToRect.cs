@@ -175,8 +175,7 @@ public class MoveToRect : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDra
 
     private Vector3 ScreenToWorldPosition(Vector3 screenPos)
     {
-        var mode=_rootCanvas.renderMode;
-        switch (mode)
+        switch (_rootCanvas.renderMode)
         {
             case RenderMode.WorldSpace:
             case RenderMode.ScreenSpaceCamera:
@@ -213,8 +212,7 @@ public class MoveToRect : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDra
         var inputPos = new Vector3(limitX, limitY, 0);
         if (_moveRect != null)
         {
-            var world=ScreenToWorldPosition(inputPos);
-            _targetPos = world;
+            _targetPos = ScreenToWorldPosition(inputPos);
             if (moveZone != null)
             {
                 Vector3 bottomLeftPos = moveZone.TransformPoint(moveZone.rect.min);
