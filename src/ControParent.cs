@@ -26,10 +26,10 @@ public class ControParent : MonoBehaviour
 
     }
 
-    public void PlaySound(string str)
+    public void PlaySound(string key)
     {
         // The key is set before Play, which plays the sound registered under that key.
-        audioPlayer2.audioKey = str;
+        audioPlayer2.audioKey = key;
         audioPlayer2.Play();
 
     }

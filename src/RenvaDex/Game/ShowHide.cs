@@ -466,24 +466,24 @@ namespace RenvaDex.Game
             Change(!currentState);
         }
 
-        public void OnShowBegion(UnityAction unityEvent)
+        public void OnShowBegion(UnityAction listener)
         {
-            onShowBegin.AddListener(unityEvent);
+            onShowBegin.AddListener(listener);
         }
 
-        public void OnHideBegion(UnityAction unityEvent)
+        public void OnHideBegion(UnityAction listener)
         {
-            onHideBegion.AddListener(unityEvent);
+            onHideBegion.AddListener(listener);
         }
 
-        public void OnShowComplete(UnityAction unityEvent)
+        public void OnShowComplete(UnityAction listener)
         {
-            onShowComplete.AddListener(unityEvent);
+            onShowComplete.AddListener(listener);
         }
 
-        public void OnHideComplete(UnityAction unityEvent)
+        public void OnHideComplete(UnityAction listener)
         {
-            onHideComplete.AddListener(unityEvent);
+            onHideComplete.AddListener(listener);
         }
 
         /// <summary>
