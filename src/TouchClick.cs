@@ -286,7 +286,7 @@ public class TouchClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     }
 
     [Serializable]
-    public class TouchClickEvent<PointerEventData> : UnityEvent<PointerEventData>
+    public class TouchClickEvent<T> : UnityEvent<T>
     {
 
     }
