@@ -45,15 +45,15 @@ public class BaZiMgr : MonoBehaviour {
 	public void OnDisable() {
 	}
 	public void ShootFun() {
-		bool flag = false;
+		bool hit = false;
 		for (int i = 0; i < BaZis.Length; i++) {
 			// Every target is tested, not stopped at the first hit, so all overlapping targets get
 			// marked.
 			if (JudgeHitFun(BaZis[i], MiaoZhuanJin)) {
-				flag = true;
+				hit = true;
 			}
 		}
-		if (flag) {
+		if (hit) {
 			Debug.Log("中靶");
 			InTargetEvent?.Invoke();
 		} else {
@@ -66,10 +66,10 @@ public class BaZiMgr : MonoBehaviour {
 	}
 
 	public bool JudgeHitFun(BaZiData mark, Transform anchor) {
-		Vector3 vector = anchor.position - mark.BaZi.position;
+		Vector3 offset = anchor.position - mark.BaZi.position;
 		// Axis-aligned box test: a hit needs the offset strictly inside the half-size on both x
 		// and y; a zero size never hits.
-		if (Mathf.Abs(vector.x) < mark.vector.x && Mathf.Abs(vector.y) < mark.vector.y) {
+		if (Mathf.Abs(offset.x) < mark.vector.x && Mathf.Abs(offset.y) < mark.vector.y) {
 			mark.BaZi_Bool = true;
 			mark.showHide.Show();
 			return mark.BaZi_Bool;
@@ -78,15 +78,15 @@ public class BaZiMgr : MonoBehaviour {
 	}
 
 	public void JudgeSucceed() {
-		bool flag = true;
+		bool allShown = true;
 		// Success looks only at the first three targets and their ShowHide state, so BaZis needs
 		// at least three entries.
 		for (int i = 0; i < 3; i++) {
 			if (!BaZis[i].showHide.currentState) {
-				flag = false;
+				allShown = false;
 			}
 		}
-		if (flag) {
+		if (allShown) {
 			isSucceed = true;
 			SucceedEvent?.Invoke();
 			Debug.Log("打靶子成功");
