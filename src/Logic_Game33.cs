@@ -372,11 +372,11 @@ public class Logic_Game32 : MonoBehaviour
             tones = new List<RectTransform>();
         }
         int index = Random.Range(0, 4);
-        var re = Instantiate(tonePrefabs[index], tuneRect);
-        re.name = string.Format("tone{0}", index);
-        tones.Add(re.transform as RectTransform);
-        (re.transform as RectTransform).localPosition = new Vector3(tunes[index].localPosition.x, tuneRect.rect.height / 2, 0);
-        re.SetActive(true);
+        var tone = Instantiate(tonePrefabs[index], tuneRect);
+        tone.name = string.Format("tone{0}", index);
+        tones.Add(tone.transform as RectTransform);
+        (tone.transform as RectTransform).localPosition = new Vector3(tunes[index].localPosition.x, tuneRect.rect.height / 2, 0);
+        tone.SetActive(true);
         _totalNum++;
     }
 
@@ -612,11 +612,11 @@ public class AR_33_EnemyMgr : MonoBehaviour
     IEnumerator _GenerateEnemy()
     {
         yield return new WaitForSeconds(UnityEngine.Random.Range(RandomTime.x, RandomTime.y));
-        GameObject gameObjects = Instantiate(Enemyitem[UnityEngine.Random.Range(0, Enemyitem.Length)].gameObject);
-        gameObjects.transform.SetParent(transform);
+        GameObject enemy = Instantiate(Enemyitem[UnityEngine.Random.Range(0, Enemyitem.Length)].gameObject);
+        enemy.transform.SetParent(transform);
         // Enemies spawn at this manager's position. Their own Start pushes them down along their
         // local up axis.
-        gameObjects.transform.localPosition = Vector3.zero;
+        enemy.transform.localPosition = Vector3.zero;
         GenerateEnemy();
     }
 }
@@ -916,38 +916,38 @@ public class AR_33_PlanePlayerMgr : MonoBehaviour
     /// <summary>
     /// 按钮按下执行的移动方法
     /// </summary>
-    /// <param name="arg0"></param>
-    private void DownMoveEvent(Vector3 arg0, Vector3 arg1, float arg2)
+    /// <param name="pos1"></param>
+    private void DownMoveEvent(Vector3 pos1, Vector3 pos2, float potencyDimension)
     {
         // Movement is 5 units per joystick amount per event. It is kept within half the screen
         // size, which is measured once in Start, around the local origin.
-        transform.SetPositionY(Mathf.Clamp(transform.localPosition.y - arg2 * 5, -AspectRatio.y / 2, AspectRatio.y / 2));
+        transform.SetPositionY(Mathf.Clamp(transform.localPosition.y - potencyDimension * 5, -AspectRatio.y / 2, AspectRatio.y / 2));
     }
     /// <summary>
     /// 摇杆上移执行这里
     /// </summary>
-    /// <param name="arg0"></param>
-    private void UpMoveEvent(Vector3 arg0, Vector3 arg1, float arg2)
+    /// <param name="pos1"></param>
+    private void UpMoveEvent(Vector3 pos1, Vector3 pos2, float potencyDimension)
     {
-        transform.SetPositionY(Mathf.Clamp(transform.localPosition.y + arg2 * 5, -AspectRatio.y / 2, AspectRatio.y / 2));
+        transform.SetPositionY(Mathf.Clamp(transform.localPosition.y + potencyDimension * 5, -AspectRatio.y / 2, AspectRatio.y / 2));
     }
 
     /// <summary>
     /// 摇杆右侧执行这里
     /// </summary>
-    /// <param name="arg0"></param>
-    private void RightMoveEvent(Vector3 arg0, Vector3 arg1, float arg2)
+    /// <param name="pos1"></param>
+    private void RightMoveEvent(Vector3 pos1, Vector3 pos2, float potencyDimension)
     {
-        transform.SetPositionX(Mathf.Clamp(transform.localPosition.x + arg2 * 5, -AspectRatio.x / 2, AspectRatio.x / 2));
+        transform.SetPositionX(Mathf.Clamp(transform.localPosition.x + potencyDimension * 5, -AspectRatio.x / 2, AspectRatio.x / 2));
     }
 
     /// <summary>
     /// 摇杆左侧执行这里
     /// </summary>
-    /// <param name="arg0"></param>
-    private void LeftMoveEvnet(Vector3 arg0, Vector3 arg1, float arg2)
+    /// <param name="pos1"></param>
+    private void LeftMoveEvnet(Vector3 pos1, Vector3 pos2, float potencyDimension)
     {
-        transform.SetPositionX(Mathf.Clamp(transform.localPosition.x - arg2 * 5, -AspectRatio.x / 2, AspectRatio.x / 2));
+        transform.SetPositionX(Mathf.Clamp(transform.localPosition.x - potencyDimension * 5, -AspectRatio.x / 2, AspectRatio.x / 2));
     }
 
     bool IsContinueToShoot;
