@@ -36,11 +36,11 @@ public class AR_21_Player : MonoBehaviour
         gyroManager = SkiTrainingMachineMgr.Instance.GetComponent<GyroManager>();
         // A gyro tilt slides the target to a lane over 0.5 s at linear ease. The keys below take 1
         // s with the default ease.
-        gyroManager.LandscapeTransToReduce += (int a) =>
+        gyroManager.LandscapeTransToReduce += (int tilt) =>
         {
             PlayerTarget.DOLocalMove(Pos_1.localPosition, 0.5f).SetEase(Ease.Linear);
         };
-        gyroManager.LandscapeTransToAdd += (int a) =>
+        gyroManager.LandscapeTransToAdd += (int tilt) =>
         {
             PlayerTarget.DOLocalMove(Pos_2.localPosition, 0.5f).SetEase(Ease.Linear);
         };

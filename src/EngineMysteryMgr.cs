@@ -217,7 +217,7 @@ public class EngineMysteryMgr : MonoBehaviour
         transform.RenvaDexShowHideFindChild("GameFailed").Show();
     }
 
-    private void LandscapeTransToReduce(int obj)
+    private void LandscapeTransToReduce(int tilt)
     {
         if (!isMove)
         {
@@ -229,7 +229,7 @@ public class EngineMysteryMgr : MonoBehaviour
         Player.DOAnchorPos(tracks[currentTracks].anchoredPosition, 0.5f);
     }
 
-    private void LandscapeTransToAdd(int obj)
+    private void LandscapeTransToAdd(int tilt)
     {
         if (!isMove)
         {

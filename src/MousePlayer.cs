@@ -28,11 +28,11 @@ public class MousePlayer : MonoBehaviour
         gyroManager = MobiusStripMgr.Instance.GetComponent<GyroManager>();
         // Tilt events mirror the arrow keys: Add moves to RouteMouse_1 like the right arrow, and
         // Reduce moves to RouteMouse_2 like the left arrow.
-        gyroManager.LandscapeTransToAdd += (a) =>
+        gyroManager.LandscapeTransToAdd += (tilt) =>
         {
             transform.RenvaDexFindChild("Mouse").DOLocalMove(RouteMouse_1.localPosition, 0.5f).SetEase(Ease.Linear);
         };
-        gyroManager.LandscapeTransToReduce += (a) =>
+        gyroManager.LandscapeTransToReduce += (tilt) =>
         {
             transform.RenvaDexFindChild("Mouse").DOLocalMove(RouteMouse_2.localPosition, 0.5f).SetEase(Ease.Linear);
 
@@ -65,12 +65,12 @@ public class MousePlayer : MonoBehaviour
         // Stops the OpenMen timer so a disabled player never swaps the scenery.
         StopAllCoroutines();
     }
-    void LandscapeTransToReduceFun(int obj)
+    void LandscapeTransToReduceFun(int tilt)
     {
         transform.DOLocalMove(RouteMouse_2.localPosition, 0.1f);
     }
 
-    void LandscapeTransToAddFun(int obj)
+    void LandscapeTransToAddFun(int tilt)
     {
         transform.DOLocalMove(RouteMouse_1.localPosition, 0.1f);
 
