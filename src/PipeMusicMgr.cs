@@ -123,7 +123,7 @@ public class PipeMusicMgr : MonoBehaviour
         });
 
         //按下按钮说话
-        GameUtility.OnEventTrigger(TransformHelper.RenvaDexFindChild(transform, "RecordPlaneBut").gameObject, EventTriggerType.PointerDown, (BaseEventData a) =>
+        GameUtility.OnEventTrigger(TransformHelper.RenvaDexFindChild(transform, "RecordPlaneBut").gameObject, EventTriggerType.PointerDown, (BaseEventData eventData) =>
         {
             if (isSetTime == false)
             {
@@ -139,7 +139,7 @@ public class PipeMusicMgr : MonoBehaviour
             SoundRecording.instance.StartRecorde();
         });
 
-        GameUtility.OnEventTrigger(TransformHelper.RenvaDexFindChild(transform, "RecordPlaneBut").gameObject, EventTriggerType.PointerUp, (BaseEventData a) =>
+        GameUtility.OnEventTrigger(TransformHelper.RenvaDexFindChild(transform, "RecordPlaneBut").gameObject, EventTriggerType.PointerUp, (BaseEventData eventData) =>
         {
             if (timer > 1) //点击一秒以上算说话完成
             {

@@ -41,7 +41,7 @@ public class RubbishItem : MonoBehaviour
     /// is still flying out.
     /// </summary>
     public static bool isPointerClick;
-    void PointerClick(BaseEventData arg0)
+    void PointerClick(BaseEventData eventData)
     {
         if (isPointerClick)
         {
@@ -61,12 +61,12 @@ public class RubbishItem : MonoBehaviour
         });
     
     }
-    void PointerEnter(BaseEventData arg0)
+    void PointerEnter(BaseEventData eventData)
     {
         
 
     }
-    void PointerExit(BaseEventData arg0)
+    void PointerExit(BaseEventData eventData)
     {
         
 

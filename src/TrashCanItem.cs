@@ -33,16 +33,16 @@ public class TrashCanItem : MonoBehaviour
     public void OnEnable()
     {
     }
-    private void PointerClick(BaseEventData arg0)
+    private void PointerClick(BaseEventData eventData)
     {
         // A click hands this can to the manager as the chosen bin.
         GarbageSortingMgr.Instance.SelectTrashCan(this);
     }
-    private void PointerEnter(BaseEventData arg0)
+    private void PointerEnter(BaseEventData eventData)
     {
 
     }
-    private void PointerExit(BaseEventData arg0)
+    private void PointerExit(BaseEventData eventData)
     {
 
     }
