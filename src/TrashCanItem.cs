@@ -24,9 +24,9 @@ public class TrashCanItem : MonoBehaviour
     {
         // SetBoxCollider walks this array, so it must be filled here before any call to it.
         boxColliders = this.GetComponentsInChildren<BoxCollider>();
-        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerClick, new UnityAction<BaseEventData>(PointerClick));
-        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerEnter, new UnityAction<BaseEventData>(PointerEnter));
-        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerExit, new UnityAction<BaseEventData>(PointerExit));
+        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerClick, PointerClick);
+        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerEnter, PointerEnter);
+        GameUtility.OnEventTrigger(this.gameObject, EventTriggerType.PointerExit, PointerExit);
         // Cans start unclickable until a caller turns their colliders on.
         SetBoxCollider(false);
     }
