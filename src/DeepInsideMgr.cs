@@ -202,7 +202,7 @@ public class DeepInsideMgr : MonoBehaviour
             }
         }
     }
-    private Vector2 vector2;
+    private Vector2 pressPosition;
     public void OnDrop()
     {
         if (isCameraDive == false)
@@ -213,17 +213,17 @@ public class DeepInsideMgr : MonoBehaviour
         // needs Update every frame.
         if (Input.GetMouseButtonDown(0))
         {
-            vector2 = Input.mousePosition;
+            pressPosition = Input.mousePosition;
         }
         if (Input.GetMouseButtonUp(0))
         {
             // Vertical moves under 10 pixels count as taps and are ignored.
-            if (Mathf.Abs(Input.mousePosition.y - vector2.y) < 10)
+            if (Mathf.Abs(Input.mousePosition.y - pressPosition.y) < 10)
             {
                 return;
             }
             // A downward drag of more than 100 pixels goes one level deeper, an upward one back up.
-            if (Input.mousePosition.y - vector2.y < -100)
+            if (Input.mousePosition.y - pressPosition.y < -100)
             {
                 if ((TheCurrentLevel + 1) < SubmarineDiveDataArr.Length)
                 {
@@ -233,7 +233,7 @@ public class DeepInsideMgr : MonoBehaviour
                 TheCurrentLevel = Mathf.Clamp(++TheCurrentLevel, 0, SubmarineDiveDataArr.Length - 1);
                 CameraDive();
             }
-            else if (Input.mousePosition.y - vector2.y > 100)
+            else if (Input.mousePosition.y - pressPosition.y > 100)
             {
                 TransformHelper.RenvaDexShowHideFindChild(this.transform, "MarineFishIntroduce").HideContinue();
                 TheCurrentLevel = Mathf.Clamp(--TheCurrentLevel, 0, SubmarineDiveDataArr.Length - 1);
