@@ -27,7 +27,7 @@ public class MobiusStripMgr : MonoBehaviour
     public Transform[] RunwayObj;
     public Transform[] RunwayUI;
 
-    MousePlayer pathAnimator;
+    MousePlayer mousePlayer;
 
     public int Index;
     [HideInInspector]
@@ -59,9 +59,9 @@ public class MobiusStripMgr : MonoBehaviour
                 MouseMap.playbackTime = 0;
                 MouseMap.Play("PaoDao", 0, 0);
             }
-            // pathAnimator is set only in ToRunCool, so this button works only after a level has
+            // mousePlayer is set only in ToRunCool, so this button works only after a level has
             // been started from the picker; on completion step 5 shows the StageClear screen.
-            pathAnimator.Open(delegate ()
+            mousePlayer.Open(delegate ()
             {
                 FlowPathFun(5);
             });
@@ -224,7 +224,7 @@ public class MobiusStripMgr : MonoBehaviour
 
             if (RunwayIndex == 0)
             {
-                pathAnimator = RunwayObj[0].GetComponentInChildren<MousePlayer>();
+                mousePlayer = RunwayObj[0].GetComponentInChildren<MousePlayer>();
                 FlowPathFun(2);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_1").gameObject.SetActive(true);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_2").gameObject.SetActive(false);
@@ -240,7 +240,7 @@ public class MobiusStripMgr : MonoBehaviour
 
             if (RunwayIndex == 1)
             {
-                pathAnimator = RunwayObj[1].GetComponentInChildren<MousePlayer>();
+                mousePlayer = RunwayObj[1].GetComponentInChildren<MousePlayer>();
                 TransformHelper.RenvaDexFindChild(RunwayUI[2], "lock").gameObject.SetActive(false);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_1").gameObject.SetActive(false);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_2").gameObject.SetActive(true);
@@ -254,7 +254,7 @@ public class MobiusStripMgr : MonoBehaviour
 
             if (RunwayIndex == 2)
             {
-                pathAnimator = RunwayObj[2].GetComponentInChildren<MousePlayer>();
+                mousePlayer = RunwayObj[2].GetComponentInChildren<MousePlayer>();
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_1").gameObject.SetActive(false);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_2").gameObject.SetActive(false);
                 TransformHelper.RenvaDexFindChild(this.transform, "Explain_3").gameObject.SetActive(true);
