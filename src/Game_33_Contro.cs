@@ -1479,16 +1479,16 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
     /// </summary>
     private void ShowTime(int index)
     {
-        Transform time_1 = time.GetChild(0);
-        for (int i = 0; i < time_1.childCount; i++)
+        Transform digits = time.GetChild(0);
+        for (int i = 0; i < digits.childCount; i++)
         {
             if (index == i)
             {
-                time_1.GetChild(i).gameObject.SetActive(true);
+                digits.GetChild(i).gameObject.SetActive(true);
             }
             else
             {
-                time_1.GetChild(i).gameObject.SetActive(false);
+                digits.GetChild(i).gameObject.SetActive(false);
             }
         }
     }
@@ -1515,13 +1515,13 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         hand.gameObject.SetActive(false);
     }
 
-    IEnumerator DisplayWait2(Game_33_TweenTrain obj)
+    IEnumerator DisplayWait2(Game_33_TweenTrain train)
     {
         yield return new WaitForSeconds(2.5f);
         Display_RailCtr.Instance.Button1(false);
         displayLight.ChangeLight();
         yield return new WaitForSeconds(2.5f);
-        obj.PlayTween(true);
+        train.PlayTween(true);
         hand.gameObject.SetActive(false);
     }
 
@@ -1538,10 +1538,10 @@ public class Game_33_Contro : SingletonBehaviourBase<Game_33_Contro>
         recttransform.GetChild(0).GetComponent<TextMeshProUGUI>().text = tipsStr[saveIndex];
         recttransform.DOAnchorPos3DY(147.5f, 0.35f).SetEase(Ease.Linear);
 
-        int i_1 = index + 1;
+        int iconChild = index + 1;
         for (int i = 1; i < recttransform.childCount; i++)
         {
-            if ( i_1 == i)
+            if ( iconChild == i)
             {
                 recttransform.GetChild(i).gameObject.SetActive(true);
             }
