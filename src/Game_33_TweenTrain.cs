@@ -66,11 +66,11 @@ public class Game_33_TweenTrain : MonoBehaviour
         }
     }
 
-    float SetTime(Vector3 v3)
+    float DurationTo(Vector3 target)
     {
         // Dividing distance by speed keeps the speed constant whatever the segment length; speed
         // must not be zero. Example: 6 units at speed 2 takes 3 seconds.
-        return Vector3.Distance(transform.position, v3) / speed;
+        return Vector3.Distance(transform.position, target) / speed;
     }
 
     public void PlayTween(bool endPlayAnim = true)
@@ -78,7 +78,7 @@ public class Game_33_TweenTrain : MonoBehaviour
         tweener?.Kill();
         // Each call moves only to the current point; the listener decides whether to call again.
         // Running past the last point throws.
-        tweener = transform.DOMove(endPos[endPointIndex], SetTime(endPos[endPointIndex])).SetEase(Ease.Linear).OnComplete(()=> {
+        tweener = transform.DOMove(endPos[endPointIndex], DurationTo(endPos[endPointIndex])).SetEase(Ease.Linear).OnComplete(()=> {
             endPointIndex++;       
             // Sends the one-based count of points reached, so 1 after the first point.
             TweenEnd?.Invoke(endPointIndex);
