@@ -80,7 +80,7 @@ public class PipeMusicMgr : MonoBehaviour
 
         TransformHelper.RenvaDexButtonFindChild(transform, "page_2_SelectAffirmBut").onClick.AddListener(() =>
         {
-            bool changBool = false;//判断是否有选择
+            bool anySelected = false;//判断是否有选择
             //设定出声时间
             isSetTime = true;
 
@@ -90,30 +90,30 @@ public class PipeMusicMgr : MonoBehaviour
                 TransformHelper.RenvaDexFindChild(transform, "DaLiShiNoActivate").gameObject.SetActive(true);
                 TransformHelper.RenvaDexToggleFindChild(transform, "DaLiShiTog").isOn = false;
                 ChangeMediumData(MediumEnum.marble);
-                changBool = true;
+                anySelected = true;
             }
             if (TransformHelper.RenvaDexToggleFindChild(transform, "HaiShuiTog").gameObject.activeInHierarchy && TransformHelper.RenvaDexToggleFindChild(transform, "HaiShuiTog").isOn)
             {
                 TransformHelper.RenvaDexFindChild(transform, "HaiShuiNoActivate").gameObject.SetActive(true);
                 TransformHelper.RenvaDexToggleFindChild(transform, "HaiShuiTog").isOn = false;
                 ChangeMediumData(MediumEnum.seawater);
-                changBool = true;
+                anySelected = true;
             }
             if (TransformHelper.RenvaDexToggleFindChild(transform, "KongQITog").gameObject.activeInHierarchy && TransformHelper.RenvaDexToggleFindChild(transform, "KongQITog").isOn)
             {
                 TransformHelper.RenvaDexFindChild(transform, "KongQINoActivate").gameObject.SetActive(true);
                 TransformHelper.RenvaDexToggleFindChild(transform, "KongQITog").isOn = false;
                 ChangeMediumData(MediumEnum.air);
-                changBool = true;
+                anySelected = true;
             }
             if (TransformHelper.RenvaDexToggleFindChild(transform, "ZhenKongTog").gameObject.activeInHierarchy && TransformHelper.RenvaDexToggleFindChild(transform, "ZhenKongTog").isOn)
             {
                 TransformHelper.RenvaDexFindChild(transform, "ZhenKongNoActivate").gameObject.SetActive(true);
                 TransformHelper.RenvaDexToggleFindChild(transform, "ZhenKongTog").isOn = false;
                 ChangeMediumData(MediumEnum.vacuo);
-                changBool = true;
+                anySelected = true;
             }
-            if (changBool)
+            if (anySelected)
             {
                 TransformHelper.RenvaDexShowHideFindChild(transform, "page_2_Select").Hide();
                 FlowPathFun();
