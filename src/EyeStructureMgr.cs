@@ -39,8 +39,7 @@ public class EyeStructureMgr : MonoBehaviour
         AudioPlayer audioPlayer = TransformHelper.RenvaDexFindChild<AudioPlayer>(transform, "buttonAudio");
         // Collects every child Button, including ones set up above, so each click also plays the
         // button sound.
-        Button[] buttons = transform.GetComponentsInChildren<Button>();
-        foreach (var item in buttons)
+        foreach (var item in transform.GetComponentsInChildren<Button>())
         {
             item.onClick.AddListener(delegate
             {
