@@ -9,8 +9,8 @@ using UnityEngine;
 public class AR_3_ImageTarget : ImageTargetController
 {
     public Transform cam;
-    Vector3 newV3;
-    Quaternion newQua;
+    Vector3 savedPosition;
+    Quaternion savedRotation;
 
     float lastX;
     float lastY;
@@ -29,16 +29,16 @@ public class AR_3_ImageTarget : ImageTargetController
 
             Debug.Log("AAAAAA");
 
-            newV3 = cam.position;
-            newQua = cam.rotation;
+            savedPosition = cam.position;
+            savedRotation = cam.rotation;
         }
         else
         {
             // A saved position of exactly zero counts as not yet saved.
-            if (newV3 != Vector3.zero)
+            if (savedPosition != Vector3.zero)
             {
-                cam.position = newV3;
-                cam.rotation = newQua;
+                cam.position = savedPosition;
+                cam.rotation = savedRotation;
             }
         }
     }

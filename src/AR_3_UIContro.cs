@@ -320,23 +320,23 @@ public class AR_3_UIContro : SingletonBehaviourBase<AR_3_UIContro>
     /// 弹出顶部提示
     /// </summary>
     void PopTitle(bool playBack=false) {
-        Image curColor = pop.GetComponent<Image>();
+        Image backdrop = pop.GetComponent<Image>();
         Transform trans = pop.GetChild(0);
         if (playBack)
         {
             // Closing path: clears the dim background, shows the hint bar, and allows tracking
             // only after the popup has shrunk away.
-            curColor.color = Color.clear;
+            backdrop.color = Color.clear;
             ShowDown();
             trans.DOScale(Vector3.zero, 0.35f).SetEase(Ease.Linear).OnComplete(()=> {
                 AR_3_Tracker.Instance.StartTrack();
             });
             return;
         }
-        curColor.color = Color.clear;
+        backdrop.color = Color.clear;
         trans.localScale = Vector3.zero;
         trans.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(()=> {
-            curColor.DOFade(0.5294118f, 0.2f).SetEase(Ease.Linear);
+            backdrop.DOFade(0.5294118f, 0.2f).SetEase(Ease.Linear);
         });
     }
 
@@ -355,7 +355,7 @@ public class AR_3_UIContro : SingletonBehaviourBase<AR_3_UIContro>
         }
         down.gameObject.SetActive(true);
         RectTransform rect = down.GetComponent<RectTransform>();
-        var savePos = rect.anchoredPosition3D;
-        rect.anchoredPosition3D = new Vector3(savePos.x, -310.5f, savePos.z);
+        var downPos = rect.anchoredPosition3D;
+        rect.anchoredPosition3D = new Vector3(downPos.x, -310.5f, downPos.z);
     }
 }
