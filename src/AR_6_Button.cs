@@ -49,11 +49,11 @@ public class AR_6_Button : SingletonBehaviourBase<AR_6_Button>
         pingZi.gameObject.SetActive(false);
         for (int i = 0; i < buttons.Length; i++)
         {
-            Button tmp = buttons[i];
+            Button button = buttons[i];
             // A per-iteration copy, so each listener keeps its own index instead of the loop's
             // final value.
             int index = i;
-            tmp.onClick.AddListener(() => OnClickEvent(index, tmp));
+            button.onClick.AddListener(() => OnClickEvent(index, button));
         }
         // The end button stays hidden until OpenComplete runs after both explanation pops have
         // been viewed.
@@ -224,8 +224,7 @@ public class AR_6_Button : SingletonBehaviourBase<AR_6_Button>
     {
         PlayAp2("绕软管");
         tips.gameObject.SetActive(false);
-        Vector3 startTmp = new Vector3(0.0173341f, 0.06938326f, 0.008787704f);
-        guanZi.localPosition = startTmp;
+        guanZi.localPosition = new Vector3(0.0173341f, 0.06938326f, 0.008787704f);
         // Tweens the blend shape from 100 to 0 over 0.55 s, and only on completion unlocks the
         // glue gun step.
         DOTween.To(value =>

@@ -10,11 +10,11 @@ using ZENRARO;
 /// </summary>
 public class AR_6_Pop : SingletonBehaviourBase<AR_6_Pop>
 {
-    List<int> list = new List<int>();
+    List<int> countedIndices = new List<int>();
     public RectTransform finger;
     public GameObject[] pops;
     public Button exitBtn;
-    Transform goTmp;
+    Transform panel;
     Image img;
     bool canClick;
     private int saveIndex = -1;
@@ -24,7 +24,7 @@ public class AR_6_Pop : SingletonBehaviourBase<AR_6_Pop>
     protected override void Awake()
     {
         base.Awake();
-        goTmp = transform.GetChild(0);
+        panel = transform.GetChild(0);
         img = GetComponent<Image>();
 
         exitBtn.onClick.AddListener(() => 
@@ -44,7 +44,7 @@ public class AR_6_Pop : SingletonBehaviourBase<AR_6_Pop>
     void ClosePop()
     {
         exitBtn.transform.DOScale(Vector3.zero, 0.35f).SetEase(Ease.OutBounce);
-        goTmp.transform.DOScale(Vector3.zero, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=> 
+        panel.transform.DOScale(Vector3.zero, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=> 
         {
             // Reopens the first hint only when the panel closed was the initial one, index 0.
             gameObject.SetActive(false);
@@ -66,8 +66,8 @@ public class AR_6_Pop : SingletonBehaviourBase<AR_6_Pop>
     {
         saveIndex = index;
 
-        Color tmpColor = img.color;
-        img.color = new Color(tmpColor.r, tmpColor.g, tmpColor.b, 0);
+        Color color = img.color;
+        img.color = new Color(color.r, color.g, color.b, 0);
         exitBtn.transform.localScale = Vector3.zero;
         gameObject.SetActive(true);
         for (int i = 0; i < pops.Length; i++)
@@ -82,26 +82,26 @@ public class AR_6_Pop : SingletonBehaviourBase<AR_6_Pop>
             }
         }
 
-        goTmp.transform.localScale = Vector3.zero;
+        panel.transform.localScale = Vector3.zero;
         exitBtn.transform.DOScale(Vector3.one, 0.35f).SetEase(Ease.OutBounce);
-        goTmp.transform.DOScale(Vector3.one, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=> 
+        panel.transform.DOScale(Vector3.one, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=> 
         {
-            img.color = new Color(tmpColor.r, tmpColor.g, tmpColor.b, 0.8235294f);
+            img.color = new Color(color.r, color.g, color.b, 0.8235294f);
         }); ;
 
         // Each index counts once; pops opened before Show sets canClick are not counted.
-        if (canClick && !list.Contains(index))
+        if (canClick && !countedIndices.Contains(index))
         {
-            list.Add(index);
+            countedIndices.Add(index);
             if (index == 1)
             {
-                var posTmp = finger.anchoredPosition3D;
+                var fingerPos = finger.anchoredPosition3D;
                 // Moves the pointer finger down 230 units so it points at the next target.
-                finger.anchoredPosition3D = new Vector3(posTmp.x, posTmp.y - 230, posTmp.z);
+                finger.anchoredPosition3D = new Vector3(fingerPos.x, fingerPos.y - 230, fingerPos.z);
                 Debug.Log("INDEX:" + index);
             }
 
-            if (list.Count >= 2)
+            if (countedIndices.Count >= 2)
             {
                 finger.gameObject.SetActive(false);
                 AR_6_Button.Instance.OpenComplete();

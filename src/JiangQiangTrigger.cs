@@ -19,13 +19,12 @@ public class JiangQiangTrigger : MonoBehaviour
         {
             Transform trans = other.transform;
             other.GetComponent<BoxCollider>().enabled = false;
-            var tmpTrans = other.transform;
-            var tmpScale = other.transform.localScale;
+            var scale = other.transform.localScale;
             other.transform.localScale = Vector3.zero;
             other.GetComponent<MeshRenderer>().enabled = true;
 
             AR_6_Button.Instance.PlayAp2("胶枪");
-            tmpTrans.DOScale(tmpScale, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=>{
+            trans.DOScale(scale, 0.35f).SetEase(Ease.OutBounce).OnComplete(()=>{
                 int index = trans.GetSiblingIndex();
                 AR_6_Button.Instance.SetHideCircle(index);
                 count++;
@@ -37,7 +36,7 @@ public class JiangQiangTrigger : MonoBehaviour
                     transform.parent.gameObject.SetActive(false);
                     AR_6_Button.Instance.SetShuiGang();
                 }
-                tmpTrans.DOScale(Vector3.zero, 0.3f).SetDelay(2);
+                trans.DOScale(Vector3.zero, 0.3f).SetDelay(2);
             });
             
         }
