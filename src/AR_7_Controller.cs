@@ -221,8 +221,8 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
     {
         for (int i = 0; i < ciGanXian.Length; i++)
         {
-            Vector3 scaleTMp = ciGanXian[i].localScale;
-            ciGanXian[i].localScale = new Vector3(scaleTMp.x, -scaleTMp.y, scaleTMp.z);
+            Vector3 scale = ciGanXian[i].localScale;
+            ciGanXian[i].localScale = new Vector3(scale.x, -scale.y, scale.z);
         }
     }
 
@@ -286,8 +286,8 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
     void PopEvent()
     {
         Image img = pop.GetComponent<Image>();
-        Color colorTmp = img.color;
-        img.color = new Color(colorTmp.r, colorTmp.g, colorTmp.b, 0f);
+        Color color = img.color;
+        img.color = new Color(color.r, color.g, color.b, 0f);
 
         pop.DOScale(Vector3.one, 0.35f).SetEase(Ease.OutBounce).SetDelay(0.3f).OnComplete(()=> 
         {
@@ -299,8 +299,8 @@ public class AR_7_Controller : SingletonBehaviourBase<AR_7_Controller>
     public void PopExitEvent()
     {
         Image img = pop.GetComponent<Image>();
-        Color colorTmp = img.color;
-        img.color = new Color(colorTmp.r, colorTmp.g, colorTmp.b, 0f);
+        Color color = img.color;
+        img.color = new Color(color.r, color.g, color.b, 0f);
         pop.DOScale(Vector3.zero, 0.35f).OnComplete(()=> 
         {
             AR_7_Pop1.Instance.ShowPop(0);

@@ -100,11 +100,11 @@ public class AR_7_Pop3 : SingletonBehaviourBase<AR_7_Pop3>
     {
         SingletonBehaviourBase<AR_7_Controller>.Instance.State2Back();
     }
-    public void SetRaycast(bool b)
+    public void SetRaycast(bool interactable)
     {
         for (int i = 0; i < buttons.Length; i++)
         {
-            buttons[i].interactable = b;
+            buttons[i].interactable = interactable;
         }
     }
 }
