@@ -32,7 +32,7 @@ public class AR_11_Contro : ControParent
     public Transform lanYi;
     public GameObject point;
 
-    List<string> strList = new List<string>();
+    List<string> playedColors = new List<string>();
 
 
     bool canClick = true;
@@ -201,15 +201,15 @@ public class AR_11_Contro : ControParent
         point.SetActive(true);
     }
 
-    IEnumerator WaitCar(string str)
+    IEnumerator WaitCar(string color)
     {
-        // strList keeps each colour once, however many times it is replayed. Its count reaches 2
-        // only after both red and blue have played.
-        if (!strList.Contains(str))
+        // playedColors keeps each colour once, however many times it is replayed. Its count
+        // reaches 2 only after both red and blue have played.
+        if (!playedColors.Contains(color))
         {
-            strList.Add(str);
+            playedColors.Add(color);
         }
-        switch (str)
+        switch (color)
         {
             case "red":
                 // Red waits 2.8 s, stops the animation, then waits 0.5 s more, so its question
@@ -257,7 +257,7 @@ public class AR_11_Contro : ControParent
         {
             canClick = true;
             // duopule appears only once both colours have been played through.
-            if (strList.Count == 2)
+            if (playedColors.Count == 2)
             {
                 duopule.gameObject.SetActive(true);
             }
