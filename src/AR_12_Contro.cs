@@ -51,11 +51,11 @@ public class AR_12_Contro : ControParent
 
     private void PopTitle(bool playBack = false)
     {
-        Image curColor = popTitle.GetComponent<Image>();
+        Image backdrop = popTitle.GetComponent<Image>();
         Transform curPop = popTitle.GetChild(0);
         if (playBack)
         {
-            curColor.color = Color.clear;
+            backdrop.color = Color.clear;
             curPop.DOScale(Vector3.zero, 0.35f).SetEase(Ease.Linear).OnComplete(() =>
             {
             });
@@ -63,12 +63,12 @@ public class AR_12_Contro : ControParent
         else
         {
             popTitle.gameObject.SetActive(true);
-            curColor.color = Color.clear;
+            backdrop.color = Color.clear;
             curPop.localScale = Vector3.zero;
             curPop.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
             {
                 // 135/255 is about 0.53 alpha for the backdrop.
-                curColor.DOFade(135f / 255, 0.2f).SetEase(Ease.Linear);
+                backdrop.DOFade(135f / 255, 0.2f).SetEase(Ease.Linear);
             });
         }
     }
@@ -97,7 +97,6 @@ public class AR_12_Contro : ControParent
 
     private void ShowTip2()
     {
-        Color c = tip2.GetComponent<TextMeshProUGUI>().color;
         tip2.GetComponent<TextMeshProUGUI>().DOFade(1, 0.35f).SetEase(Ease.Linear).OnComplete(() =>
         {
             StartCoroutine("WaitBtn");
