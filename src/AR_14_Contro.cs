@@ -80,7 +80,7 @@ public class AR_14_Contro : ControParent
         for (int i = 0; i < buttons.childCount; i++)
         {
             // Declared inside the loop, so each listener captures its own button.
-            Button btn = buttons.GetChild(i).GetComponent<Button>();
+            Button levelBtn = buttons.GetChild(i).GetComponent<Button>();
             Image image = buttons.GetChild(i).GetComponent<Image>();
             if (i == 0)
             {
@@ -93,9 +93,9 @@ public class AR_14_Contro : ControParent
             {
                 image.color = Color.gray;
             }
-            btn.onClick.AddListener(() =>
+            levelBtn.onClick.AddListener(() =>
             {
-                ButtonsEvent(btn);
+                ButtonsEvent(levelBtn);
             });
         }
     }
@@ -204,26 +204,26 @@ public class AR_14_Contro : ControParent
     /// </summary>
     private void PopTitle(bool playBack = false)
     {
-        Image curColor = pop_title.GetComponent<Image>();
+        Image backdrop = pop_title.GetComponent<Image>();
         Transform target = pop_title.GetChild(0);
         // When hiding, the dim background clears at once. The panel then shrinks over 0.35 s and
         // is deactivated.
         if (playBack)
         {
-            curColor.color = Color.clear;
+            backdrop.color = Color.clear;
             target.DOScale(Vector3.zero, 0.35f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 pop_title.gameObject.SetActive(false);
             });
             return;
         }
-        curColor.color = Color.clear;
+        backdrop.color = Color.clear;
         target.localScale = Vector3.zero;
         // When showing, the panel bounces in over 0.5 s. Only then does the background fade to
         // alpha 135/255, about 0.53.
         target.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
         {
-            curColor.DOFade(135 / 255f, 0.2f).SetEase(Ease.Linear);
+            backdrop.DOFade(135 / 255f, 0.2f).SetEase(Ease.Linear);
         });
     }
 }
