@@ -185,12 +185,12 @@ public class AR_24_Contro : ControParent
     void PopTitle(bool playBack =false)
     {
         RectTransform bg = pop_title.GetComponent<RectTransform>();
-        Image curColor = pop_title.GetComponent<Image>();
+        Image backdrop = pop_title.GetComponent<Image>();
         Transform icon = bg.GetChild(0);
 
         if (playBack)
         {
-            curColor.color = Color.clear;
+            backdrop.color = Color.clear;
             icon.DOScale(Vector3.zero, 0.35f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 pop_title.gameObject.SetActive(false);
@@ -199,14 +199,14 @@ public class AR_24_Contro : ControParent
             return;
         }
 
-        curColor.color = Color.clear;
+        backdrop.color = Color.clear;
         icon.localScale = Vector3.zero;
         //icon可见
         icon.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
         {
             // Fades the backdrop to 150 of 255, about 59% opacity, after the icon has fully
             // appeared.
-            curColor.DOFade(150f / 255f, 0.2f).SetEase(Ease.Linear);
+            backdrop.DOFade(150f / 255f, 0.2f).SetEase(Ease.Linear);
         });
     }
 }
