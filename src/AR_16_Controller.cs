@@ -155,16 +155,16 @@ public class AR_16_Controller : SingletonBehaviourBase<AR_16_Controller>
     /// <summary>
     /// Repeat requests for the current pose return early, so a tween does not restart every frame.
     /// </summary>
-    private void SwitchPose(Pose tmp)
+    private void SwitchPose(Pose newPose)
     {
-        if (pose == tmp)
+        if (pose == newPose)
         {
             return;
         }
         // The previous pose's tween stops here, so it cannot keep setting the rotation.
         airModel.DOKill();
         Vector3 euler = airModel.localEulerAngles;
-        switch (tmp)
+        switch (newPose)
         {
             case Pose.Standby:
                 airModel.DOLocalRotate(new Vector3(0, euler.y, 0), 1.2f);
@@ -185,7 +185,7 @@ public class AR_16_Controller : SingletonBehaviourBase<AR_16_Controller>
                 airModel.DOLocalRotate(new Vector3(euler.x, euler.y, -8), .3f);
                 break;
         }
-        pose = tmp;
+        pose = newPose;
 
     }
 
