@@ -41,7 +41,7 @@ public class AR_28_Controller : SingletonBehaviourBase<AR_28_Controller>
    protected override void Awake()
     {
         base.Awake();
-        count = new List<string>();
+        openedTopics = new List<string>();
         next.gameObject.SetActive(false);
         drag.gameObject.SetActive(false);
         back.gameObject.SetActive(false);
@@ -81,9 +81,9 @@ public class AR_28_Controller : SingletonBehaviourBase<AR_28_Controller>
         earthRight.SetActive(true);
         AR_28_DiZhen.Instance.OpenClick();
         ZENRARO_RotateModel.Instance.transform.DORotate(new Vector3(0, -70, 0), 0.35f).SetEase(Ease.Linear);
-        // count gets one entry per topic and no repeats, so 2 means drilling and earthquake were
-        // both opened.
-        if (count.Count == 2)
+        // openedTopics gets one entry per topic and no repeats, so 2 means drilling and
+        // earthquake were both opened.
+        if (openedTopics.Count == 2)
         {
             next.gameObject.SetActive(true);
         }  
@@ -134,14 +134,14 @@ public class AR_28_Controller : SingletonBehaviourBase<AR_28_Controller>
     }
    
     /// <summary>
-    /// Names are kept as given: "ZuanJing" and "Dizhen", checked only by their count.
+    /// The topics opened, "ZuanJing" and "Dizhen", checked only by their count.
     /// </summary>
-    List<string> count = new List<string>();
+    List<string> openedTopics = new List<string>();
     public void ZuanJing()
     {
-        if (!count.Contains("ZuanJing"))
+        if (!openedTopics.Contains("ZuanJing"))
         {
-            count.Add("ZuanJing");
+            openedTopics.Add("ZuanJing");
         }
 
         zoom.gameObject.SetActive(false);
@@ -160,9 +160,9 @@ public class AR_28_Controller : SingletonBehaviourBase<AR_28_Controller>
 
     public void DiZhen()
     {
-        if (!count.Contains("Dizhen"))
+        if (!openedTopics.Contains("Dizhen"))
         {
-            count.Add("Dizhen");
+            openedTopics.Add("Dizhen");
         }
 
         zoom.gameObject.SetActive(false);

@@ -46,7 +46,7 @@ public class AR_28_EarthPoint : SingletonBehaviourBase<AR_28_EarthPoint>
     /// <summary>
     /// Distinct hotspot indices already opened; repeat taps are not counted twice.
     /// </summary>
-    List<int> count = new List<int>();
+    List<int> openedIndices = new List<int>();
     void PointEvent(Button button)
     {
         Show3(int.Parse(button.name));
@@ -58,12 +58,12 @@ public class AR_28_EarthPoint : SingletonBehaviourBase<AR_28_EarthPoint>
             if (index == i)
             {
                 SingletonBehaviourBase<AR_28_Controller>.Instance.PlayClick();
-                if (!count.Contains(index))
+                if (!openedIndices.Contains(index))
                 {
-                    count.Add(index);
+                    openedIndices.Add(index);
                     // The closing screen starts once four different hotspots have been opened, and
                     // only on the tap that adds the fourth, so it is not started again.
-                    if (count.Count >= 4)
+                    if (openedIndices.Count >= 4)
                         StartCoroutine("WaitForEnd");
                 }
                 // Each hotspot turns the camera 2 degrees further around Y, for example index 3
@@ -146,13 +146,13 @@ public class AR_28_EarthPoint : SingletonBehaviourBase<AR_28_EarthPoint>
         // than its anchor list throws.
         for (int i = 0; i < pointsParent.childCount; i++)
         {
-            Vector3 v3 = Camera.main.WorldToScreenPoint(pointsParent.GetChild(i).position);
-            hotpoint1.GetChild(i).position = v3;
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(pointsParent.GetChild(i).position);
+            hotpoint1.GetChild(i).position = screenPos;
         }
         for (int i = 0; i < pointsParent2.childCount; i++)
         {
-            Vector3 v3 = Camera.main.WorldToScreenPoint(pointsParent2.GetChild(i).position);
-            hotpoint2.GetChild(i).position = v3;
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(pointsParent2.GetChild(i).position);
+            hotpoint2.GetChild(i).position = screenPos;
         }
     }
 }
