@@ -98,16 +98,16 @@ public class AR_18_UIContro : ControParent {
 			PlayClick();
 			HidePopTitle();
 		});
-		Transform transform = btnsCg.transform;
+		Transform btns = btnsCg.transform;
 		// Each object's name is captured per iteration so the shared listener can switch on it;
 		// child order must match the selectedIndex cases in Show().
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < btns.childCount; i++)
 		{
-			string str = transform.GetChild(i).name;
-			Transform tempTrans = transform.GetChild(i);
-			transform.GetChild(i).GetComponent<Button>().onClick.AddListener(delegate
+			string buttonName = btns.GetChild(i).name;
+			Transform buttonTrans = btns.GetChild(i);
+			btns.GetChild(i).GetComponent<Button>().onClick.AddListener(delegate
 			{
-				ButtonEvent(str, tempTrans);
+				ButtonEvent(buttonName, buttonTrans);
 			});
 		}
 		enterBtn.onClick.AddListener(delegate
@@ -115,8 +115,8 @@ public class AR_18_UIContro : ControParent {
 			PlayClick();
 			circle.gameObject.SetActive(false);
 			// Swaps the object page (child 0) for the brain page (child 1) of this transform.
-			base.transform.GetChild(0).gameObject.SetActive(false);
-			base.transform.GetChild(1).gameObject.SetActive(true);
+			transform.GetChild(0).gameObject.SetActive(false);
+			transform.GetChild(1).gameObject.SetActive(true);
 			Tips3Show();
 			man.gameObject.SetActive(false);
 		});
@@ -149,21 +149,21 @@ public class AR_18_UIContro : ControParent {
 		PlayClick();
 		for (int i = 0; i < content.childCount; i++)
 		{
-			Image component = content.GetChild(i).GetComponent<Image>();
+			Image label = content.GetChild(i).GetComponent<Image>();
 			if (index == i)
 			{
 				// textPress and textNormal are indexed by child position and need at least
 				// content.childCount entries.
-				component.sprite = textPress[index];
-				component.color = Color.white;
-				tweener1 = component.DOFade(0.5f, 0.6f).SetEase(Ease.InOutFlash).SetLoops(-1, LoopType.Yoyo);
+				label.sprite = textPress[index];
+				label.color = Color.white;
+				tweener1 = label.DOFade(0.5f, 0.6f).SetEase(Ease.InOutFlash).SetLoops(-1, LoopType.Yoyo);
 			}
 			else
 			{
-				component.sprite = textNormal[i];
-				component.color = Color.white;
+				label.sprite = textNormal[i];
+				label.color = Color.white;
 			}
-			component.SetNativeSize();
+			label.SetNativeSize();
 		}
 		LoopOne(index);
 	}
@@ -179,9 +179,9 @@ public class AR_18_UIContro : ControParent {
 		{
 			brainImg.GetChild(i).GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
 		}
-		Image component = brainImg.GetChild(index).GetComponent<Image>();
-		component.color = new Color(1f, 1f, 1f, 1f);
-		tweener = component.DOFade(0.5f, 0.7f).SetEase(Ease.InOutBounce).SetLoops(-1, LoopType.Yoyo);
+		Image region = brainImg.GetChild(index).GetComponent<Image>();
+		region.color = new Color(1f, 1f, 1f, 1f);
+		tweener = region.DOFade(0.5f, 0.7f).SetEase(Ease.InOutBounce).SetLoops(-1, LoopType.Yoyo);
 		if (!endBtn.gameObject.activeSelf)
 		{
 			endBtn.gameObject.SetActive(true);
@@ -306,10 +306,10 @@ public class AR_18_UIContro : ControParent {
 		AR_18_ShowName.Instance.Hide();
 		PosBrain.Instance.ResetBrain();
 		hua.gameObject.SetActive(true);
-		Transform transform = btnsCg.transform;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform btns = btnsCg.transform;
+		for (int i = 0; i < btns.childCount; i++)
 		{
-			transform.GetChild(i).gameObject.SetActive(true);
+			btns.GetChild(i).gameObject.SetActive(true);
 		}
 		// Each case parks the used object at its own Y and scale, and undoes its side effects.
 		switch (selectedIndex)
@@ -323,36 +323,36 @@ public class AR_18_UIContro : ControParent {
 			break;
 		case 1:
 			fen.gameObject.SetActive(false);
-			transform.GetChild(selectedIndex).DOScale(Vector3.one * 1.3f, 0.35f).SetEase(Ease.Linear);
-			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-634f, 0.35f);
+			btns.GetChild(selectedIndex).DOScale(Vector3.one * 1.3f, 0.35f).SetEase(Ease.Linear);
+			btns.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-634f, 0.35f);
 			break;
 		case 2:
-			transform.GetChild(selectedIndex).DOScale(Vector3.one * 0.55f, 0.35f).SetEase(Ease.Linear);
-			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-952f, 0.35f);
+			btns.GetChild(selectedIndex).DOScale(Vector3.one * 0.55f, 0.35f).SetEase(Ease.Linear);
+			btns.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-952f, 0.35f);
 			break;
 		case 3:
 			cake.gameObject.SetActive(false);
-			transform.GetChild(selectedIndex).DOScale(Vector3.one, 0.35f).SetEase(Ease.Linear);
-			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1243f, 0.35f);
+			btns.GetChild(selectedIndex).DOScale(Vector3.one, 0.35f).SetEase(Ease.Linear);
+			btns.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1243f, 0.35f);
 			break;
 		case 4:
 			bgm.SetVolume(0.74f);
 			xian.gameObject.SetActive(false);
 			earpods.SetActive(false);
-			transform.GetChild(selectedIndex).DOScale(Vector3.one * 1.3f, 0.35f).SetEase(Ease.Linear);
-			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1525f, 0.35f);
+			btns.GetChild(selectedIndex).DOScale(Vector3.one * 1.3f, 0.35f).SetEase(Ease.Linear);
+			btns.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1525f, 0.35f);
 			break;
 		case 5:
 			man.transform.DOScale(manScal * Vector3.one, 0.35f).SetEase(Ease.Linear);
 			man.transform.DOMove(manPos, 0.35f).SetEase(Ease.Linear);
 			PosBrain.Instance.FangDa();
-			transform.GetChild(selectedIndex).DOScale(Vector3.one * 1.1f, 0.35f).SetEase(Ease.Linear);
-			transform.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1766f, 0.35f);
+			btns.GetChild(selectedIndex).DOScale(Vector3.one * 1.1f, 0.35f).SetEase(Ease.Linear);
+			btns.GetChild(selectedIndex).GetComponent<RectTransform>().DOAnchorPos3DY(-1766f, 0.35f);
 			break;
 		}
 		ShowComplete(selectedIndex);
 		// A finished object can't be tapped again, so count only rises once per object.
-		transform.GetChild(selectedIndex).GetComponent<Button>().interactable = false;
+		btns.GetChild(selectedIndex).GetComponent<Button>().interactable = false;
 		lockClick = false;
 		count++;
 		// Six objects: the sixth completion makes count 6 and shows the enter button instead of
@@ -369,14 +369,14 @@ public class AR_18_UIContro : ControParent {
 
 	public void ShowSomeOne(int index)
 	{
-		Transform transform = btnsCg.transform;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform btns = btnsCg.transform;
+		for (int i = 0; i < btns.childCount; i++)
 		{
 			// With index 0 (painting) all buttons hide, since the painting is animated through hua
 			// instead.
 			if (i != index || index == 0)
 			{
-				transform.GetChild(i).gameObject.SetActive(false);
+				btns.GetChild(i).gameObject.SetActive(false);
 			}
 		}
 	}
