@@ -11,8 +11,8 @@ public class PosBrain : SingletonBehaviourBase<PosBrain> {
     public Transform pos;
     private RectTransform rectTransform;
     private Tweener tweener;
-    private Image trans;
-    private Image custom;
+    private Image region;
+    private Image image;
     public RectTransform earpods;
     public AR_18_UIContro contro;
     private bool canClick;
@@ -28,8 +28,8 @@ public class PosBrain : SingletonBehaviourBase<PosBrain> {
             rectTransform.localScale = Vector3.one;
         }
         
-        custom = GetComponent<Image>();
-        custom.color = new Color(1, 1, 1, 0);
+        image = GetComponent<Image>();
+        image.color = new Color(1, 1, 1, 0);
         for(int i = 0; i < rectTransform.childCount; i++) {
             rectTransform.GetChild(i).gameObject.SetActive(false);
         }
@@ -65,7 +65,7 @@ public class PosBrain : SingletonBehaviourBase<PosBrain> {
     }
     
     /// <summary>
-    /// Shows only child index; if index is out of range trans keeps the previous region and that
+    /// Shows only child index; if index is out of range region keeps the previous region and that
     /// one is animated.
     /// </summary>
     public void Show(int index) {
@@ -73,19 +73,19 @@ public class PosBrain : SingletonBehaviourBase<PosBrain> {
         canClick = true;
         for (int i = 0; i < rectTransform.childCount; i++) {
             if(index == i) {
-                trans = rectTransform.GetChild(index).GetComponent<Image>();
-                trans.gameObject.SetActive(true);
+                region = rectTransform.GetChild(index).GetComponent<Image>();
+                region.gameObject.SetActive(true);
             } else {
                 rectTransform.GetChild(i).gameObject.SetActive(false);
             }
         }
-        tweener = trans.DOFade(0.3f, 0.55f).SetEase(Ease.InOutCirc).SetLoops(-1);
+        tweener = region.DOFade(0.3f, 0.55f).SetEase(Ease.InOutCirc).SetLoops(-1);
     }
 
     public void ResetBrain() {
         StopAnim();
         canClick = false;
-        custom.color = new Color(1, 1, 1, 1);
+        image.color = new Color(1, 1, 1, 1);
         for (int i = 0; i < rectTransform.childCount; i++) {
             rectTransform.GetChild(i).gameObject.SetActive(true);
         }
@@ -97,8 +97,8 @@ public class PosBrain : SingletonBehaviourBase<PosBrain> {
         }
         
         // Returns the last highlighted region to full opacity after its loop is killed.
-        if(trans != null) {
-            trans.DOFade(1f, 0.1f).SetEase(Ease.Linear);
+        if(region != null) {
+            region.DOFade(1f, 0.1f).SetEase(Ease.Linear);
         }
     }
 
