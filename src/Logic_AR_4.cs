@@ -201,9 +201,9 @@ public class Logic_AR_4 : MonoBehaviour
             Debug.Log("  " + chooseName);
             if (nameMap.ContainsKey(chooseName))
             {
-                int num = nameMap[chooseName];
+                int insectIndex = nameMap[chooseName];
                 // Insects already finished are ignored, so each one is caught once per round.
-                if (!_finishArray[num])
+                if (!_finishArray[insectIndex])
                 {
                     ClickSound();
                     catching = true;
@@ -224,14 +224,14 @@ public class Logic_AR_4 : MonoBehaviour
         }
         // The net moves a fixed distance each frame, so the chase speed depends on frame rate; it
         // is caught once it is within one step of the target.
-        Vector3 vector = target.transform.position - wangzi.transform.position;
-        if (vector.magnitude < speed)
+        Vector3 toTarget = target.transform.position - wangzi.transform.position;
+        if (toTarget.magnitude < speed)
         {
             tracing = false;
             Catch();
             return;
         }
-        wangzi.transform.forward = vector.normalized;
+        wangzi.transform.forward = toTarget.normalized;
         // The world forward vector is passed with Space.World; Translate would read it in local
         // space otherwise.
         wangzi.transform.Translate(wangzi.transform.forward * speed, Space.World);
@@ -325,12 +325,12 @@ public class Logic_AR_4 : MonoBehaviour
         // insects whose facts were seen.
         _finishArray[chooseIndex] = true;
         knowledge.SetActive(value: false);
-        Transform transform = floatingItems[chooseIndex].transform;
-        transform.GetComponent<FloatingItem>().Stop();
-        transform.DOLocalMove(book.transform.localPosition, 0.5f);
+        Transform item = floatingItems[chooseIndex].transform;
+        item.GetComponent<FloatingItem>().Stop();
+        item.DOLocalMove(book.transform.localPosition, 0.5f);
         // CheckBook runs after each shrink ends, so the book opens only after the last icon has
         // flown into it.
-        transform.DOScale(Vector3.zero, 0.5f).OnComplete(CheckBook);
+        item.DOScale(Vector3.zero, 0.5f).OnComplete(CheckBook);
         for (int i = 0; i < _sounds.Length; i++)
         {
             SingletonMono<SimpleAudioMgr>.Instance.PauseSfx(_sounds[i], value: false);
