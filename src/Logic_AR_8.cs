@@ -37,9 +37,9 @@ public class Logic_AR_8 : MonoBehaviour
             sets.Add(key, false);
 
             ObjectMarkerUISync markerUISync = cur.GetComponent<ObjectMarkerUISync>();
-            ObjectMarker mmark = ObjectMarker.GetMark(markerUISync.group, markerUISync.index);
-            markObjs.Add(key, mmark);
-            mmark.gameObject.SetActive(false);
+            ObjectMarker marker = ObjectMarker.GetMark(markerUISync.group, markerUISync.index);
+            markObjs.Add(key, marker);
+            marker.gameObject.SetActive(false);
 
             cur.useLerp = false;
             cur.lerpSpeed = 0.3f;
@@ -53,18 +53,18 @@ public class Logic_AR_8 : MonoBehaviour
 
             cur.onSelected.AddListener(() =>
             {
-                mmark.gameObject.SetActive(true);
+                marker.gameObject.SetActive(true);
             });
             cur.onComplete.AddListener(() =>
             {
                 // A correctly placed label can no longer be dragged, so it completes once only.
                 cur.interactable = false;
-                mmark.gameObject.SetActive(false);
+                marker.gameObject.SetActive(false);
                 OnChooseRight(key);
             });
             cur.onMoveAtBack.AddListener(() =>
             {
-                mmark.gameObject.SetActive(false);
+                marker.gameObject.SetActive(false);
             });
             cur.onWrong.AddListener(() =>
             {
@@ -73,17 +73,17 @@ public class Logic_AR_8 : MonoBehaviour
 
             for (int j = 0; j < cur.TargetRects.Length; j++)
             {
-                ObjectMarkerUISync objs = cur.TargetRects[j].GetComponent<ObjectMarkerUISync>();
-                MeshRenderer r = ObjectMarker.GetMark(objs.group, objs.index).gameObject.GetComponent<MeshRenderer>();
+                ObjectMarkerUISync targetSync = cur.TargetRects[j].GetComponent<ObjectMarkerUISync>();
+                MeshRenderer targetRenderer = ObjectMarker.GetMark(targetSync.group, targetSync.index).gameObject.GetComponent<MeshRenderer>();
 
                 // Several targets may share a renderer; the list keeps each renderer once.
-                _renders.TryGetValue(key, out var _rs);
-                if (_rs == null)
+                _renders.TryGetValue(key, out var renderers);
+                if (renderers == null)
                 {
-                    _rs = new List<MeshRenderer>();
-                    _renders.Add(key, _rs);
+                    renderers = new List<MeshRenderer>();
+                    _renders.Add(key, renderers);
                 }
-                if (!_rs.Contains(r)) _rs.Add(r);
+                if (!renderers.Contains(targetRenderer)) renderers.Add(targetRenderer);
             }
         }
     }
@@ -99,12 +99,12 @@ public class Logic_AR_8 : MonoBehaviour
 
 
 
-        _renders.TryGetValue(key, out var _rs);
-        if (_rs != null)
+        _renders.TryGetValue(key, out var renderers);
+        if (renderers != null)
         {
-            for (int k = 0; k < _rs.Count; k++)
+            for (int k = 0; k < renderers.Count; k++)
             {
-                _rs[k].material = after;
+                renderers[k].material = after;
             }
         }
 
