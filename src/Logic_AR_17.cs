@@ -93,8 +93,7 @@ public class Logic_AR_17 : MonoBehaviour
         sequence.Append(target.DOLocalMove(Vector3.zero, 1));
         sequence.Insert(2.5f, target.DOScale(1f, 1f));
         sequence.AppendInterval(0.5f);
-        int aindex = index;
-        sequence.AppendCallback(() => OnStopAnima(aindex));
+        sequence.AppendCallback(() => OnStopAnima(index));
         sequence.Play();
     }
 
