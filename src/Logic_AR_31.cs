@@ -71,7 +71,7 @@ public class Logic_AR_31 : MonoBehaviour
     /// 1 hides bubble 11, and so on. The same indices are listed as cases in ClickBtn, so both
     /// lists must change together.
     /// </summary>
-    private int[] popquest = new int[] { 6, 11, 13, 18, 21, 25, 28 };
+    private int[] questBubbles = new int[] { 6, 11, 13, 18, 21, 25, 28 };
 
     private void ClickSound() => SimpleAudioMgr.Instance.PlaySound("点击", 0, 1);
 
@@ -108,12 +108,12 @@ public class Logic_AR_31 : MonoBehaviour
         _btns = btnsRoot.GetComponentsInChildren<Button>();
         // One bit per bubble button, set on tap. The end button appears only when every bit is
         // set.
-        _bitArray = new BitArray(_btns.Length);
+        _tappedBubbles = new BitArray(_btns.Length);
         for (var i = 0; i < _btns.Length; i++)
         {
             var index = i;
             _btns[i].onClick.AddListener(() => ClickBtn(index));
-            _bitArray.Set(i, false);
+            _tappedBubbles.Set(i, false);
         }
 
         _tips = new GameObject[tipsRoot.childCount];
@@ -215,7 +215,7 @@ public class Logic_AR_31 : MonoBehaviour
 
     private void SetUpPopGame()
     {
-        _bitArray.SetAll(false);
+        _tappedBubbles.SetAll(false);
         for (var i = 0; i < _btns.Length; i++)
         {
             _btns[i].interactable = true;
@@ -249,12 +249,12 @@ public class Logic_AR_31 : MonoBehaviour
     }
 
     private int _currentIndex;
-    private BitArray _bitArray;
+    private BitArray _tappedBubbles;
 
     private void ClickBtn(int index)
     {
         SimpleAudioMgr.Instance.PlaySfx("点击星星云朵问号");
-        _bitArray.Set(index, true);
+        _tappedBubbles.Set(index, true);
         _pops[index].SetActive(true);
 
         // Quiz bubbles keep their button visible and only get counted toward completion when their
@@ -282,15 +282,15 @@ public class Logic_AR_31 : MonoBehaviour
         ClickSound();
         popQuest[index].SetActive(false);
         showNames[index].SetActive(true);
-        _pops[popquest[index]].SetActive(false);
+        _pops[questBubbles[index]].SetActive(false);
         CheckPopTipEnd();
     }
 
     private void CheckPopTipEnd()
     {
-        for (var i = 0; i < _bitArray.Count; i++)
+        for (var i = 0; i < _tappedBubbles.Count; i++)
         {
-            if (!_bitArray.Get(i))
+            if (!_tappedBubbles.Get(i))
             {
                 return;
             }
