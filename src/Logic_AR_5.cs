@@ -123,7 +123,7 @@ public class Logic_AR_5 : MonoBehaviour
     /// </summary>
     private int _step = -1;
 
-    private Transform model;
+    private Transform savedParent;
 
     public int step3Num0;
     public int step3Num1;
@@ -198,26 +198,26 @@ public class Logic_AR_5 : MonoBehaviour
 
         _tipsCount = _currentTips.Length;
 
-        int ll = _opTipSteps.Count;
+        int badgeCount = _opTipSteps.Count;
         //获取最大索引
-        int l = System.Math.Max(_tipsCount, ll);
-        for (int i = 0; i < l; i++)
+        int maxCount = System.Math.Max(_tipsCount, badgeCount);
+        for (int i = 0; i < maxCount; i++)
         {
             if (i < _tipsCount) //有数据的时候
             {
-                GameObject os = null;
+                GameObject badge = null;
                 if (_opTipSteps.Count > i)
                 {
-                    os = _opTipSteps[i];
+                    badge = _opTipSteps[i];
                 }
 
-                if (os == null)
+                if (badge == null)
                 {
-                    os = GameObject.Instantiate(opTipStep, opTipBg);
-                    _opTipSteps.Add(os);
+                    badge = GameObject.Instantiate(opTipStep, opTipBg);
+                    _opTipSteps.Add(badge);
                 }
 
-                RectTransform rect = os.GetComponent<RectTransform>();
+                RectTransform rect = badge.GetComponent<RectTransform>();
                 // Badges are laid out 144 units apart, relative to the current index.
                 rect.anchoredPosition = new Vector2((144 * (i - index)), 0);
 
@@ -225,9 +225,9 @@ public class Logic_AR_5 : MonoBehaviour
                 rect.SetSiblingIndex(_tipsCount - i);
                 // Alpha fades with distance from the current step. Example: with 3 tips and index
                 // 0, step 2 has alpha 1 - 2/4 = 0.5.
-                os.GetComponent<CanvasGroup>().alpha = 1 - ((i - index) * 1.0f / (_tipsCount + 1));
-                os.GetComponentInChildren<TextMeshProUGUI>().text = "Step " + (i + 1);
-                os.SetActive(i >= index);
+                badge.GetComponent<CanvasGroup>().alpha = 1 - ((i - index) * 1.0f / (_tipsCount + 1));
+                badge.GetComponentInChildren<TextMeshProUGUI>().text = "Step " + (i + 1);
+                badge.SetActive(i >= index);
             }
             else if (i < _opTipSteps.Count)
             {
@@ -256,18 +256,18 @@ public class Logic_AR_5 : MonoBehaviour
 
         for (int i = 0; i < _opTipSteps.Count; i++)
         {
-            var os = _opTipSteps[i];
+            var badge = _opTipSteps[i];
 
-            var rect = os.GetComponent<RectTransform>();
-            var canvasGroup = os.GetComponent<CanvasGroup>();
+            var rect = badge.GetComponent<RectTransform>();
+            var canvasGroup = badge.GetComponent<CanvasGroup>();
 
             // This offsets from the background's left edge, whereas SetOpTips positions from zero,
             // so the first move also shifts the whole row.
-            float t_x = (i - _tipIndex) < 0 ? -1000 : -opTipBg.rect.width / 2 + 144 * (i - _tipIndex);
-            float t_a = (i - _tipIndex) < 0 ? 0 : 1 - ((i - _tipIndex) * 1.0f / (_tipsCount + 1));
+            float targetX = (i - _tipIndex) < 0 ? -1000 : -opTipBg.rect.width / 2 + 144 * (i - _tipIndex);
+            float targetAlpha = (i - _tipIndex) < 0 ? 0 : 1 - ((i - _tipIndex) * 1.0f / (_tipsCount + 1));
 
-            rect.DOLocalMoveX(t_x, 0.3f);
-            canvasGroup.DOFade(t_a, 0.3f);
+            rect.DOLocalMoveX(targetX, 0.3f);
+            canvasGroup.DOFade(targetAlpha, 0.3f);
         }
 
         opTipContent.text = _currentTips[_tipIndex];
@@ -550,29 +550,29 @@ public class Logic_AR_5 : MonoBehaviour
             tieqiao.transform.localPosition = new Vector3(1.89f, 4.91f, 16.59f);
             tieqiao.transform.localRotation = Quaternion.Euler(44.976f, 225.099f, -15.54f);
 
-            Sequence q = DOTween.Sequence();
+            Sequence sequence = DOTween.Sequence();
 
-            q.Append(tieqiao.transform.DOScale(Vector3.one*3,0.3f));
+            sequence.Append(tieqiao.transform.DOScale(Vector3.one*3,0.3f));
             
-            q.Insert(0.3f,tieqiao.transform.DOLocalMove(new Vector3(1.14f, 3.43f, 16.59f), 0.5f));
-            q.Insert(0.3f,tieqiao.transform.DOLocalRotate(new Vector3(26.820f, 237.090f, -0.957f),0.5f));
+            sequence.Insert(0.3f,tieqiao.transform.DOLocalMove(new Vector3(1.14f, 3.43f, 16.59f), 0.5f));
+            sequence.Insert(0.3f,tieqiao.transform.DOLocalRotate(new Vector3(26.820f, 237.090f, -0.957f),0.5f));
             
             // AppendCallback fires at the end of the current sequence length, 0.8s, which is when
             // the second scoop motion starts.
-            q.AppendCallback(() => { hui.SetActive(true); });
+            sequence.AppendCallback(() => { hui.SetActive(true); });
             
-            q.Insert(0.8f,tieqiao.transform.DOLocalMove(new Vector3(-0.3f, 4.64f, 16.59f), 0.5f));
-            q.Insert(0.8f,tieqiao.transform.DOLocalRotate(new Vector3(11.594f, 242.105f, 6.461f),0.5f));
+            sequence.Insert(0.8f,tieqiao.transform.DOLocalMove(new Vector3(-0.3f, 4.64f, 16.59f), 0.5f));
+            sequence.Insert(0.8f,tieqiao.transform.DOLocalRotate(new Vector3(11.594f, 242.105f, 6.461f),0.5f));
 
-            q.Append(tieqiao.transform.DOLocalMove(new Vector3(-0.339f, 4.64f, 16.59f), 0.5f));
-            q.Append(tieqiao.transform.DOScale(Vector3.zero,0.3f));
+            sequence.Append(tieqiao.transform.DOLocalMove(new Vector3(-0.339f, 4.64f, 16.59f), 0.5f));
+            sequence.Append(tieqiao.transform.DOScale(Vector3.zero,0.3f));
 
-            q.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 Step3();
             });
             
-            q.Play();
+            sequence.Play();
 
             SingletonMono<SimpleAudioMgr>.Instance.PlaySfx("铲炭灰");
         }
@@ -960,24 +960,24 @@ public class Logic_AR_5 : MonoBehaviour
             
             // The original parent is remembered because the bloom is temporarily reparented to the
             // tongs so that it moves with them. Step51 restores the parent.
-            model = tiekuai.transform.parent;
+            savedParent = tiekuai.transform.parent;
             
-            Sequence q = DOTween.Sequence();
-            q.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.41f), 0.5f));
-            q.AppendCallback(() =>
+            Sequence sequence = DOTween.Sequence();
+            sequence.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.41f), 0.5f));
+            sequence.AppendCallback(() =>
             {
                 tiekuai.transform.SetParent(tieqian.transform);
                 tiekuai.SetActive(true);
             });
-            q.Append(tieqian.transform.DOLocalMove(new Vector3(-6.74f,-0.45f,12.61f), 0.5f));
-            q.AppendInterval(0.1f);
-            q.AppendCallback(() =>
+            sequence.Append(tieqian.transform.DOLocalMove(new Vector3(-6.74f,-0.45f,12.61f), 0.5f));
+            sequence.AppendInterval(0.1f);
+            sequence.AppendCallback(() =>
             {
                 shitou.SetActive(true);
                 posui.SetActive(false);
             });
-            q.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.41f), 0.5f));
-            q.OnComplete(() =>
+            sequence.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.41f), 0.5f));
+            sequence.OnComplete(() =>
             {
                 Step51();
             });
@@ -986,7 +986,7 @@ public class Logic_AR_5 : MonoBehaviour
 
     private void Step51()
     {
-        tiekuai.transform.SetParent(model);
+        tiekuai.transform.SetParent(savedParent);
         step4pads[5].SetActive(false);
         step4pads[6].SetActive(true);
         
@@ -1043,7 +1043,7 @@ public class Logic_AR_5 : MonoBehaviour
         rl_lz.SetActive(true);
         // The parent is stored again for the second piece, which Step53 returns to it after the
         // tongs carry it.
-        model=tiekuai2.transform.parent;
+        savedParent=tiekuai2.transform.parent;
         
         OpAnimations[4].gameObject.SetActive(true);
         // Hammering is locked until the piece has been heated and brought back.
@@ -1063,25 +1063,25 @@ public class Logic_AR_5 : MonoBehaviour
             tieqian.SetActive(true);
             tiekuai2.transform.SetParent(tieqian.transform);
             
-            Sequence q = DOTween.Sequence();
+            Sequence sequence = DOTween.Sequence();
 
-            q.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,15.81f), 0.5f));
+            sequence.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,15.81f), 0.5f));
             
-            q.AppendInterval(0.5f);
+            sequence.AppendInterval(0.5f);
             
-            q.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.61f), 0.5f));
+            sequence.Append(tieqian.transform.DOLocalMove(new Vector3(-1.6f,-1.859f,12.61f), 0.5f));
             
-            q.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 Step53();
             });
-            q.Play();
+            sequence.Play();
         }));
     }
 
     void Step53()
     {
-        tiekuai2.transform.SetParent(model);
+        tiekuai2.transform.SetParent(savedParent);
         
         tieqian.SetActive(false);
 
