@@ -46,17 +46,17 @@ public class AR_16_Pop : SingletonBehaviourBase<AR_16_Pop>
     /// </summary>
     private void ButtonEvent()
     {
-        var btn = pops[0].transform.GetChild(2).GetComponent<Button>();
+        var exit0 = pops[0].transform.GetChild(2).GetComponent<Button>();
         var exit1 = pops[1].transform.GetChild(5).GetComponent<Button>();
         var exit2 = pops[2].transform.GetChild(5).GetComponent<Button>();
-        var btn2 = pops[3].transform.GetChild(2).GetComponent<Button>();
+        var exit3 = pops[3].transform.GetChild(2).GetComponent<Button>();
         exit1.gameObject.SetActive(false);
         exit2.gameObject.SetActive(false);
 
-        btn.onClick.AddListener(ClosePop);
+        exit0.onClick.AddListener(ClosePop);
         exit1.onClick.AddListener(ClosePop);
         exit2.onClick.AddListener(ClosePop);
-        btn2.onClick.AddListener(ClosePop);
+        exit3.onClick.AddListener(ClosePop);
         var continue1 = pops[1].transform.GetChild(4).GetComponent<Button>();
         var continue2 = pops[2].transform.GetChild(4).GetComponent<Button>();
 
