@@ -78,9 +78,9 @@ public class AR_28_Radius : SingletonBehaviourBase<AR_28_Radius>
                 AR_28_Pop1.Instance.ShowPop(1, 1);
                 break;
             case 1:
-                RectTransform rects = pages[0].GetComponent<RectTransform>();
-                rects.DOAnchorPos3D(new Vector3(-410, 86, 0), 0.8f);
-                rects.DOScale(Vector3.zero, 0.8f).OnComplete(() =>
+                RectTransform page0 = pages[0].GetComponent<RectTransform>();
+                page0.DOAnchorPos3D(new Vector3(-410, 86, 0), 0.8f);
+                page0.DOScale(Vector3.zero, 0.8f).OnComplete(() =>
                 {
                      _12.gameObject.SetActive(true);
                     title.gameObject.SetActive(true);
