@@ -34,9 +34,9 @@ public class AR_16_Pop : SingletonBehaviourBase<AR_16_Pop>
         OpenPop(0);
     }
 
-    public void PlayClick(string str = "点击") 
+    public void PlayClick(string key = "点击") 
     {
-        ap1.audioKey = str;
+        ap1.audioKey = key;
         ap1.Play();
     }
     /// <summary>

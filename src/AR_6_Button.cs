@@ -214,9 +214,9 @@ public class AR_6_Button : SingletonBehaviourBase<AR_6_Button>
 
 
 
-    public void PlayAp2(string str)
+    public void PlayAp2(string key)
     {
-        ap2.audioKey = str;
+        ap2.audioKey = key;
         ap2.Play();
     }
 
