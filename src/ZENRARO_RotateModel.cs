@@ -81,7 +81,7 @@ public class ZENRARO_RotateModel : SingletonBehaviourBase<ZENRARO_RotateModel>
             // The arguments are the new touch positions; the comparison is made against olddis
             // from the previous moved frame, so the first pinch frame compares with zero and
             // counts as enlarging.
-            if (IsEnlarge(this.oldPos01, this.oldPos02, newPos01, newPos02))
+            if (IsEnlarge(oldPos01, oldPos02, newPos01, newPos02))
             {
                 // Field of view is held between 23.5 and 60; each moved frame steps it by 0.2
                 // degrees, narrower when the fingers spread apart, wider when they close.
